@@ -1,0 +1,20 @@
+namespace Lanravia
+{
+    public abstract partial class IBaiduTongjiService
+    {
+        /// <summary>
+        /// Returns the position of key offset by fixedNum, or defaultIndex when fields is null or
+        /// lacks key.
+        /// </summary>
+        protected static int GetStringIndex(System.Collections.Generic.List<string> fields, int fixedNum, string key, int defaultIndex)
+        {
+            if (fields?.Contains(key) == true)
+            {
+                // With duplicate keys, IndexOf picks the first match; e.g. index 2 plus fixedNum 1
+                // gives 3.
+                return fields.IndexOf(key) + fixedNum;
+            }
+            return defaultIndex;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using Lanravia.Json;
+using Lanravia.V8;
+using Newtonsoft.Json;
+using Z.EntityFramework.Plus;
+
+namespace Lanravia.Models
+{
+    /// <summary>
+    /// 接口访问统计所（ t_visit_analytics_api_day_province_group ）
+    /// </summary>
+    [Serializable]
+    public class VisitAnalyticsApiDayProvinceGroup : VisitAnalyticsDayProvinceGroup
+    { }
+}
