@@ -1,5 +1,4 @@
 using Lanravia.Enum;
-using Lanravia.Web;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using Lanravia.DAL;
 using Lanravia.Enum;
 using Lanravia.Models;
-using ServiceLib;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +34,7 @@ namespace Lanravia
         /// <summary>
         /// The last argument is a lifetime in seconds. Null means no lifetime was reported.
         /// </summary>
-        public delegate void UpdateBaiduConfig(string _accessToken, string _refreshToken, string _siteID, int? _expiresTime);
+        public delegate void UpdateBaiduConfig(string _accessToken, string _refreshToken, string _siteID, int? _expiresTime = null);
         public static IBaiduTongjiService GetBaiduTongjiService()
         {
             lock (lockObj)

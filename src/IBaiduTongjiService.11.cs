@@ -2,10 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Web.Mvc;
-using Lanravia.Analytics;
-using Lanravia.Analytics.Models;
-using Lanravia.Web.Http;
-using Lanravia.Web.Result;
 using Newtonsoft.Json;
 
 namespace Lanravia

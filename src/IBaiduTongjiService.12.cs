@@ -62,7 +62,7 @@ namespace Lanravia
                     {
                         // Only the first element of each link entry is read. A missing name or
                         // domainId becomes an empty string through the + "" concatenation.
-                        var itemFirst = item?.FirstOrDefault();
+                        dynamic itemFirst = item?.FirstOrDefault();
                         var itemModel = new BaiduTongjiResponse.ReturnExternalLinksResultItemModel()
                         {
                             source_link_title = itemFirst?.name + "",

@@ -67,7 +67,7 @@ namespace Lanravia
                             model.visit_pages = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexVisit_pages) ?? "")?.ToString();
                             // Detail is read from the first element of the visitor entry as a
                             // dynamic object. Without it, model.detail stays unset.
-                            dynamic detailData = item.FirstOrDefault()?.detail;
+                            dynamic detailData = ((dynamic)item.FirstOrDefault())?.detail;
                             if (detailData != null)
                             {
                                 List<BaiduTongjiResponse.ReturnLatestVisitorsResultItemModel.VisitPath> paths = new List<BaiduTongjiResponse.ReturnLatestVisitorsResultItemModel.VisitPath>();

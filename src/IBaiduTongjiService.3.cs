@@ -4,7 +4,6 @@ using Lanravia;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
-using Web;
 
 #endregion 引入命名空间
 

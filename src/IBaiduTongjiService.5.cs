@@ -62,7 +62,7 @@ namespace Lanravia
                     {
                         // Only the first entry of a group supplies the name and id; a null group
                         // still yields a row with empty URL and id.
-                        var pageId = itemGroups?.FirstOrDefault();   // Ids 和 名称
+                        dynamic pageId = itemGroups?.FirstOrDefault();   // Ids 和 名称
 
                         var itemResult = new BaiduTongjiResponse.ReturnVisitedPagesResultItemModel()
                         {

@@ -1,4 +1,3 @@
-using Lanravia.Web.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;

@@ -50,7 +50,7 @@ namespace Lanravia
                     {
                         // Only the first entry of each name group is used; a null group gives a
                         // row with an empty title and country id.
-                        var region = itemDistrict?.FirstOrDefault();
+                        dynamic region = itemDistrict?.FirstOrDefault();
                         var item = new BaiduTongjiResponse.ReturnRegionByCountryResultItemModel();
                         // Appending "" turns a null name or country id into an empty string.
                         item.visit_district_title = region?.name + "";

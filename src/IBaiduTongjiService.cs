@@ -1,4 +1,3 @@
-using Lanravia.Config;
 using Lanravia.Enum;
 using System;
 using System.Collections.Generic;

@@ -59,7 +59,7 @@ namespace Lanravia
                         // A domain entry is itself a list; only its first element carries the name
                         // and domainId. A null or empty entry still yields a row, with
                         // visit_domain and domainId as empty strings.
-                        var _value = _dataItem != null ? _dataItem.FirstOrDefault() : null;
+                        dynamic _value = _dataItem != null ? _dataItem.FirstOrDefault() : null;
                         var _item = new BaiduTongjiResponse.ReturnVisitedDomainsResultItemModel
                         {
                             visit_domain = _value?.name + "",

@@ -1,7 +1,6 @@
 using Lanravia;
 using Lanravia.Enum;
 using Lanravia.Models;
-using Lanravia.Operator;
 using System;
 using System.Collections.Generic;
 using System.Web;

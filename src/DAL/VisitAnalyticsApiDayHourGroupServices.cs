@@ -1,6 +1,5 @@
 using Lanravia.Models;
 using Lanravia.MySystemData;
-using Lanravia.Web;
 
 using System;
 using System.Collections.Generic;

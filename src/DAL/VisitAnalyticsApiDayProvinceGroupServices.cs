@@ -1,5 +1,3 @@
-using Lanravia.Enums;
-using Lanravia.Helper;
 using Lanravia.Models;
 using Lanravia.MySystemData;
 using System;
@@ -8,7 +6,6 @@ using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Web;
-using Z.EntityFramework.Extensions;
 
 namespace Lanravia.DAL
 {

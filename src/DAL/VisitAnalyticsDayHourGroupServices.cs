@@ -47,7 +47,7 @@ namespace Lanravia.DAL
             builder.Entity<VisitAnalyticsDayHourGroup>().Property(u => u.IPViews).IsUnicode(MyDataHelperAbstract.IsUnicode)
                 .IsRequired().HasDefaultValue(0);
 
-            builder.Entity<VisitAnalyticsDayHourGroup>().Property(u => u.NewIPViews).IsUnicode(MyDataHelperAbstract.IsUnicode)
+            builder.Entity<VisitAnalyticsDayHourGroup>().Property(u => u.ClientIdViews).IsUnicode(MyDataHelperAbstract.IsUnicode)
                 .IsRequired().HasDefaultValue(0);
 
             builder.Entity<VisitAnalyticsDayHourGroup>().Property(u => u.AddTime).IsUnicode(MyDataHelperAbstract.IsUnicode)
@@ -71,7 +71,7 @@ namespace Lanravia.DAL
             PropertyHelper.AddProperty<VisitAnalyticsDayHourGroup>(dictcolumn, m => m.AnalyticsDay, false);
             PropertyHelper.AddProperty<VisitAnalyticsDayHourGroup>(dictcolumn, m => m.PageViews, false);
             PropertyHelper.AddProperty<VisitAnalyticsDayHourGroup>(dictcolumn, m => m.IPViews, false);
-            PropertyHelper.AddProperty<VisitAnalyticsDayHourGroup>(dictcolumn, m => m.NewIPViews, false);
+            PropertyHelper.AddProperty<VisitAnalyticsDayHourGroup>(dictcolumn, m => m.ClientIdViews, false);
             PropertyHelper.AddProperty<VisitAnalyticsDayHourGroup>(dictcolumn, m => m.AddTime, false);
 
             return dictcolumn;
@@ -135,7 +135,7 @@ namespace Lanravia.DAL
                         m.AnalyticsDay,
                         m.PageViews,
                         m.IPViews,
-                        m.NewIPViews,
+                        m.ClientIdViews,
                         m.AddTime
                     };
                 });

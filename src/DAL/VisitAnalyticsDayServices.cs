@@ -51,7 +51,7 @@ namespace Lanravia.DAL
             builder.Entity<VisitAnalyticsDay>().Property(u => u.IPViews).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired()
                 .HasDefaultValue(0);
 
-            builder.Entity<VisitAnalyticsDay>().Property(u => u.NewIPViews).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired()
+            builder.Entity<VisitAnalyticsDay>().Property(u => u.ClientIdViews).IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired()
                 .HasDefaultValue(0);
 
             // The Yesterday* columns store the previous day's figures on the same row, so a
@@ -62,7 +62,7 @@ namespace Lanravia.DAL
             builder.Entity<VisitAnalyticsDay>().Property(u => u.YesterdayIPViews).IsUnicode(MyDataHelperAbstract.IsUnicode)
                 .IsRequired().HasDefaultValue(0);
 
-            builder.Entity<VisitAnalyticsDay>().Property(u => u.YesterdayNewIPViews)
+            builder.Entity<VisitAnalyticsDay>().Property(u => u.YesterdayClientIdViews)
                 .IsUnicode(MyDataHelperAbstract.IsUnicode).IsRequired().HasDefaultValue(0);
 
             builder.Entity<VisitAnalyticsDay>().Property(u => u.AddTime).IsUnicode(MyDataHelperAbstract.IsUnicode)
@@ -86,10 +86,10 @@ namespace Lanravia.DAL
             PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.AnalyticsDay, false);
             PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.PageViews, false);
             PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.IPViews, false);
-            PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.NewIPViews, false);
+            PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.ClientIdViews, false);
             PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.YesterdayPageViews, false);
             PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.YesterdayIPViews, false);
-            PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.YesterdayNewIPViews, false);
+            PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.YesterdayClientIdViews, false);
             PropertyHelper.AddProperty<VisitAnalyticsDay>(dictcolumn, m => m.AddTime, false);
 
             return dictcolumn;

@@ -1,7 +1,5 @@
 using Lanravia;
-using Lanravia.Analytics;
 using Lanravia.DAL;
-using Lanravia.DBUtility.PageUtility;
 using Lanravia.Models;
 using Lanravia.MySystemData;
 using System;

@@ -1,7 +1,5 @@
 using Lanravia.Models;
 using Lanravia.MySystemData;
-using Components;
-using Models;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

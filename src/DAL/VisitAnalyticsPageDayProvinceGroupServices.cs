@@ -7,7 +7,6 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Data.SqlClient;
 using Lanravia;
-using Lanravia.Models.Types;
 using Lanravia.MySystemData;
 using Lanravia.Models;
 using System.ComponentModel.DataAnnotations;

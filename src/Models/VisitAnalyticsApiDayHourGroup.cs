@@ -1,8 +1,5 @@
 using System;
-using Lanravia.Json;
-using Lanravia.V8;
 using Newtonsoft.Json;
-using Z.EntityFramework.Plus;
 
 namespace Lanravia.Models
 {

@@ -1,9 +1,6 @@
 using System;
 using Lanravia.Enum;
-using Lanravia.Json;
-using Lanravia.V8;
 using Newtonsoft.Json;
-using Z.EntityFramework.Plus;
 
 namespace Lanravia.Models
 {
@@ -107,5 +104,13 @@ namespace Lanravia.Models
         /// 修改IP（ update_ip ）（ varchar(50) ）
         /// </summary>
         public string UpdateIP { get; set; } = string.Empty;
+
+        /// <summary>
+        /// 复制一份配置（缓存中的配置不被调用方修改）
+        /// </summary>
+        public VisitAnalyticsConfig Clone()
+        {
+            return (VisitAnalyticsConfig)MemberwiseClone();
+        }
     }
 }

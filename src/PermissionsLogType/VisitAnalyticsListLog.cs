@@ -1,4 +1,3 @@
-using Lanravia.SysLog;
 using System;
 
 namespace Lanravia.PermissionsLogType
