@@ -68,8 +68,8 @@ namespace Lanravia
         public static string Lanravia_GetDescription<T>(this T enumValue) where T : struct { throw null; }
     }
 
-    /// <summary>Class name unknown; only the extension methods are referenced.</summary>
-    public static class LanraviaExtensions_NameUnknown
+    /// <summary>Extension methods of the host.</summary>
+    public static class LanraviaExtensions
     {
         public static string Lanravia_SubStringPading(this string s, int maxLength) { throw null; }
         public static string Lanravia_ToJsonString(this object o) { throw null; }

@@ -20,8 +20,8 @@ namespace Lanravia.MySystemData
         public MyDataParameter(string name, object value) { }
     }
 
-    /// <summary>Type name unknown: the type of MySystemDataServiceBase.WriteContext. Must be a DbContext.</summary>
-    public class WriteDbContext_NameUnknown : DbContext
+    /// <summary>the type of MySystemDataServiceBase.WriteContext. Must be a DbContext.</summary>
+    public class WriteDbContext : DbContext
     {
         public bool InsertEntity<T>(T model) where T : class { throw null; }
         public bool UpdateEntity<T>(T model) where T : class { throw null; }
@@ -32,7 +32,7 @@ namespace Lanravia.MySystemData
 
     public abstract class MySystemDataServiceBase : MyDataHelperAbstract
     {
-        public static WriteDbContext_NameUnknown WriteContext { get { throw null; } }
+        public static WriteDbContext WriteContext { get { throw null; } }
     }
 
     public abstract class MySystemDataServiceBase<T> : MySystemDataServiceBase where T : class

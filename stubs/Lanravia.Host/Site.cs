@@ -58,8 +58,8 @@ namespace Lanravia
         public static WebInfo GetModelbyCacheId(long webId) { throw null; }
     }
 
-    /// <summary>Type name of PermissionsAdmin.UserModel is unknown.</summary>
-    public class AdminUserModel_NameUnknown
+    /// <summary>Value of PermissionsAdmin.UserModel.</summary>
+    public class AdminUserModel
     {
         public long ID { get { throw null; } }
         public string UserName { get { throw null; } }
@@ -68,7 +68,7 @@ namespace Lanravia
 
     public class PermissionsAdmin
     {
-        public AdminUserModel_NameUnknown UserModel { get { throw null; } }
+        public AdminUserModel UserModel { get { throw null; } }
     }
 
     public static class AuthorizeIHelper
@@ -78,7 +78,7 @@ namespace Lanravia
 
     public static class AdminHelper
     {
-        public static ResultModel CheckMenus(AdminUserModel_NameUnknown userModel, string command) { throw null; }
+        public static ResultModel CheckMenus(AdminUserModel userModel, string command) { throw null; }
     }
 
     public static class PermissionsLogManager

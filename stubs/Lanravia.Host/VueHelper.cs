@@ -14,7 +14,7 @@ namespace Lanravia.ViewUI
         public static VueBuilder Builder() { throw null; }
     }
 
-    /// <summary>Type name unknown: the value of VueHelper.Builder().</summary>
+    /// <summary>the value of VueHelper.Builder().</summary>
     public class VueBuilder
     {
         public VueBuilder SetID(string id) { throw null; }
@@ -28,7 +28,7 @@ namespace Lanravia.ViewUI
         public string ToScriptString(string appendix) { throw null; }
     }
 
-    public static class StringBuilderExtensions_NameUnknown
+    public static class StringBuilderExtensions
     {
         public static StringBuilder AppendIF(this StringBuilder sb, bool condition, string value) { throw null; }
     }
