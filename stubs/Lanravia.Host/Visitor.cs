@@ -23,11 +23,37 @@ namespace Lanravia
 
     public static class IPUrlHelper
     {
-        public static string GetUrl() { throw null; }
-        public static string GetIP() { throw null; }
-        public static string GetCurrentPage() { throw null; }
-        public static string GetLastUrl() { throw null; }
-        public static string SetRequest(string url, params string[] keyValuePairs) { throw null; }
+        static System.Web.HttpRequest Request { get { return System.Web.HttpContext.Current?.Request; } }
+
+        /// <summary>Full URL of the current request ("" outside a request).</summary>
+        public static string GetUrl() { return Request?.Url.ToString() ?? ""; }
+
+        /// <summary>The first X-Forwarded-For address, else the remote address ("" outside a request).</summary>
+        public static string GetIP()
+        {
+            var request = Request;
+            if (request == null) return "";
+            var forwarded = (request.Headers["X-Forwarded-For"] ?? "").Split(',')[0].Trim();
+            return forwarded != "" ? forwarded : request.UserHostAddress ?? "";
+        }
+
+        /// <summary>Path of the current request without its query string.</summary>
+        public static string GetCurrentPage() { return Request?.Url.AbsolutePath ?? ""; }
+
+        /// <summary>The referring URL.</summary>
+        public static string GetLastUrl() { return Request?.UrlReferrer?.ToString() ?? ""; }
+
+        /// <summary>Appends name/value pairs to the URL's query string, each URL-encoded.</summary>
+        public static string SetRequest(string url, params string[] keyValuePairs)
+        {
+            var sb = new StringBuilder(url);
+            for (int i = 0; i + 1 < keyValuePairs.Length; i += 2)
+            {
+                sb.Append(sb.ToString().Contains("?") ? "&" : "?");
+                sb.Append(Uri.EscapeDataString(keyValuePairs[i] ?? "")).Append('=').Append(Uri.EscapeDataString(keyValuePairs[i + 1] ?? ""));
+            }
+            return sb.ToString();
+        }
     }
 
     public static partial class PostHelper
