@@ -9,16 +9,61 @@ namespace Lanravia
 {
     public class HttpContext
     {
-        public static System.Web.HttpContext Current { get { throw null; } }
-        public static UserAgentInfo UserAgent { get { throw null; } }
+        public static System.Web.HttpContext Current { get { return System.Web.HttpContext.Current; } }
+
+        /// <summary>OS and browser parsed from the current request's User-Agent header.</summary>
+        public static UserAgentInfo UserAgent { get { return new UserAgentInfo(Current?.Request.UserAgent); } }
     }
 
     /// <summary>Value of Lanravia.HttpContext.UserAgent.</summary>
     public class UserAgentInfo
     {
-        public NameVersion OS { get { throw null; } }
-        public NameVersion Browser { get { throw null; } }
-        public class NameVersion { public string Name { get { throw null; } } public string Version { get { throw null; } } }
+        // Tried in order; the first pattern found names the OS / browser, its group 1 is the version.
+        static readonly string[][] OSRules =
+        {
+            new[] { "Windows Phone", @"Windows Phone(?: OS)? ([\d.]+)" },
+            new[] { "Windows", @"Windows NT ([\d.]+)" },
+            new[] { "Android", @"Android ([\d.]+)" },
+            new[] { "iOS", @"(?:iPhone|CPU) OS ([\d_]+)" },
+            new[] { "Mac OS X", @"Mac OS X ([\d_.]+)" },
+            new[] { "Linux", @"Linux()" },
+        };
+        static readonly string[][] BrowserRules =
+        {
+            new[] { "Edge", @"Edg(?:e|A|iOS)?/([\d.]+)" },
+            new[] { "Opera", @"OPR/([\d.]+)" },
+            new[] { "WeChat", @"MicroMessenger/([\d.]+)" },
+            new[] { "Chrome", @"(?:Chrome|CriOS)/([\d.]+)" },
+            new[] { "Firefox", @"(?:Firefox|FxiOS)/([\d.]+)" },
+            new[] { "Safari", @"Version/([\d.]+).*Safari/" },
+            new[] { "IE", @"(?:MSIE |Trident/.*rv:)([\d.]+)" },
+            new[] { "curl", @"curl/([\d.]+)" },
+        };
+        static readonly Dictionary<string, string> WindowsVersions = new Dictionary<string, string>
+        { { "10.0", "10" }, { "6.3", "8.1" }, { "6.2", "8" }, { "6.1", "7" }, { "6.0", "Vista" }, { "5.1", "XP" } };
+
+        public UserAgentInfo(string userAgent)
+        {
+            OS = Match(userAgent ?? "", OSRules);
+            Browser = Match(userAgent ?? "", BrowserRules);
+            string windows;
+            if (OS.Name == "Windows" && WindowsVersions.TryGetValue(OS.Version, out windows)) OS.Version = windows;
+            OS.Version = OS.Version.Replace('_', '.');
+        }
+
+        static NameVersion Match(string userAgent, string[][] rules)
+        {
+            foreach (var rule in rules)
+            {
+                var m = System.Text.RegularExpressions.Regex.Match(userAgent, rule[1]);
+                if (m.Success) return new NameVersion { Name = rule[0], Version = m.Groups[1].Value };
+            }
+            return new NameVersion { Name = "Other", Version = "" };
+        }
+
+        public NameVersion OS { get; private set; }
+        public NameVersion Browser { get; private set; }
+        public class NameVersion { public string Name { get; internal set; } public string Version { get; internal set; } }
     }
 
     public static class IPUrlHelper
@@ -58,13 +103,38 @@ namespace Lanravia
 
     public static partial class PostHelper
     {
-        public static MyDictionary<string, object> GetMyDictionary(System.Web.HttpContext context) { throw null; }
-        public static string GetPostBodyString(System.Web.HttpContext context, Encoding encoding) { throw null; }
+        /// <summary>The request's form fields (last value of a repeated name wins).</summary>
+        public static MyDictionary<string, object> GetMyDictionary(System.Web.HttpContext context)
+        {
+            return ToDictionary(context.Request.Form);
+        }
+
+        /// <summary>The whole request body, read from its start, in the given encoding.</summary>
+        public static string GetPostBodyString(System.Web.HttpContext context, Encoding encoding)
+        {
+            var stream = context.Request.InputStream;
+            if (stream.CanSeek) stream.Position = 0;
+            return new System.IO.StreamReader(stream, encoding).ReadToEnd();
+        }
+
+        internal static MyDictionary<string, object> ToDictionary(System.Collections.Specialized.NameValueCollection values)
+        {
+            var dict = new MyDictionary<string, object>();
+            foreach (string key in values.AllKeys)
+            {
+                if (key != null) dict[key] = values[key];
+            }
+            return dict;
+        }
     }
 
     public static partial class GetHelper
     {
-        public static MyDictionary<string, object> GetMyDictionary(System.Web.HttpContext context) { throw null; }
+        /// <summary>The request's query-string values.</summary>
+        public static MyDictionary<string, object> GetMyDictionary(System.Web.HttpContext context)
+        {
+            return PostHelper.ToDictionary(context.Request.QueryString);
+        }
     }
 
     public class QueryIPAddressResult
@@ -75,8 +145,67 @@ namespace Lanravia
         public string City { get; set; }
     }
 
+    /// <summary>
+    /// Stands in for the host's outside IP-location service: looks IPv4 addresses up in the IP-range
+    /// file ipdata.txt embedded in this assembly (lines "first-ip last-ip country region city isp", tab-separated).
+    /// </summary>
     public static class IPAddressHelper
     {
-        public static QueryIPAddressResult GetAddressDataFromIP(string ip) { throw null; }
+        class Range { public uint First, Last; public QueryIPAddressResult Data; }
+
+        static readonly Lazy<List<Range>> Ranges = new Lazy<List<Range>>(Load);
+
+        static List<Range> Load()
+        {
+            var list = new List<Range>();
+            using (var stream = typeof(IPAddressHelper).Assembly.GetManifestResourceStream("Lanravia.Host.ipdata.txt"))
+            using (var reader = new System.IO.StreamReader(stream, Encoding.UTF8))
+            {
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    var f = line.Split('\t');
+                    if (f.Length < 6 || line.StartsWith("#")) continue;
+                    list.Add(new Range
+                    {
+                        First = ToNumber(f[0]).Value,
+                        Last = ToNumber(f[1]).Value,
+                        Data = new QueryIPAddressResult { Country = f[2], Region = f[3], City = f[4], Isp = f[5] },
+                    });
+                }
+            }
+            return list.OrderBy(r => r.First).ToList();
+        }
+
+        static uint? ToNumber(string ip)
+        {
+            System.Net.IPAddress address;
+            if (!System.Net.IPAddress.TryParse((ip ?? "").Trim(), out address)) return null;
+            if (address.IsIPv4MappedToIPv6) address = address.MapToIPv4();
+            if (address.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork) return null;
+            var b = address.GetAddressBytes();
+            return (uint)b[0] << 24 | (uint)b[1] << 16 | (uint)b[2] << 8 | b[3];
+        }
+
+        /// <summary>The place and ISP of an IPv4 address; null when it is not an IPv4 address or lies in no listed range.</summary>
+        public static QueryIPAddressResult GetAddressDataFromIP(string ip)
+        {
+            var n = ToNumber(ip);
+            if (n == null) return null;
+            var ranges = Ranges.Value;
+            int lo = 0, hi = ranges.Count - 1;
+            while (lo <= hi)
+            {
+                int mid = (lo + hi) / 2;
+                if (ranges[mid].Last < n) lo = mid + 1;
+                else if (ranges[mid].First > n) hi = mid - 1;
+                else
+                {
+                    var d = ranges[mid].Data;
+                    return new QueryIPAddressResult { Country = d.Country, Region = d.Region, City = d.City, Isp = d.Isp };
+                }
+            }
+            return null;
+        }
     }
 }
