@@ -472,7 +472,7 @@ namespace Lanravia.Controllers
             sb.Append(ScriptHelper.GetScriptPath(SystemUIHelper.GetRequiredScriptList(true).Lanravia_AddRangeOrCover(itemModel.Key)));
             // Changing the account mode dropdown reloads the page with ?lid=<selected value>,
             // which feeds the "lid" read above and rebuilds the form for that mode.
-            sb.Append(ScriptHelper.GetJqueryScript(ScriptHelper.GetBindScript("#BaiduAccountMode", "change", "loadTips('loading...', null); window.location.href=\"?lid=\"+$(this).find(\"option:selected\").val();", false, 0), ""));
+            sb.Append(ScriptHelper.GetJqueryScript(ScriptHelper.GetBindScript("#BaiduAccountMode", "change", "loadTips('loading...', null); window.location.href=\"?lid=\"+$(this).find(\"input:checked\").val();", false, 0), ""));
             model.ScriptCss = new HtmlString(sb.ToString());
             return View("~/Views/Manager/Add.cshtml", model);
         }
