@@ -26,7 +26,12 @@ namespace Lanravia
     // ---------- time / task / log / cache ----------
     public static class TimeHelper
     {
-        public static DateTime Now { get { return DateTime.Now; } }
+        private static readonly System.Threading.AsyncLocal<DateTime?> FixedNow = new System.Threading.AsyncLocal<DateTime?>();
+        /// <summary>The machine clock, unless SetNow fixed the time for the current flow of work.</summary>
+        public static DateTime Now { get { return FixedNow.Value ?? DateTime.Now; } }
+        /// <summary>Fixes Now for the current flow of work and the tasks it starts (null: the machine clock again),
+        /// so the jobs' time-of-day rules can be run at a chosen time.</summary>
+        public static void SetNow(DateTime? now) { FixedNow.Value = now; }
         /// <summary>a - b in milliseconds.</summary>
         public static double DateDiffMilliseconds(DateTime a, DateTime b) { return (a - b).TotalMilliseconds; }
         public static string FormatDate(DateTime d) { return d.ToString("yyyy-MM-dd"); }
