@@ -25,14 +25,23 @@ namespace ExampleSite
                 .Select(t => (T)Activator.CreateInstance(t));
         }
 
+        /// <summary>Web API route of the admin API: /api/{webId}/{controller}/{action}.</summary>
+        public static void RegisterApiRoutes(HttpConfiguration config)
+        {
+            config.Routes.MapHttpRoute("ManagerApi", "api/{webId}/{controller}/{action}", null, new { webId = @"\d+" });
+        }
+
+        /// <summary>MVC routes of the admin pages: /Manager/{webId}/{controller}/{action}; the site root opens the admin main page.</summary>
+        public static void RegisterRoutes(RouteCollection routes)
+        {
+            routes.MapRoute("Manager", "Manager/{webId}/{controller}/{action}", new { controller = "Home", action = "Main" }, new { webId = @"\d+" });
+            routes.MapRoute("Default", "", new { controller = "Home", action = "Index" });
+        }
+
         protected void Application_Start(object sender, EventArgs e)
         {
-            GlobalConfiguration.Configure(config =>
-            {
-                config.Routes.MapHttpRoute("ManagerApi", "api/{webId}/{controller}/{action}", null, new { webId = @"\d+" });
-            });
-            RouteTable.Routes.MapRoute("Manager", "Manager/{webId}/{controller}/{action}", new { controller = "Home", action = "Main" }, new { webId = @"\d+" });
-            RouteTable.Routes.MapRoute("Default", "", new { controller = "Home", action = "Index" });
+            GlobalConfiguration.Configure(config => RegisterApiRoutes(config));
+            RegisterRoutes(RouteTable.Routes);
 
             foreach (var type in ModuleInstances<IPermissionsLogType>())
             {

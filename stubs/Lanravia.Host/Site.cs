@@ -7,10 +7,26 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Web.Configuration;
+using System.Configuration;
 
 namespace Lanravia
 {
+    /// <summary>appSettings of the host site's Web.config; the default where a key is absent or no site configuration can be read.</summary>
+    internal static class HostSettings
+    {
+        public static string Get(string name, string defaultValue)
+        {
+            try
+            {
+                return ConfigurationManager.AppSettings[name] ?? defaultValue;
+            }
+            catch (Exception)
+            {
+                return defaultValue;
+            }
+        }
+    }
+
     // ---------- language / scripts / UI ----------
     public static class LangHelper
     {
@@ -71,7 +87,7 @@ namespace Lanravia
         }
 
         /// <summary>Folder of the client scripts under the site root (appSetting ScriptPath).</summary>
-        public static string ScriptPath = WebConfigurationManager.AppSettings["ScriptPath"] ?? "scripts/";
+        public static string ScriptPath = HostSettings.Get("ScriptPath", "scripts/");
     }
 
     public class WebConfig
@@ -96,7 +112,7 @@ namespace Lanravia
     public static class SystemUIHelper
     {
         /// <summary>Folder of the admin theme under /content/manager/ (appSetting UIFolder).</summary>
-        public static string GetUIFolder() { return WebConfigurationManager.AppSettings["UIFolder"] ?? "default"; }
+        public static string GetUIFolder() { return HostSettings.Get("UIFolder", "default"); }
 
         /// <summary>The scripts every admin page needs: jQuery, the host's admin script and style, and layui when <paramref name="b"/>.</summary>
         public static MyDictionary<string, ScriptType> GetRequiredScriptList(bool b)
@@ -120,7 +136,7 @@ namespace Lanravia
     public class WebInfo
     {
         /// <summary>ID of the one site configured in Web.config (appSetting WebId).</summary>
-        public static long ConfiguredId { get { long id; return long.TryParse(WebConfigurationManager.AppSettings["WebId"], out id) ? id : 1; } }
+        public static long ConfiguredId { get { long id; return long.TryParse(HostSettings.Get("WebId", "1"), out id) ? id : 1; } }
 
         internal WebInfo(long id, bool exists)
         {
@@ -129,9 +145,9 @@ namespace Lanravia
             if (exists)
             {
                 long language;
-                long.TryParse(WebConfigurationManager.AppSettings["WebLanguage"], out language);
+                long.TryParse(HostSettings.Get("WebLanguage", "0"), out language);
                 Language = language;
-                Name = WebConfigurationManager.AppSettings["WebName"] ?? "";
+                Name = HostSettings.Get("WebName", "");
             }
         }
 
@@ -181,16 +197,15 @@ namespace Lanravia
         public static T GetPrincipal<T>() where T : class
         {
             if (typeof(T) != typeof(PermissionsAdmin)) return null;
-            var s = WebConfigurationManager.AppSettings;
             long id;
             var admin = new PermissionsAdmin
             {
                 UserModel = new AdminUserModel
                 {
-                    ID = long.TryParse(s["AdminID"], out id) ? id : 1,
-                    UserName = s["AdminUserName"] ?? "admin",
-                    Name = s["AdminName"] ?? "Administrator",
-                    Menus = (s["AdminMenus"] ?? "*").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(m => m.Trim()).ToArray()
+                    ID = long.TryParse(HostSettings.Get("AdminID", "1"), out id) ? id : 1,
+                    UserName = HostSettings.Get("AdminUserName", "admin"),
+                    Name = HostSettings.Get("AdminName", "Administrator"),
+                    Menus = HostSettings.Get("AdminMenus", "*").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(m => m.Trim()).ToArray()
                 }
             };
             return admin as T;
@@ -230,8 +245,10 @@ namespace Lanravia
         /// <summary>Log types registered by the modules (key: enum name, value: label).</summary>
         public static readonly MyDictionary<string, string> Types = new MyDictionary<string, string>();
 
-        /// <summary>Entries written since the site started, oldest first.</summary>
-        public static readonly List<PermissionsLogEntry> Entries = new List<PermissionsLogEntry>();
+        static readonly List<PermissionsLogEntry> entries = new List<PermissionsLogEntry>();
+
+        /// <summary>Entries written since the site started, oldest first (a copy).</summary>
+        public static List<PermissionsLogEntry> Entries { get { lock (sync) return entries.ToList(); } }
 
         /// <summary>Adds a module's log types (the result of its IPermissionsLogType.RegistTo) to the host's list.</summary>
         public static void RegistType(MyDictionary<string, string> types)
@@ -248,7 +265,7 @@ namespace Lanravia
             {
                 string typeName;
                 Types.TryGetValue(logType.ToString(), out typeName);
-                Entries.Add(new PermissionsLogEntry { LogType = logType.ToString(), LogTypeName = typeName ?? "", UserId = userId, UserName = userName, Name = name, Action = action, AddTime = TimeHelper.Now });
+                entries.Add(new PermissionsLogEntry { LogType = logType.ToString(), LogTypeName = typeName ?? "", UserId = userId, UserName = userName, Name = name, Action = action, AddTime = TimeHelper.Now });
             }
         }
     }
