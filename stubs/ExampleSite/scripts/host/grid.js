@@ -53,8 +53,8 @@
 
     function load(grid, page) {
         window.postdata(grid.o.url, fields(grid, { page: page, rp: grid.rp }), function (res) {
-            if (res.success) { render(grid, res.content); } else { window.Alert(res.showMessage); }
-        }, false, false, null, function (res) { window.Alert(res.showMessage || grid.o.texts.error); });
+            if (res.success) { render(grid, res.content); } else { window.Alert(res.showMessage, 3, null, false, "error", false, false); }
+        }, true, false, null, function (res) { window.Alert(res.showMessage || grid.o.texts.error, 3, null, false, "error", false, false); });
     }
 
     // Client actions of the grid's buttons.
@@ -62,13 +62,13 @@
         // Posts the checked ids (id=1,2,3) with the search fields (which pick the table) to the button's call, then reloads.
         Delete: function (grid, button) {
             var ids = grid.el.find(".host-grid-row:checked").map(function () { return $(this).val(); }).get();
-            if (ids.length === 0) { window.Alert(grid.o.texts.select); return; }
+            if (ids.length === 0) { window.Alert(grid.o.texts.select, 3, null, false, "error", false, false); return; }
             var confirmText = button.data("confirm");
             if (confirmText && !window.confirm(confirmText)) { return; }
             window.postdata(button.data("url"), fields(grid, { id: ids.join(",") }), function (res) {
-                window.Alert(res.showMessage);
+                window.Alert(res.showMessage, 3, null, false, res.success ? "success" : "error", false, false);
                 load(grid, grid.page);
-            }, false, true, null);
+            }, true, true, null);
         }
     };
 
