@@ -16,6 +16,14 @@ export BAIDU_PORT=${BAIDU_PORT:-$((SITE_PORT + 1))}
 RUN="${TMPDIR:-/tmp}/lanravia-site-$SITE_PORT"
 URL="http://127.0.0.1:$SITE_PORT"
 mkdir -p "$RUN"
+# an earlier copy still running on this port is stopped first (it stops what it started)
+if [ -f "$RUN/start.pid" ]; then
+  old=$(cat "$RUN/start.pid")
+  if [ -n "$old" ] && [ "$old" != $$ ] && kill -0 "$old" 2>/dev/null; then
+    kill "$old" 2>/dev/null || true
+    for _ in $(seq 1 200); do kill -0 "$old" 2>/dev/null || break; sleep 0.1; done
+  fi
+fi
 echo $$ > "$RUN/start.pid"   # stop a background copy with: kill "$(cat "$RUN/start.pid")"
 
 # what the site needs: nginx, the Mono FastCGI server, the npm client libraries
@@ -57,7 +65,7 @@ cleanup() {
   trap - EXIT INT TERM
   echo "stopping site on port $SITE_PORT"
   stop
-  rm -f "$RUN/start.pid"
+  [ "$(cat "$RUN/start.pid" 2>/dev/null)" = $$ ] && rm -f "$RUN/start.pid"
 }
 trap cleanup EXIT
 trap 'exit 130' INT
