@@ -297,45 +297,45 @@ namespace Lanravia.BaiduTongjiServer
                 case "overview/getTimeTrendRpt":
                     return Simple(Days(from, to).Select(d => Group.OfVisits(d.ToString("yyyy/MM/dd"), range.Where(v => v.Time.Date == d))).ToList(), Group.OfVisits("", range), "simple_date_title", metrics, span);
                 case "overview/getDistrictRpt":
-                    return Simple(Sorted(china.GroupBy(v => v.Province).Select(g => Group.OfVisits(g.Key, g))), Group.OfVisits("", china), "simple_district_title", metrics, span);
+                    return Simple(Sorted(china.GroupBy(v => v.Province).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", china), "simple_district_title", metrics, span);
                 case "overview/getCommonTrackRpt":
                     return CommonTrack(range, metrics);
                 case "trend/time/a":
                     return Table(Trend(range, from, to, Get(q, "gran")), Group.OfVisits("", range), "simple_date_title", g => g.Key, metrics, start, max, span);
                 case "source/all/a":
-                    return Table(Sorted(range.GroupBy(v => v.Source).Select(g => Group.OfVisits(g.Key, g))), Group.OfVisits("", range), "source_type_title",
+                    return Table(Sorted(range.GroupBy(v => v.Source).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", range), "source_type_title",
                         g => new { name = SourceNames[g.Key], source = g.Key }, metrics, start, max, span);
                 case "source/engine/a":
                     var searched = range.Where(v => v.Source == "search").ToList();
-                    return Table(Sorted(searched.GroupBy(v => v.Engine).Select(g => Group.OfVisits(g.Key, g))), Group.OfVisits("", searched), "source_engine_title", g =>
+                    return Table(Sorted(searched.GroupBy(v => v.Engine).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", searched), "source_engine_title", g =>
                     {
                         var e = Engines.First(x => x[0] == g.Key);
                         return new { name = e[0], source = e[1], url = e[2], engineId = Array.IndexOf(Engines, e) + 1 };
                     }, metrics, start, max, span);
                 case "source/searchword/a":
                     var worded = range.Where(v => v.Word != "").ToList();
-                    return Table(Sorted(worded.GroupBy(v => v.Word).Select(g => Group.OfVisits(g.Key, g))), Group.OfVisits("", worded), "source_searchword_title",
+                    return Table(Sorted(worded.GroupBy(v => v.Word).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", worded), "source_searchword_title",
                         g => new { name = g.Key, gbkName = Gbk(g.Key), encodeName = Uri.EscapeDataString(g.Key), keywordId = Id(v => v.Word, g.Key) }, metrics, start, max, span);
                 case "source/link/a":
                     var linked = range.Where(v => v.Source == "link").ToList();
-                    return Table(Sorted(linked.GroupBy(v => Host(v.Referrer)).Select(g => Group.OfVisits(g.Key, g))), Group.OfVisits("", linked), "source_link_title",
+                    return Table(Sorted(linked.GroupBy(v => Host(v.Referrer)).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", linked), "source_link_title",
                         g => new { name = g.Key, domainId = Id(v => v.Source == "link" ? Host(v.Referrer) : "", g.Key) }, metrics, start, max, span);
                 case "visit/toppage/a":
                     var views = range.SelectMany(v => v.Views).ToList();
-                    return Table(Sorted(views.GroupBy(x => x.Url).Select(g => Group.OfViews(g.Key, g))), Group.OfViews("", views), "visit_page_title",
+                    return Table(Sorted(views.GroupBy(x => x.Url).Select(g => Group.OfViews(g.Key, g)), metrics), Group.OfViews("", views), "visit_page_title",
                         g => new { name = g.Key, pageId = Id(null, g.Key) }, metrics, start, max, span);
                 case "visit/landingpage/a":
-                    return Table(Sorted(range.GroupBy(v => v.Urls[0]).Select(g => Group.OfVisits(g.Key, g))), Group.OfVisits("", range), "visit_page_title",
+                    return Table(Sorted(range.GroupBy(v => v.Urls[0]).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", range), "visit_page_title",
                         g => new { name = g.Key, pageId = Id(null, g.Key) }, metrics, start, max, span);
                 case "visit/topdomain/a":
                     var all = range.SelectMany(v => v.Views).ToList();
-                    return Table(Sorted(all.GroupBy(x => Host(x.Url)).Select(g => Group.OfViews(g.Key, g))), Group.OfViews("", all), "visit_domain_title",
+                    return Table(Sorted(all.GroupBy(x => Host(x.Url)).Select(g => Group.OfViews(g.Key, g)), metrics), Group.OfViews("", all), "visit_domain_title",
                         g => new { name = g.Key, domainId = Id(v => v.Domain, g.Key) }, metrics, start, max, span);
                 case "visit/district/a":
-                    return Table(Sorted(china.GroupBy(v => v.Province).Select(g => Group.OfVisits(g.Key, g))), Group.OfVisits("", china), "visit_district_title",
+                    return Table(Sorted(china.GroupBy(v => v.Province).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", china), "visit_district_title",
                         g => new { name = g.Key, area = "中国" }, metrics, start, max, span);
                 case "visit/world/a":
-                    return Table(Sorted(range.GroupBy(v => v.Country).Select(g => Group.OfVisits(g.Key, g))), Group.OfVisits("", range), "visit_district_title",
+                    return Table(Sorted(range.GroupBy(v => v.Country).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", range), "visit_district_title",
                         g => new { name = g.Key, countryId = Id(v => v.Country, g.Key) }, metrics, start, max, span);
                 default:
                     throw new ArgumentException("method is not valid");
@@ -348,7 +348,14 @@ namespace Lanravia.BaiduTongjiServer
             return d;
         }
         static IEnumerable<DateTime> Days(DateTime from, DateTime to) { for (var d = from; d <= to; d = d.AddDays(1)) yield return d; }
-        static List<Group> Sorted(IEnumerable<Group> groups) { return groups.OrderByDescending(g => g.Views.Count).ThenBy(g => g.Key, StringComparer.Ordinal).ToList(); }
+        /// <summary>Rows with the most of the first metric asked first (page views when it is no number).</summary>
+        static List<Group> Sorted(IEnumerable<Group> groups, List<string> metrics)
+        {
+            var list = groups.ToList();
+            var total = Group.OfViews("", list.SelectMany(g => g.Views));
+            Func<Group, double> order = g => Metric(metrics.FirstOrDefault() ?? "", g, total) is IConvertible n && !(n is string) ? n.ToDouble(null) : g.Views.Count;
+            return list.OrderByDescending(order).ThenBy(g => g.Key, StringComparer.Ordinal).ToList();
+        }
         static string Host(string url) { return Uri.TryCreate(url, UriKind.Absolute, out var u) ? u.Host : url; }
         static string Fmt(DateTime d) { return d.ToString("yyyy/MM/dd"); }
 
@@ -407,7 +414,7 @@ namespace Lanravia.BaiduTongjiServer
                 case "new_visitor_count": return newVisitors;
                 case "new_visitor_ratio": return Pct(newVisitors, visitors);
                 case "ip_count": return g.Visits.Select(v => v.Ip).Distinct().Count();
-                case "bounce_ratio": return Pct(g.Visits.Count(v => v.Urls.Length == 1), visitCount);
+                case "bounce_ratio": case "session_bounce_ratio": return Pct(g.Visits.Count(v => v.Urls.Length == 1), visitCount);
                 case "avg_visit_time": return visitCount == 0 ? 0 : (int)Math.Round(g.Visits.Sum(v => v.Duration) / (double)visitCount);
                 case "avg_visit_pages": return visitCount == 0 ? 0 : Math.Round(pv / (double)visitCount, 2);
                 case "trans_count": case "trans_ratio": return 0;
@@ -455,7 +462,7 @@ namespace Lanravia.BaiduTongjiServer
             Func<string, IEnumerable<Group>, object> top = (title, groups) => new
             {
                 fields = new[] { title }.Concat(metrics),
-                items = Sorted(groups).Take(10).Select(g => new object[] { g.Key }.Concat(Values(metrics, g, all)))
+                items = Sorted(groups, metrics).Take(10).Select(g => new object[] { g.Key }.Concat(Values(metrics, g, all)))
             };
             Func<bool, object> visitType = isNew =>
             {
