@@ -429,7 +429,7 @@ namespace Lanravia
                  "max_results", "100000",//最大10万条
                  "start_date", startDate.ToString("yyyyMMdd"), //最大 37天
                  "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
-                 "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_pages,average_stay_time"
+                 "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,session_bounce_ratio,avg_visit_pages,average_stay_time"
                );
             var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
             if (httpResult.Key == true)

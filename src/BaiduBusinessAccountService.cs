@@ -468,7 +468,7 @@ namespace Lanravia
                         {"max_results",$"{100000}"},
                         {"start_date",$"{startDate.ToString("yyyyMMdd")}"},
                         {"end_date",$"{endDate.ToString("yyyyMMdd")}"},
-                        {"metrics",$"pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_pages,average_stay_time"},
+                        {"metrics",$"pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,session_bounce_ratio,avg_visit_pages,average_stay_time"},
                         {"method",$"visit/topdomain/a"},
 
                     }
