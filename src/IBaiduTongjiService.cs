@@ -216,7 +216,7 @@ namespace Lanravia
                 int i_pageTitle = GetStringIndex(dataSource.fields, page, titleFields, 0);
                 int i_pagePv_count = GetStringIndex(dataSource.fields, page, "pv_count", 1);
                 // 新增了归因支持
-                i_pagePv_count = GetStringIndex(dataSource.fields, page, "cost_count", 1);
+                i_pagePv_count = GetStringIndex(dataSource.fields, page, "cost_count", i_pagePv_count);
                 int i_pageRatio = GetStringIndex(dataSource.fields, page, "ratio", 2);
 
                 foreach (var model in dataSource.items)
