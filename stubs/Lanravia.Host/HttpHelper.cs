@@ -24,9 +24,21 @@ namespace Lanravia
         /// <summary>Posts a JSON body; Key and Value as for GetWithStatus.</summary>
         public KeyValuePair<bool, string> PostWithStatus(string url, string body) { return Send("POST", url, body ?? "", 0); }
 
+        static string Address()
+        {
+            const string key = "BaiduTongjiAddress";
+            var value = ConfigurationManager.AppSettings[key];
+            var file = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+            // Outside a web application (the tests), once anything has loaded Mono's web configuration (HttpUtility does),
+            // it answers in place of the program's own config file: that file is read itself then.
+            if (value == null && File.Exists(file))
+                value = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = file }, ConfigurationUserLevel.None).AppSettings.Settings[key]?.Value;
+            return Environment.ExpandEnvironmentVariables(value ?? "").TrimEnd('/');
+        }
+
         static string Route(string url)
         {
-            var address = Environment.ExpandEnvironmentVariables(ConfigurationManager.AppSettings["BaiduTongjiAddress"] ?? "").TrimEnd('/');
+            var address = Address();
             return address != "" && Uri.TryCreate(url, UriKind.Absolute, out var uri) && (uri.Host == "baidu.com" || uri.Host.EndsWith(".baidu.com"))
                 ? address + uri.PathAndQuery : url;
         }
