@@ -218,13 +218,14 @@ namespace Lanravia
                 }
                 sb.Append("</div>\n");
 
-                sb.Append("<table class=\"layui-table host-grid-table\"><thead><tr><th style=\"width:20px\"><input type=\"checkbox\" class=\"host-grid-all\" /></th>");
+                sb.Append("<div class=\"host-grid-body\" style=\"overflow-x:auto\"><table class=\"layui-table host-grid-table\" style=\"min-width:").Append(columns.Where(c => !c.Hide).Sum(c => c.Width + 20) + 40)
+                  .Append("px\"><thead><tr><th style=\"width:20px\"><input type=\"checkbox\" class=\"host-grid-all\" /></th>");
                 foreach (var c in columns.Where(c => !c.Hide))
                 {
                     sb.Append("<th data-field=\"").Append(Attr(c.Field)).Append("\" style=\"width:").Append(c.Width).Append("px;text-align:").Append(Attr(c.Align)).Append("\">")
                       .Append(HttpUtility.HtmlEncode(Lang(c.Title, gridTranslate))).Append("</th>");
                 }
-                sb.Append("</tr></thead><tbody></tbody></table>\n");
+                sb.Append("</tr></thead><tbody></tbody></table></div>\n");
                 if (usePager)
                 {
                     sb.Append("<div class=\"host-grid-pager\"></div>\n");
