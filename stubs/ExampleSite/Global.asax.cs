@@ -42,6 +42,8 @@ namespace ExampleSite
         protected void Application_Start(object sender, EventArgs e)
         {
             GlobalConfiguration.Configure(config => RegisterApiRoutes(config));
+            // JSON in and out by property name: the module's [Serializable] models would otherwise go as backing fields
+            GlobalConfiguration.Configuration.Formatters.JsonFormatter.SerializerSettings.ContractResolver = new Newtonsoft.Json.Serialization.DefaultContractResolver();
             RegisterRoutes(RouteTable.Routes);
 
             foreach (var type in ModuleInstances<IPermissionsLogType>())
