@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Web.Mvc;
+using Lanravia.Controllers;
+using Lanravia.Models;
 using Xunit;
 
 namespace Lanravia.Analytics.Tests
@@ -31,6 +34,19 @@ namespace Lanravia.Analytics.Tests
                 }
             }
             Assert.True(BaiduTongjiHelper.isExportBaiduTongjiViews);
+        }
+
+        [Fact]
+        public void PageActionRewritesItsDeletedViewAndNamesViewAndModel()
+        {
+            BaiduTongjiHelper.ExportAllBaiduTongjiViews();
+            File.Delete(ViewFile("TrendAnalysis"));
+
+            var result = Assert.IsType<ViewResult>(new Analytics_ManagerController().BaiduTongjiTrendAnalysis(1));
+
+            Assert.Equal("~/Views/Manager/BaiduTongji/BaiduTongjiTrendAnalysis.cshtml", result.ViewName);
+            Assert.IsType<BaiduTongjiModel>(result.Model);
+            Assert.True(File.Exists(ViewFile("TrendAnalysis")));
         }
     }
 }
