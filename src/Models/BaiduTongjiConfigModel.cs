@@ -319,7 +319,8 @@ namespace Lanravia.Models
                       .Append("data => {")
                       .Append(" if (data.success) {")
                       .Append("that.data = { ...data.content } || {total: 0,offset: 0,pageSum: {},list: []};")
-                      .Append("that.initCharts();")
+                      // The tables are built from the rows Vue renders, so wait for the render first.
+                      .Append("that.$nextTick(() => that.initCharts());")
                       .Append("}else if(data.isNeedLogin){")
                       .Append("window.OpenHtml(data.content,\"90%\",\"90%\");")
                       .Append("}else{")
