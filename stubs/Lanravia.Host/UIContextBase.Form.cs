@@ -104,7 +104,7 @@ namespace Lanravia
             private string SubmitScript()
             {
                 return "postdata(this.action, $(this).serialize(), function (data) {"
-                    + " if (data.success) { Alert(data.showMessage, 3, null, false, 'success', false, false); if (data.content == 'location') { window.location.reload(); } }"
+                    + " if (data.success) { Alert(data.showMessage, 3, null, data.content == 'location', 'success', false, false); }"
                     + " else if (data.isNeedLogin) { window.OpenHtml(data.content, '90%', '90%'); }"
                     + " else { Alert(data.showMessage, 3, data.content, false, 'error', false, false); } },"
                     + " true, true, null, function () { Alert('" + HttpUtility.JavaScriptStringEncode(Lang("网络错误")) + "', 3, null, false, 'error', false, false); });"
@@ -217,7 +217,7 @@ namespace Lanravia
                 if (Control == DoNetControl.SwitchWhiteCheckbox ? ShowTips.Contains('|') : ShowTips != Placeholder && !string.IsNullOrEmpty(ShowTips))
                 {
                     string tip = Control == DoNetControl.SwitchWhiteCheckbox ? Placeholder : ShowTips;
-                    sb.AppendFormat("<div class=\"layui-form-mid layui-word-aux\">{0}</div>", HttpUtility.HtmlEncode(tip));
+                    sb.AppendFormat("<div class=\"layui-word-aux\">{0}</div>", HttpUtility.HtmlEncode(tip));
                 }
                 return sb.ToString();
             }
