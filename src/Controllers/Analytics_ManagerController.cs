@@ -470,7 +470,7 @@ namespace Lanravia.Controllers
             // Scripts required by the generated form are merged into the base required list; on
             // key clash the form's entries take over.
             sb.Append(ScriptHelper.GetScriptPath(SystemUIHelper.GetRequiredScriptList(true).Lanravia_AddRangeOrCover(itemModel.Key)));
-            // Changing the account mode dropdown reloads the page with ?lid=<selected value>,
+            // Changing the account mode radio list reloads the page with ?lid=<checked value>,
             // which feeds the "lid" read above and rebuilds the form for that mode.
             sb.Append(ScriptHelper.GetJqueryScript(ScriptHelper.GetBindScript("#BaiduAccountMode", "change", "loadTips('loading...', null); window.location.href=\"?lid=\"+$(this).find(\"input:checked\").val();", false, 0), ""));
             model.ScriptCss = new HtmlString(sb.ToString());
