@@ -53,18 +53,10 @@ namespace Lanravia
 
     public static class LogHelper
     {
-        private static readonly object Sync = new object();
-        /// <summary>Log file; null (the default) writes to standard error only.</summary>
-        public static string LogFile;
-
+        /// <summary>Writes the message with the time to standard error (the site's log).</summary>
         public static void Write(string message)
         {
-            var line = TimeHelper.FormatTime(TimeHelper.Now) + " " + message;
-            lock (Sync)
-            {
-                if (string.IsNullOrEmpty(LogFile)) Console.Error.WriteLine(line);
-                else { FileHelper.EnsureParentDirectory(LogFile); File.AppendAllText(LogFile, line + Environment.NewLine); }
-            }
+            Console.Error.WriteLine(TimeHelper.FormatTime(TimeHelper.Now) + " " + message);
         }
     }
 

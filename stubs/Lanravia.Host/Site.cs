@@ -1,5 +1,5 @@
 // Stand-in for the absent CMS framework that loads the module: language, scripts, site, admin, permission log, filters and controller bases.
-// The site and the admin come from the host site's Web.config appSettings (WebId, WebName, WebLanguage; AdminID, AdminUserName,
+// The site and the admin come from the host site's Web.config appSettings (WebId, WebLanguage; AdminID, AdminUserName,
 // AdminName, AdminMenus); sign-in is a plain stand-in: the configured admin is the principal of every request.
 using System;
 using System.Collections.Generic;
@@ -147,12 +147,10 @@ namespace Lanravia
                 long language;
                 long.TryParse(HostSettings.Get("WebLanguage", "0"), out language);
                 Language = language;
-                Name = HostSettings.Get("WebName", "");
             }
         }
 
         public long ID { get; }
-        public string Name { get; }
         public bool Exists { get; }
         public long Language { get; }
         // One language only: nothing is translated.
@@ -382,17 +380,14 @@ namespace Lanravia
         public class PublicModel
         {
             public PublicModel(WebInfo w) : this(w, "") { }
+            /// <summary>The page's keywords and description go in no host page: the host views show the title.</summary>
             public PublicModel(WebInfo w, string title, string key = "", string des = "")
             {
                 WebInfo = w;
                 Title = title;
-                Keywords = key;
-                Description = des;
             }
             public WebInfo WebInfo { get; }
             public string Title { get; set; }
-            public string Keywords { get; set; }
-            public string Description { get; set; }
             public System.Web.IHtmlString ScriptCss { get; set; }
 
             /// <summary>URL of a host admin page of this site, e.g. "main" (the admin main page).</summary>

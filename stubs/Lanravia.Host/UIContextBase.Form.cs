@@ -59,7 +59,7 @@ namespace Lanravia
 
             public FormValidator AddFormValidatorItem(Action<FormValidatorItemCreator> op)
             {
-                var creator = new FormValidatorItemCreator(group);
+                var creator = new FormValidatorItemCreator();
                 op(creator);
                 formValidatorArray = formValidatorArray.Concat(creator.Items).ToArray();
                 return this;
@@ -130,21 +130,17 @@ namespace Lanravia
 
         public class FormValidatorItemCreator
         {
-            private readonly string group;
             internal readonly List<FormValidatorItem> Items = new List<FormValidatorItem>();
-
-            public FormValidatorItemCreator(string group) { this.group = group; }
 
             public FormValidatorItem Creat<T>(string title, Expression<Func<T, object>> property, DoNetControl control = DoNetControl.TextBox)
             {
-                var body = property.Body is UnaryExpression ? ((UnaryExpression)property.Body).Operand : property.Body;
-                var member = (PropertyInfo)((MemberExpression)body).Member;
-                return Add(new FormValidatorItem(title, member.Name, control, group) { Property = member });
+                var member = typeof(T).GetProperty(PropertyHelper.GetMemberName(property.Body));
+                return Add(new FormValidatorItem(title, member.Name, control) { Property = member });
             }
 
             public FormValidatorItem Creat(string title, string name, DoNetControl control)
             {
-                return Add(new FormValidatorItem(title, name, control, group));
+                return Add(new FormValidatorItem(title, name, control));
             }
 
             private FormValidatorItem Add(FormValidatorItem item) { Items.Add(item); return item; }
@@ -155,7 +151,6 @@ namespace Lanravia
             public string Title { get; }
             public string Name { get; }
             public DoNetControl Control { get; }
-            public string Group { get; }
             /// <summary>The model property the item edits; null for an item named by a plain string.</summary>
             public PropertyInfo Property { get; internal set; }
             public string DefaultValue { get; private set; } = "";
@@ -163,17 +158,17 @@ namespace Lanravia
             /// <summary>Switch: "on text|off text"; other controls: the help line.</summary>
             public string ShowTips { get; private set; } = "";
             public string Placeholder { get; private set; } = "";
-            public string ErrorTips { get; private set; } = "";
             public InputValidator Validator { get; private set; }
 
-            public FormValidatorItem(string title, string name, DoNetControl control, string group)
+            public FormValidatorItem(string title, string name, DoNetControl control)
             {
-                Title = title; Name = name; Control = control; Group = group;
+                Title = title; Name = name; Control = control;
             }
 
             public FormValidatorItem SetDefaultValue(string v) { DefaultValue = v ?? ""; return this; }
             public FormValidatorItem SetParam(Dictionary<string, string> p) { Param = p; return this; }
-            public FormValidatorItem SetOnShow(string a, string b, string c = "") { ShowTips = a; Placeholder = b; ErrorTips = c; return this; }
+            /// <summary>a: the help line (switch: "on text|off text"); b: the placeholder; c: the error tip, unused (the form shows the validator's message).</summary>
+            public FormValidatorItem SetOnShow(string a, string b, string c = "") { ShowTips = a; Placeholder = b; return this; }
             public FormValidatorItem SetInputValidator(InputValidator v) { Validator = v; return this; }
 
             /// <summary>The current value as form text: the model's property, or the default value when that is empty.</summary>

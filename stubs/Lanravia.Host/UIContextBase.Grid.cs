@@ -138,10 +138,6 @@ namespace Lanravia
                 this.command = command;
             }
 
-            public IReadOnlyList<GridColumn> Columns { get { return columns; } }
-            public IReadOnlyList<GridButton> Buttons { get { return buttons; } }
-            public IReadOnlyList<GridSearch> Searches { get { return searches; } }
-
             public FlexiGrid SetUsePager(bool b) { usePager = b; return this; }
             public FlexiGrid AddGridColumn(GridColumn c) { columns.Add(c); return this; }
             public FlexiGrid AddGridButton(GridButton b) { buttons.Add(b); return this; }
