@@ -1,11 +1,6 @@
 // Stand-in for the absent CMS framework that loads the module: contracts the module implements (jobs, start-up, permission-log types, entities, subscribers).
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
-using System.Data.Entity.ModelConfiguration.Configuration;
-using System.Linq;
-using System.Linq.Expressions;
-using System.Text;
 
 namespace Lanravia
 {

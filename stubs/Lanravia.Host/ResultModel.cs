@@ -1,11 +1,4 @@
 // Stand-in for the absent CMS framework that loads the module: result object of every manager and API call.
-using System;
-using System.Collections.Generic;
-using System.Data.Entity;
-using System.Data.Entity.ModelConfiguration.Configuration;
-using System.Linq;
-using System.Linq.Expressions;
-using System.Text;
 
 namespace Lanravia
 {

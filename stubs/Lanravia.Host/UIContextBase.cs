@@ -1,9 +1,4 @@
 // Stand-in for the absent CMS framework that loads the module: controls and button kinds shared by the grid and form builders.
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Linq.Expressions;
-using System.Text;
 
 namespace Lanravia
 {
