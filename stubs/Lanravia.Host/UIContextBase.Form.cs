@@ -8,7 +8,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
 using System.Web;
-using System.Web.Routing;
 
 namespace Lanravia
 {
@@ -105,7 +104,6 @@ namespace Lanravia
             {
                 return "postdata(this.action, $(this).serialize(), function (data) {"
                     + " if (data.success) { Alert(data.showMessage, 3, null, data.content == 'location', 'success', false, false); }"
-                    + " else if (data.isNeedLogin) { window.OpenHtml(data.content, '90%', '90%'); }"
                     + " else { Alert(data.showMessage, 3, data.content, false, 'error', false, false); } },"
                     + " true, true, null, function () { Alert('" + HttpUtility.JavaScriptStringEncode(Lang("网络错误")) + "', 3, null, false, 'error', false, false); });"
                     + " return false;";
@@ -116,7 +114,7 @@ namespace Lanravia
             {
                 foreach (var item in formValidatorArray.Where(m => m.Validator != null))
                 {
-                    string value = FormRequest.Form(item.Name) ?? item.GetValue(model);
+                    string value = PostHelper.GetValue(item.Name) ?? item.GetValue(model);
                     if (!item.Validator.IsValid(value))
                     {
                         return new ResultModel(command, 0, false).Set(false, 1001, Lang(item.Validator.Message));
@@ -226,12 +224,12 @@ namespace Lanravia
         {
             foreach (var item in items.Where(m => m.Property != null && m.Property.CanWrite))
             {
-                string posted = FormRequest.Form(item.Name);
+                string posted = PostHelper.GetValue(item.Name);
+                object value;
                 if (item.Control == DoNetControl.SwitchWhiteCheckbox)
                 {
-                    posted = posted == null ? "false" : posted.Split(',').Any(x => x == "true" || x == "on" || x == "1") ? "true" : "false";
+                    posted = (posted ?? "").Split(',').Any(x => FormRequest.TryConvert(x, typeof(bool), out value) && (bool)value) ? "true" : "false";
                 }
-                object value;
                 if (posted != null && FormRequest.TryConvert(posted, item.Property.PropertyType, out value))
                 {
                     item.Property.SetValue(model, value);
@@ -255,7 +253,7 @@ namespace Lanravia
         public static T GetEnum<T>(string name, T defaultValue)
         {
             object value;
-            return FormRequest.TryConvert(FormRequest.Form(name), typeof(T), out value) ? (T)value : defaultValue;
+            return FormRequest.TryConvert(GetValue(name), typeof(T), out value) ? (T)value : defaultValue;
         }
     }
 
@@ -264,20 +262,14 @@ namespace Lanravia
         /// <summary>A query-string value read as an enum member (name or number); the default when missing or not a member.</summary>
         public static T GetEnum<T>(string name, T defaultValue)
         {
-            var context = System.Web.HttpContext.Current;
             object value;
-            return context != null && FormRequest.TryConvert(context.Request.QueryString[name], typeof(T), out value) ? (T)value : defaultValue;
+            return FormRequest.TryConvert(GetValue(name), typeof(T), out value) ? (T)value : defaultValue;
         }
     }
 
+    /// <summary>Conversion of posted text and the admin API address, shared by the form and grid builders.</summary>
     internal static class FormRequest
     {
-        public static string Form(string name)
-        {
-            var context = System.Web.HttpContext.Current;
-            return context == null ? null : context.Request.Form[name];
-        }
-
         public static bool TryConvert(string text, Type type, out object value)
         {
             value = null;
@@ -306,25 +298,16 @@ namespace Lanravia
             }
         }
 
-        /// <summary>URL of a Web API action through the site's own HTTP routes, keeping the current webId; "/api/controller/action" when none matches.</summary>
+        /// <summary>URL of an action of the module's admin API (route api/{webId}/{controller}/{action}) for the site of the current request.</summary>
         public static string ApiUrl(string controller, string action)
         {
+            object webId = null;
             var context = System.Web.HttpContext.Current;
-            string webId = null;
             if (context != null)
             {
-                var wrapper = new HttpContextWrapper(context);
-                var routeData = RouteTable.Routes.GetRouteData(wrapper) ?? new RouteData();
-                webId = Convert.ToString(routeData.Values["webId"]) is string s && s.Length > 0 ? s : context.Request.QueryString["webId"];
-                var values = new RouteValueDictionary { { "controller", controller }, { "action", action }, { "httproute", true } };
-                if (!string.IsNullOrEmpty(webId)) values["webId"] = webId;
-                foreach (var route in RouteTable.Routes.Where(r => r.GetType().Name == "HttpWebRoute"))
-                {
-                    var path = route.GetVirtualPath(new RequestContext(wrapper, routeData), values);
-                    if (path != null) return VirtualPathUtility.ToAbsolute("~/" + path.VirtualPath);
-                }
+                try { webId = context.Request.RequestContext.RouteData.Values["webId"]; } catch (Exception) { }
             }
-            return "/api/" + controller + "/" + action + (string.IsNullOrEmpty(webId) ? "" : "?webId=" + HttpUtility.UrlEncode(webId));
+            return Common.GetRootDirectory() + "api/" + (webId ?? WebInfo.ConfiguredId) + "/" + controller + "/" + action;
         }
     }
 }

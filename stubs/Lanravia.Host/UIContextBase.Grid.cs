@@ -1,5 +1,5 @@
 // Stand-in for the absent CMS framework that loads the module: grid builder.
-// ToHtml() gives the grid markup (search fields, table head from the columns, pager, buttons the admin is granted) and the scripts
+// ToHtml() gives the grid markup (search fields, table head from the columns, pager, the buttons the module added) and the scripts
 // it needs; the client script (scripts/host/grid.js of the example site) posts the search fields with page and rp to the module's
 // list call and renders the rows that ToResultJson computed through the column functions.
 using System;
@@ -155,18 +155,6 @@ namespace Lanravia
 
             static string Attr(string s) { return HttpUtility.HtmlAttributeEncode(s ?? ""); }
 
-            /// <summary>URL of an action of the module's admin API for the site of the current request.</summary>
-            static string ApiUrl(string controller, string action)
-            {
-                object webId = null;
-                var context = System.Web.HttpContext.Current;
-                if (context != null)
-                {
-                    try { webId = context.Request.RequestContext.RouteData.Values["webId"]; } catch (Exception) { }
-                }
-                return Common.GetRootDirectory() + "api/" + (webId ?? WebInfo.ConfiguredId) + "/" + controller + "/" + action;
-            }
-
             /// <summary>Key: the scripts the grid needs; Value: the grid markup with its start script.</summary>
             public KeyValuePair<MyDictionary<string, ScriptType>, string> ToHtml()
             {
@@ -208,7 +196,7 @@ namespace Lanravia
                 foreach (var b in buttons)
                 {
                     sb.Append("<button type=\"button\" class=\"layui-btn layui-btn-sm layui-btn-danger ").Append(Attr(b.CssClass.Trim())).Append("\" data-action=\"").Append(Attr(b.Action))
-                      .Append("\" data-url=\"").Append(Attr(ApiUrl(b.Controller, b.Command))).Append("\"");
+                      .Append("\" data-url=\"").Append(Attr(FormRequest.ApiUrl(b.Controller, b.Command))).Append("\"");
                     if (b.Type == GridButtonType.Delete) sb.Append(" data-confirm=\"").Append(Attr(Lang("确定要删除选中的信息吗？", alertTranslate))).Append("\"");
                     sb.Append("><i class=\"layui-icon layui-icon-").Append(Attr(b.Icon)).Append("\"></i> ").Append(HttpUtility.HtmlEncode(Lang(b.Text, buttonTranslate))).Append("</button>");
                 }
@@ -230,7 +218,7 @@ namespace Lanravia
 
                 var options = new
                 {
-                    url = ApiUrl(controller, command),
+                    url = FormRequest.ApiUrl(controller, command),
                     usePager,
                     rp = 20,
                     columns = columns.Where(c => !c.Hide).Select(c => new { field = c.Field, align = c.Align, nowrap = c.NoWrap, tip = c.Tip, css = c.CssClass }),
