@@ -172,6 +172,13 @@ namespace Lanravia
         {
             return CacheHelper.GetOrSet("WebInfo_" + webId, () => new WebInfo(webId, webId == WebInfo.ConfiguredId));
         }
+
+        /// <summary>True when the route value webId names a site that does not exist.</summary>
+        internal static bool IsUnknownSite(object webIdValue)
+        {
+            long webId;
+            return webIdValue != null && long.TryParse(webIdValue.ToString(), out webId) && !GetModelbyCacheId(webId).Check404(false);
+        }
     }
 
     /// <summary>Value of PermissionsAdmin.UserModel.</summary>
@@ -221,6 +228,15 @@ namespace Lanravia
                 return result.Set(true, 0, "");
             }
             return result.Set(false, 403, "没有权限：" + command);
+        }
+
+        /// <summary>Why the command is refused: 401 when no admin is signed in, 403 when checkMenu and the admin is not granted it; null when allowed.</summary>
+        internal static ResultModel Refusal(string command, bool checkMenu)
+        {
+            var principal = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
+            if (principal == null || principal.UserModel == null) return new ResultModel(command).Set(false, 401, "请先登录");
+            var check = checkMenu ? CheckMenus(principal.UserModel, command) : null;
+            return check == null || check.success ? null : check;
         }
     }
 
@@ -274,9 +290,7 @@ namespace Lanravia
     {
         public override void OnActionExecuting(System.Web.Mvc.ActionExecutingContext filterContext)
         {
-            long webId;
-            var value = filterContext.RouteData.Values["webId"];
-            if (value != null && long.TryParse(value.ToString(), out webId) && !WebInfoManager.GetModelbyCacheId(webId).Check404(false))
+            if (WebInfoManager.IsUnknownSite(filterContext.RouteData.Values["webId"]))
             {
                 filterContext.Result = new System.Web.Mvc.HttpNotFoundResult();
             }
@@ -289,9 +303,9 @@ namespace Lanravia
     {
         public override void OnActionExecuting(System.Web.Http.Controllers.HttpActionContext actionContext)
         {
-            long webId;
             object value;
-            if (actionContext.ControllerContext.RouteData.Values.TryGetValue("webId", out value) && value != null && long.TryParse(value.ToString(), out webId) && !WebInfoManager.GetModelbyCacheId(webId).Check404(false))
+            actionContext.ControllerContext.RouteData.Values.TryGetValue("webId", out value);
+            if (WebInfoManager.IsUnknownSite(value))
             {
                 actionContext.Response = actionContext.Request.CreateResponse(HttpStatusCode.NotFound, new ResultModel("NotFound").Set(false, 404, "站点不存在"));
             }
@@ -315,17 +329,7 @@ namespace Lanravia
 
         public override void OnActionExecuting(System.Web.Mvc.ActionExecutingContext filterContext)
         {
-            var principal = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
-            ResultModel denied = null;
-            if (principal == null || principal.UserModel == null)
-            {
-                denied = new ResultModel(command).Set(false, 401, "请先登录");
-            }
-            else if (checkMenu)
-            {
-                var check = AdminHelper.CheckMenus(principal.UserModel, command);
-                if (!check.success) denied = check;
-            }
+            var denied = AdminHelper.Refusal(command, checkMenu);
             if (denied != null)
             {
                 filterContext.HttpContext.Response.StatusCode = denied.code;
@@ -351,17 +355,7 @@ namespace Lanravia
 
         public override void OnActionExecuting(System.Web.Http.Controllers.HttpActionContext actionContext)
         {
-            var principal = AuthorizeIHelper.GetPrincipal<PermissionsAdmin>();
-            ResultModel denied = null;
-            if (principal == null || principal.UserModel == null)
-            {
-                denied = new ResultModel(command).Set(false, 401, "请先登录");
-            }
-            else if (!signInOnly)
-            {
-                var check = AdminHelper.CheckMenus(principal.UserModel, command);
-                if (!check.success) denied = check;
-            }
+            var denied = AdminHelper.Refusal(command, !signInOnly);
             if (denied != null)
             {
                 actionContext.Response = actionContext.Request.CreateResponse((HttpStatusCode)denied.code, denied);
