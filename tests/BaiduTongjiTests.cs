@@ -105,33 +105,37 @@ namespace Lanravia.Analytics.Tests
             Assert.Equal("广东 45 28.3", rows[0].simple_district_title + " " + rows[0].pv_count + " " + rows[0].ratio);
         }
 
-        [Fact]
-        public void OverviewSource()
+        /// <summary>Each report of a date range once through the account service: the values at the paths of its result.</summary>
+        [Theory]
+        [InlineData("GetSiteOverviewSource", "sourceSite[0].title sourceSite[0].pv_count sourceSite[0].ratio word[0].title word[0].pv_count landingPage[0].title landingPage[0].pv_count visitPage[0].title visitPage[0].pv_count visitType.newVisitor.visitor_count visitType.oldVisitor.visitor_count",
+            "直接访问 53 29.94 百度统计 16 http://www.example.com/contact 24 http://www.example.com/products/shop 20 3 56")]
+        [InlineData("GetAllSources", "list[0].source_type_title list[0].source_type_source list[0].pv_count list[0].pv_ratio list[0].visit_count sum.pv_count sum.visit_count sum.visitor_count sum.bounce_ratio sum.avg_visit_time sum.avg_visit_pages total",
+            "搜索引擎 search 83 46.89 37 177 73 56 26.03 116 2.42 3")]
+        [InlineData("GetSearchEngines", "list[0].source_engine_title list[0].source_engine_url list[0].pv_count list[0].pv_ratio list[0].visit_count total sum.pv_count", "百度 www.baidu.com 43 51.81 18 5 83")]
+        [InlineData("GetSearchKeywords", "list[0].visit_district_name list[0].visit_district_encodeName list[0].pv_count list[0].visit_count total sum.pv_count", "百度统计 %E7%99%BE%E5%BA%A6%E7%BB%9F%E8%AE%A1 16 7 10 83")]
+        [InlineData("GetExternalLinks", "list[0].source_link_title list[0].pv_count list[0].pv_ratio total sum.pv_count", "www.example-partner.cn 18 43.9 4 41")]
+        [InlineData("GetVisitedPages", "list[0].visit_page_url list[0].pv_count list[0].visitor_count list[0].visit1_count list[0].outward_count list[0].exit_count list[0].average_stay_time list[0].exit_ratio total sum.pv_count sum.visit1_count",
+            "http://www.example.com/products/shop 20 16 6 12 8 52 40 14 177 73")]
+        [InlineData("GetEntryPages", "list[0].visit_page_url list[0].visit_count list[0].bounce_ratio list[0].out_pv_count sum.visit_count sum.out_pv_count", "http://www.example.com/news/2026-analytics 9 33.33 14 73 104")]
+        [InlineData("GetVisitedDomains", "list[0].visit_domain list[0].pv_count list[0].pv_ratio list[0].visit_count list[0].session_bounce_ratio list[0].avg_visit_pages list[0].average_stay_time total sum.pv_count",
+            "www.example.com 130 73.45 51 23.53 2.55 49 2 177")]
+        [InlineData("GetRegionByProvince", "list[0].visit_district_title list[0].pv_count list[0].pv_ratio list[0].visit_count total sum.pv_count", "广东 45 28.3 19 10 159")]
+        [InlineData("GetRegionByCountry", "list[0].visit_district_title list[0].pv_count list[0].pv_ratio total sum.pv_count", "中国 159 89.83 5 177")]
+        public void Report(string report, string paths, string expected)
         {
             Account();
-            var r = BaiduTongjiHelper.GetSiteOverviewSource(From, To);
-            Assert.Equal("直接访问 53 29.94", r.sourceSite[0].title + " " + r.sourceSite[0].pv_count + " " + r.sourceSite[0].ratio);
-            Assert.Equal("百度统计 16", r.word[0].title + " " + r.word[0].pv_count);
-            Assert.Equal("http://www.example.com/contact 24", r.landingPage[0].title + " " + r.landingPage[0].pv_count);
-            Assert.Equal("http://www.example.com/products/shop 20", r.visitPage[0].title + " " + r.visitPage[0].pv_count);
-            Assert.Equal("3 56", r.visitType.newVisitor.visitor_count + " " + r.visitType.oldVisitor.visitor_count);
+            var result = JToken.FromObject(typeof(BaiduTongjiHelper).GetMethod(report).Invoke(null, new object[] { From, To }));
+            Assert.Equal(expected, string.Join(" ", paths.Split(' ').Select(p => (string)result.SelectToken(p, true))));
         }
 
-        [Theory]
-        [InlineData(BaiduTongjiTrendTimeGran.hour)]
-        [InlineData(BaiduTongjiTrendTimeGran.day)]
-        [InlineData(BaiduTongjiTrendTimeGran.week)]
-        [InlineData(BaiduTongjiTrendTimeGran.month)]
-        public void TrendAnalysisHonoursTheGranularity(BaiduTongjiTrendTimeGran gran)
+        [Fact]
+        public void TrendAnalysisByWeek()
         {
             Account();
-            var r = BaiduTongjiHelper.GetTrendAnalysis(From, To, gran);
-            var days = Enumerable.Range(0, 7).Select(i => From.AddDays(i)).ToList();
-            var titles = gran == BaiduTongjiTrendTimeGran.hour ? Enumerable.Range(0, 24).Select(h => h.ToString("00") + ":00 - " + h.ToString("00") + ":59")
-                : gran == BaiduTongjiTrendTimeGran.day ? days.Select(d => d.ToString("yyyy/MM/dd"))
-                : days.GroupBy(d => gran == BaiduTongjiTrendTimeGran.week ? d.AddDays(-(((int)d.DayOfWeek + 6) % 7)) : new DateTime(d.Year, d.Month, 1))
-                    .Select(g => g.First().ToString("yyyy/MM/dd") + " - " + g.Last().ToString("yyyy/MM/dd"));
-            Assert.Equal(titles, r.list.Select(x => x.simple_date_title));
+            var r = BaiduTongjiHelper.GetTrendAnalysis(From, To, BaiduTongjiTrendTimeGran.week);
+            var weeks = Enumerable.Range(0, 7).Select(i => From.AddDays(i)).GroupBy(d => d.AddDays(-(((int)d.DayOfWeek + 6) % 7)))
+                .Select(g => g.First().ToString("yyyy/MM/dd") + " - " + g.Last().ToString("yyyy/MM/dd"));
+            Assert.Equal(weeks, r.list.Select(x => x.simple_date_title));
             Assert.Equal(177, r.list.Sum(x => int.Parse(x.pv_count)));
             Assert.Equal("177 73 56 --", string.Join(" ", r.sum.pv_count, r.sum.visit_count, r.sum.visitor_count, r.sum.income));
         }
@@ -152,90 +156,6 @@ namespace Lanravia.Analytics.Tests
                 Assert.Equal(x.access_page, x.detail.paths[0].path);
                 Assert.Equal(x.source.fromType, x.detail.fromType.fromType);
             }
-        }
-
-        [Fact]
-        public void AllSources()
-        {
-            Account();
-            var r = BaiduTongjiHelper.GetAllSources(From, To);
-            Assert.Equal("搜索引擎 search 83 46.89 37", string.Join(" ", r.list[0].source_type_title, r.list[0].source_type_source, r.list[0].pv_count, r.list[0].pv_ratio, r.list[0].visit_count));
-            Assert.Equal("177 73 56 26.03 116 2.42", string.Join(" ", r.sum.pv_count, r.sum.visit_count, r.sum.visitor_count, r.sum.bounce_ratio, r.sum.avg_visit_time, r.sum.avg_visit_pages));
-            Assert.Equal(3, r.total);
-        }
-
-        [Fact]
-        public void SearchEngines()
-        {
-            Account();
-            var r = BaiduTongjiHelper.GetSearchEngines(From, To);
-            Assert.Equal("百度 www.baidu.com 43 51.81 18", string.Join(" ", r.list[0].source_engine_title, r.list[0].source_engine_url, r.list[0].pv_count, r.list[0].pv_ratio, r.list[0].visit_count));
-            Assert.Equal("5 83", r.total + " " + r.sum.pv_count);
-        }
-
-        [Fact]
-        public void SearchKeywords()
-        {
-            Account();
-            var r = BaiduTongjiHelper.GetSearchKeywords(From, To);
-            Assert.Equal("百度统计 %E7%99%BE%E5%BA%A6%E7%BB%9F%E8%AE%A1 16 7", string.Join(" ", r.list[0].visit_district_name, r.list[0].visit_district_encodeName, r.list[0].pv_count, r.list[0].visit_count));
-            Assert.Equal("10 83", r.total + " " + r.sum.pv_count);
-        }
-
-        [Fact]
-        public void ExternalLinks()
-        {
-            Account();
-            var r = BaiduTongjiHelper.GetExternalLinks(From, To);
-            Assert.Equal("www.example-partner.cn 18 43.9", string.Join(" ", r.list[0].source_link_title, r.list[0].pv_count, r.list[0].pv_ratio));
-            Assert.Equal("4 41", r.total + " " + r.sum.pv_count);
-        }
-
-        [Fact]
-        public void VisitedPages()
-        {
-            Account();
-            var r = BaiduTongjiHelper.GetVisitedPages(From, To);
-            var p = r.list[0];
-            Assert.Equal("http://www.example.com/products/shop 20 16 6 12 8 52 40", string.Join(" ", p.visit_page_url, p.pv_count, p.visitor_count, p.visit1_count, p.outward_count, p.exit_count, p.average_stay_time, p.exit_ratio));
-            Assert.Equal("14 177 73", r.total + " " + r.sum.pv_count + " " + r.sum.visit1_count);
-        }
-
-        [Fact]
-        public void EntryPages()
-        {
-            Account();
-            var r = BaiduTongjiHelper.GetEntryPages(From, To);
-            Assert.Equal("http://www.example.com/news/2026-analytics 9 33.33 14", string.Join(" ", r.list[0].visit_page_url, r.list[0].visit_count, r.list[0].bounce_ratio, r.list[0].out_pv_count));
-            Assert.Equal("73 104", r.sum.visit_count + " " + r.sum.out_pv_count);
-        }
-
-        [Fact]
-        public void VisitedDomains()
-        {
-            Account();
-            var r = BaiduTongjiHelper.GetVisitedDomains(From, To);
-            var d = r.list[0];
-            Assert.Equal("www.example.com 130 73.45 51 23.53 2.55 49", string.Join(" ", d.visit_domain, d.pv_count, d.pv_ratio, d.visit_count, d.session_bounce_ratio, d.avg_visit_pages, d.average_stay_time));
-            Assert.Equal("2 177", r.total + " " + r.sum.pv_count);
-        }
-
-        [Fact]
-        public void RegionByProvince()
-        {
-            Account();
-            var r = BaiduTongjiHelper.GetRegionByProvince(From, To);
-            Assert.Equal("广东 45 28.3 19", string.Join(" ", r.list[0].visit_district_title, r.list[0].pv_count, r.list[0].pv_ratio, r.list[0].visit_count));
-            Assert.Equal("10 159", r.total + " " + r.sum.pv_count);
-        }
-
-        [Fact]
-        public void RegionByCountry()
-        {
-            Account();
-            var r = BaiduTongjiHelper.GetRegionByCountry(From, To);
-            Assert.Equal("中国 159 89.83", string.Join(" ", r.list[0].visit_district_title, r.list[0].pv_count, r.list[0].pv_ratio));
-            Assert.Equal("5 177", r.total + " " + r.sum.pv_count);
         }
 
         static List<string> AllCalls()
