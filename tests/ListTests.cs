@@ -7,6 +7,7 @@ using System.Text;
 using System.Web;
 using System.Web.Http;
 using Lanravia;
+using Lanravia.BLL;
 using Lanravia.Controllers;
 using Lanravia.DAL;
 using Lanravia.Models;
@@ -159,6 +160,22 @@ namespace Lanravia.Analytics.Tests
             Assert.Equal(0, (long)Post("VisitAnalyticsListList", "IsPage=False&" + filter)["content"]["total"]);
 
             DeleteJob("VisitAnalyticsListDelete", "IsPage=True", ids, id => VisitAnalyticsPageListServices.GetModelbyId(id));
+        }
+
+        /// <summary>The visit log's cells through its column functions: client id encoded, a visit abroad placed by country, duration, a failed status in red, time.</summary>
+        [Fact]
+        public void VisitListCellsThroughColumnFunctions()
+        {
+            var visit = new VisitAnalyticsList { ClientId = "<b>", Country = "中国", Province = "广东", City = "深圳", RenderDuration = 12, HttpCode = 404, AddTime = new DateTime(2020, 5, 6, 7, 8, 9) };
+            var abroad = new VisitAnalyticsList { Country = "美国", Province = "加州", City = "x", HttpCode = 200 };
+            var json = JObject.Parse(JsonHelper.ToJsonString(VisitAnalyticsListManager.GetGrid().ToResultJson(1, 2, new[] { visit, abroad })));
+            var cell = json["rows"][0]["cell"];
+            Assert.Equal("&lt;b&gt;", (string)cell["ClientId"]);
+            Assert.Equal("美国 加州", (string)json["rows"][1]["cell"]["Address"]);
+            Assert.Equal("12ms", (string)cell["RenderDuration"]);
+            Assert.Equal("<span style=\"color:red;\">404</span>", (string)cell["HttpCode"]);
+            Assert.Equal("200", (string)json["rows"][1]["cell"]["HttpCode"]);
+            Assert.Equal("2020-05-06 07:08:09", (string)cell["AddTime"]);
         }
     }
 }
