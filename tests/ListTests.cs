@@ -1,12 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
-using System.Web;
 using System.Web.Http;
-using Lanravia;
 using Lanravia.BLL;
 using Lanravia.Controllers;
 using Lanravia.DAL;
@@ -19,29 +15,16 @@ namespace Lanravia.Analytics.Tests
     /// <summary>The four statistics lists (jobs 9-12) through the example site's routes: page, list call, delete call.</summary>
     public class ListTests
     {
-        /// <summary>The current request as the site receives it: a POST of the form to the URL.</summary>
-        internal static Uri Context(string url, string form)
-        {
-            var request = new HttpRequest("", url, "");
-            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            var bytes = Encoding.UTF8.GetBytes(form);
-            typeof(HttpRequest).GetField("http_method", flags).SetValue(request, "POST");
-            typeof(HttpRequest).GetField("input_stream", flags).SetValue(request, new MemoryStream(bytes, 0, bytes.Length, false, true));
-            request.ContentType = "application/x-www-form-urlencoded";
-            request.ContentEncoding = Encoding.UTF8;
-            System.Web.HttpContext.Current = new System.Web.HttpContext(request, new HttpResponse(new StringWriter()));
-            return request.Url;
-        }
-
         /// <summary>Posts the form to the admin API as the site does: its Web API route and pipeline, the request in HttpContext.Current.</summary>
-        internal static JObject Post(string action, string form, long webId = 1)
+        static JObject Post(string action, string form, long webId = 1)
         {
-            var url = Context("http://127.0.0.1/api/" + webId + "/Analytics_ApiManager/" + action, form);
+            var path = "/api/" + webId + "/Analytics_ApiManager/" + action;
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new WorkerRequest(path, "", form));
             var config = new HttpConfiguration();
             ExampleSite.MvcApplication.RegisterApiRoutes(config);
             using (var client = new HttpClient(new HttpServer(config)))
             {
-                var response = client.PostAsync(url, new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
+                var response = client.PostAsync("http://127.0.0.1" + path, new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
                 var json = JObject.Parse(response.Content.ReadAsStringAsync().Result);
                 json["status"] = (int)response.StatusCode;
                 return json;
@@ -73,7 +56,7 @@ namespace Lanravia.Analytics.Tests
         /// <summary>The list page renders the grid fetching from the list call, with the delete button; site 2 answers 404.</summary>
         static void PageJob(Func<Analytics_ManagerController, long, System.Web.Mvc.ActionResult> page, string list, string delete)
         {
-            Context("http://127.0.0.1/Manager/1/Analytics_Manager/" + list, "");
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new WorkerRequest("/Manager/1/Analytics_Manager/" + list));
             var controller = new Analytics_ManagerController();
             var view = Assert.IsType<System.Web.Mvc.ViewResult>(page(controller, 1));
             var html = ((ManagerDefaultController.ListModel)view.Model).Content.ToHtmlString();

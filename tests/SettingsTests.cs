@@ -1,8 +1,5 @@
 using System;
-using System.IO;
-using System.Text;
 using System.Web;
-using System.Web.Hosting;
 using Lanravia.Controllers;
 using Lanravia.Models;
 using Xunit;
@@ -25,7 +22,7 @@ namespace Lanravia.Analytics.Tests
         /// <summary>Posts the form (name=value&amp;...) to the save call.</summary>
         static ResultModel Save(string form)
         {
-            System.Web.HttpContext.Current = new System.Web.HttpContext(new FormWorkerRequest("/api/1/Analytics_ApiManager/VisitAnalyticsConfig", "", form));
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new WorkerRequest("/api/1/Analytics_ApiManager/VisitAnalyticsConfig", "", form));
             return new Analytics_ApiManagerController().VisitAnalyticsConfig(1);
         }
 
@@ -76,7 +73,7 @@ namespace Lanravia.Analytics.Tests
         public void PageShowsTheChosenModesFieldsFilledFromTheSavedRow()
         {
             Save(Mode(1) + "&AccessToken=tok1&SiteID=21&SaveDays=7&EnableLogPages=true");
-            System.Web.HttpContext.Current = new System.Web.HttpContext(new FormWorkerRequest("/Manager/1/Analytics_Manager/VisitAnalyticsConfig", "lid=2", null));
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new WorkerRequest("/Manager/1/Analytics_Manager/VisitAnalyticsConfig", "lid=2", null));
             var view = (System.Web.Mvc.ViewResult)new Analytics_ManagerController().VisitAnalyticsConfig(1);
             var html = ((ManagerDefaultController.AddModel)view.Model).FormItemList.ToHtmlString();
             Assert.Contains("name=\"Username\" value=\"\"", html);
@@ -88,22 +85,5 @@ namespace Lanravia.Analytics.Tests
             Assert.DoesNotContain("name=\"AppId\"", html);
             Assert.Contains("onsubmit=\"postdata(", html);
         }
-    }
-
-    /// <summary>A request as the web server hands it over: path, query string and, for a post, an url-encoded form body.</summary>
-    class FormWorkerRequest : SimpleWorkerRequest
-    {
-        readonly byte[] body;
-        public FormWorkerRequest(string page, string query, string form)
-            : base("/", Path.GetTempPath(), page.TrimStart('/'), query, new StringWriter())
-        { body = form == null ? null : Encoding.UTF8.GetBytes(form); }
-        public override string GetHttpVerbName() { return body == null ? "GET" : "POST"; }
-        public override string GetKnownRequestHeader(int index)
-        {
-            return body == null ? base.GetKnownRequestHeader(index) : index == HeaderContentType ? "application/x-www-form-urlencoded; charset=utf-8"
-                : index == HeaderContentLength ? body.Length.ToString() : base.GetKnownRequestHeader(index);
-        }
-        public override byte[] GetPreloadedEntityBody() { return body; }
-        public override bool IsEntireEntityBodyIsPreloaded() { return true; }
     }
 }

@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Text;
+using System.Web.Hosting;
 using Lanravia.BLL;
 using Lanravia.DAL;
 using Lanravia.Models;
@@ -41,5 +44,25 @@ namespace Lanravia.Analytics.Tests
                 ? VisitAnalyticsApiListManager.Insert(new VisitAnalyticsApiList { ClientIP = ip, ClientId = clientId, PageUrl = pageUrl })
                 : VisitAnalyticsPageListManager.Insert(new VisitAnalyticsPageList { ClientIP = ip, ClientId = clientId, PageUrl = pageUrl }));
         }
+    }
+
+    /// <summary>A request as the web server hands it to ASP.NET: path, query string, a body (then a POST of that content type),
+    /// User-Agent, X-Forwarded-For and the remote address 127.0.0.1.</summary>
+    class WorkerRequest : SimpleWorkerRequest
+    {
+        readonly string type, ua, xff; readonly byte[] body;
+        public WorkerRequest(string page, string query = "", string body = null, string type = "application/x-www-form-urlencoded; charset=utf-8", string ua = null, string xff = null)
+            : base("/", Path.GetTempPath(), page.TrimStart('/'), query, new StringWriter())
+        { this.body = body == null ? null : Encoding.UTF8.GetBytes(body); this.type = type; this.ua = ua; this.xff = xff; }
+        public override string GetHttpVerbName() { return body == null ? "GET" : "POST"; }
+        public override string GetRemoteAddress() { return "127.0.0.1"; }
+        public override string GetKnownRequestHeader(int index)
+        {
+            return index == HeaderUserAgent ? ua : body == null ? base.GetKnownRequestHeader(index)
+                : index == HeaderContentType ? type : index == HeaderContentLength ? body.Length.ToString() : base.GetKnownRequestHeader(index);
+        }
+        public override string[][] GetUnknownRequestHeaders() { return xff == null ? null : new[] { new[] { "X-Forwarded-For", xff } }; }
+        public override byte[] GetPreloadedEntityBody() { return body; }
+        public override bool IsEntireEntityBodyIsPreloaded() { return true; }
     }
 }
