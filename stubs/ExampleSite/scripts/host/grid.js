@@ -1,8 +1,6 @@
 // Host grid client script (stand-in for the CMS's): posts the search fields with page and rp to the grid's list call,
 // renders the rows it answers (content: page, total, rows of { id, cell }), pages, and runs the grid's buttons.
 (function (window, $) {
-    var grids = {};
-
     function fields(grid, extra) {
         var data = {};
         $.each(grid.el.find(".host-grid-search").serializeArray(), function (i, f) {
@@ -57,7 +55,7 @@
         }, true, false, null, function (res) { window.Alert(res.showMessage || grid.o.texts.error, 3, null, false, "error", false, false); });
     }
 
-    // Client actions of the grid's buttons.
+    // Client actions of the grid's buttons (data-action).
     var actions = {
         // Posts the checked ids (id=1,2,3) with the search fields (which pick the table) to the button's call, then reloads.
         Delete: function (grid, button) {
@@ -73,10 +71,8 @@
     };
 
     window.hostGrid = {
-        actions: actions,
         init: function (id, options) {
             var grid = { el: $("#" + id), o: options, page: 1, rp: options.rp, total: 0 };
-            grids[id] = grid;
             grid.el.find(".host-grid-search").on("submit", function () { load(grid, 1); return false; });
             grid.el.find(".host-grid-all").on("change", function () { grid.el.find(".host-grid-row").prop("checked", this.checked); });
             grid.el.find(".host-grid-buttons button").on("click", function () {
@@ -84,8 +80,6 @@
                 if (action) { action(grid, $(this)); }
             });
             load(grid, 1);
-            return grid;
-        },
-        reload: function (id) { load(grids[id], grids[id].page); }
+        }
     };
 })(window, jQuery);
