@@ -31,11 +31,10 @@ namespace ExampleSite
             config.Routes.MapHttpRoute("ManagerApi", "api/{webId}/{controller}/{action}", null, new { webId = @"\d+" });
         }
 
-        /// <summary>MVC routes of the admin pages: /Manager/{webId}/{controller}/{action}; the site root opens the admin main page; the sample page at /Sample/{name}.</summary>
+        /// <summary>MVC routes of the admin pages: /Manager/{webId}/{controller}/{action}; the sample page at /Sample/{name}.</summary>
         public static void RegisterRoutes(RouteCollection routes)
         {
             routes.MapRoute("Manager", "Manager/{webId}/{controller}/{action}", new { controller = "Home", action = "Main" }, new { webId = @"\d+" });
-            routes.MapRoute("Default", "", new { controller = "Home", action = "Index" });
             routes.MapRoute("Sample", "Sample/{name}", new { controller = "Sample", action = "Index", name = "" });
         }
 

@@ -10,11 +10,6 @@ namespace ExampleSite.Controllers
 {
     public class HomeController : Controller
     {
-        public ActionResult Index()
-        {
-            return Redirect("~/Manager/" + WebInfo.ConfiguredId + "/Home/Main");
-        }
-
         /// <summary>Admin main page: a menu of the module's admin pages (its GET actions) and a frame showing the chosen one.</summary>
         [HttpGet]
         [PageAdminValidate("Main", true, false)]
@@ -39,7 +34,7 @@ namespace ExampleSite.Controllers
         [PageAdminValidate("SubmitJob", true, false)]
         public ActionResult RunJob(long webId, string name, string json)
         {
-            var job = MvcApplication.ModuleInstances<IMySubmitJob>().FirstOrDefault(j => j.GetType().Name == name || j.GetType().FullName == name);
+            var job = MvcApplication.ModuleInstances<IMySubmitJob>().FirstOrDefault(j => j.GetType().Name == name);
             if (job == null)
             {
                 return HttpNotFound("no job named " + name);
