@@ -2,7 +2,7 @@
 // Serves only what BaiduAccountService and BaiduBusinessAccountService call: the two token refreshes, getSiteList and
 // getData for both account kinds, and the report methods they ask for, each computed from visits.csv (visit days are
 // relative to the day the server starts) for the site, dates and metrics asked. accounts.json holds the sites and the
-// credentials of one account of each kind. Listens on 127.0.0.1 at the port given as first argument or in BAIDU_PORT.
+// credentials of one account of each kind. Listens on 127.0.0.1 at the port given as first argument.
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -60,11 +60,9 @@ namespace Lanravia.BaiduTongjiServer
     {
         public static void Main(string[] args)
         {
-            var port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("BAIDU_PORT");
-            if (string.IsNullOrWhiteSpace(port)) { Console.Error.WriteLine("usage: BaiduTongjiServer.exe <port> (or BAIDU_PORT)"); Environment.Exit(2); }
-            var server = new TongjiServer(AppDomain.CurrentDomain.BaseDirectory);
-            server.Start(int.Parse(port));
-            Console.WriteLine("Baidu Tongji stand-in listening on http://127.0.0.1:" + port + "/");
+            if (args.Length < 1) { Console.Error.WriteLine("usage: BaiduTongjiServer.exe <port>"); Environment.Exit(2); }
+            new TongjiServer(AppDomain.CurrentDomain.BaseDirectory).Start(int.Parse(args[0]));
+            Console.WriteLine("Baidu Tongji stand-in listening on http://127.0.0.1:" + args[0] + "/");
             Thread.Sleep(Timeout.Infinite);
         }
     }
@@ -135,8 +133,6 @@ namespace Lanravia.BaiduTongjiServer
                 }
             }) { IsBackground = true }.Start();
         }
-
-        public void Stop() { listener?.Close(); }
 
         void Serve(HttpListenerContext context)
         {
@@ -218,11 +214,7 @@ namespace Lanravia.BaiduTongjiServer
             int n = Serial(Get(q, "refresh_token"), (string)a["refresh_token"], secret, "acc", "refresh");
             if (n < 0) return new { error = "expired_token", error_description = "refresh token has been used or is invalid" };
             status = 200;
-            return new
-            {
-                expires_in = 2592000, refresh_token = Issue(secret, "acc", "refresh", n + 1), access_token = Issue(secret, "acc", "access", n + 1),
-                session_secret = "", session_key = "", scope = "basic"
-            };
+            return new { expires_in = 2592000, refresh_token = Issue(secret, "acc", "refresh", n + 1), access_token = Issue(secret, "acc", "access", n + 1) };
         }
 
         object BusinessRefresh(Dictionary<string, string> q)
@@ -233,16 +225,10 @@ namespace Lanravia.BaiduTongjiServer
                 return new { code = 401, message = "appId, secretKey or userId is not valid", data = (object)null };
             int n = Serial(Get(q, "refreshToken"), (string)b["refreshToken"], secret, "biz", "refresh");
             if (n < 0) return new { code = 402, message = "refreshToken is not valid", data = (object)null };
-            var now = DateTime.Now;
             return new
             {
                 code = 0, message = "success",
-                data = new
-                {
-                    accessToken = Issue(secret, "biz", "access", n + 1), refreshToken = Issue(secret, "biz", "refresh", n + 1),
-                    expiresTime = now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss"), refreshExpiresTime = now.AddDays(365).ToString("yyyy-MM-dd HH:mm:ss"),
-                    expiresIn = 2592000, refreshExpiresIn = 31536000, userId = (int)b["userId"], openId = "open-" + (string)b["userId"]
-                }
+                data = new { accessToken = Issue(secret, "biz", "access", n + 1), refreshToken = Issue(secret, "biz", "refresh", n + 1), expiresIn = 2592000 }
             };
         }
 
@@ -250,25 +236,25 @@ namespace Lanravia.BaiduTongjiServer
         {
             var b = accounts["business"];
             JObject request;
-            try { request = JObject.Parse(body); } catch { return BusinessError(8000, "request body is not JSON"); }
+            try { request = JObject.Parse(body); } catch { return BusinessError("request body is not JSON"); }
             var header = request["header"] as JObject;
             if ((string)header?["userName"] != (string)b["userName"]
                 || Serial((string)header?["accessToken"], (string)b["accessToken"], (string)b["secretKey"], "biz", "access") < 0)
-                return BusinessError(8206, "userName or accessToken is not valid");
+                return BusinessError("userName or accessToken is not valid");
             object data;
             if (!getData) data = new { list = Sites() };
             else
             {
                 var q = (request["body"] as JObject)?.Properties().ToDictionary(p => p.Name, p => (string)p.Value) ?? new Dictionary<string, string>();
                 try { data = new { result = Report(q) }; }
-                catch (ArgumentException e) { return BusinessError(8100, e.Message); }
+                catch (ArgumentException e) { return BusinessError(e.Message); }
             }
-            return new { header = new { status = 0, desc = "success", err_msg = "", failures = new object[0] }, body = new { data = new[] { data } } };
+            return new { header = new { status = 0, err_msg = "" }, body = new { data = new[] { data } } };
         }
 
-        static object BusinessError(int code, string message)
+        static object BusinessError(string message)
         {
-            return new { header = new { status = 3, desc = "failure", err_msg = message, failures = new[] { new { code, message } } } };
+            return new { header = new { status = 3, err_msg = message } };
         }
         #endregion
 
@@ -290,57 +276,54 @@ namespace Lanravia.BaiduTongjiServer
             DateTime from = Day(Get(q, "start_date"), "start_date"), to = Day(Get(q, "end_date"), "end_date");
             if (to < from) throw new ArgumentException("end_date is before start_date");
             var range = ofSite.Where(v => v.Time.Date >= from && v.Time.Date <= to).ToList();
-            var span = new[] { from.ToString("yyyy/MM/dd") + " - " + to.ToString("yyyy/MM/dd") };
             var china = range.Where(v => v.Country == "中国").ToList();
+            var views = range.SelectMany(v => v.Views).ToList();
+            // A list report of the visits in list grouped by key, or of all page views grouped by key.
+            Func<List<Visit>, Func<Visit, string>, string, Func<Group, object>, object> visitTable = (list, key, title, dimension) =>
+                Table(Sorted(ByVisits(list, key), metrics), Group.OfVisits("", list), title, dimension, metrics, start, max);
+            Func<Func<View, string>, string, Func<Group, object>, object> viewTable = (key, title, dimension) =>
+                Table(Sorted(ByViews(views, key), metrics), Group.OfViews("", views), title, dimension, metrics, start, max);
             switch (method)
             {
                 case "overview/getTimeTrendRpt":
-                    return Simple(Days(from, to).Select(d => Group.OfVisits(d.ToString("yyyy/MM/dd"), range.Where(v => v.Time.Date == d))).ToList(), Group.OfVisits("", range), "simple_date_title", metrics, span);
+                    return Simple(Trend(range, from, to, "day"), Group.OfVisits("", range), "simple_date_title", metrics);
                 case "overview/getDistrictRpt":
-                    return Simple(Sorted(china.GroupBy(v => v.Province).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", china), "simple_district_title", metrics, span);
+                    return Simple(Sorted(ByVisits(china, v => v.Province), metrics), Group.OfVisits("", china), "simple_district_title", metrics);
                 case "overview/getCommonTrackRpt":
                     return CommonTrack(range, metrics);
                 case "trend/time/a":
-                    return Table(Trend(range, from, to, Get(q, "gran")), Group.OfVisits("", range), "simple_date_title", g => g.Key, metrics, start, max, span);
+                    return Table(Trend(range, from, to, Get(q, "gran")), Group.OfVisits("", range), "simple_date_title", g => g.Key, metrics, start, max);
                 case "source/all/a":
-                    return Table(Sorted(range.GroupBy(v => v.Source).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", range), "source_type_title",
-                        g => new { name = SourceNames[g.Key], source = g.Key }, metrics, start, max, span);
+                    return visitTable(range, v => v.Source, "source_type_title", g => new { name = SourceNames[g.Key], source = g.Key });
                 case "source/engine/a":
-                    var searched = range.Where(v => v.Source == "search").ToList();
-                    return Table(Sorted(searched.GroupBy(v => v.Engine).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", searched), "source_engine_title", g =>
+                    return visitTable(range.Where(v => v.Source == "search").ToList(), v => v.Engine, "source_engine_title", g =>
                     {
                         var e = Engines.First(x => x[0] == g.Key);
                         return new { name = e[0], source = e[1], url = e[2], engineId = Array.IndexOf(Engines, e) + 1 };
-                    }, metrics, start, max, span);
+                    });
                 case "source/searchword/a":
-                    var worded = range.Where(v => v.Word != "").ToList();
-                    return Table(Sorted(worded.GroupBy(v => v.Word).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", worded), "source_searchword_title",
-                        g => new { name = g.Key, gbkName = Gbk(g.Key), encodeName = Uri.EscapeDataString(g.Key), keywordId = Id(v => v.Word, g.Key) }, metrics, start, max, span);
+                    return visitTable(range.Where(v => v.Word != "").ToList(), v => v.Word, "source_searchword_title",
+                        g => new { name = g.Key, gbkName = Gbk(g.Key), encodeName = Uri.EscapeDataString(g.Key), keywordId = Id(v => v.Word, g.Key) });
                 case "source/link/a":
-                    var linked = range.Where(v => v.Source == "link").ToList();
-                    return Table(Sorted(linked.GroupBy(v => Host(v.Referrer)).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", linked), "source_link_title",
-                        g => new { name = g.Key, domainId = Id(v => v.Source == "link" ? Host(v.Referrer) : "", g.Key) }, metrics, start, max, span);
+                    return visitTable(range.Where(v => v.Source == "link").ToList(), v => Host(v.Referrer), "source_link_title",
+                        g => new { name = g.Key, domainId = Id(v => v.Source == "link" ? Host(v.Referrer) : "", g.Key) });
                 case "visit/toppage/a":
-                    var views = range.SelectMany(v => v.Views).ToList();
-                    return Table(Sorted(views.GroupBy(x => x.Url).Select(g => Group.OfViews(g.Key, g)), metrics), Group.OfViews("", views), "visit_page_title",
-                        g => new { name = g.Key, pageId = Id(null, g.Key) }, metrics, start, max, span);
+                    return viewTable(x => x.Url, "visit_page_title", g => new { name = g.Key, pageId = Id(null, g.Key) });
                 case "visit/landingpage/a":
-                    return Table(Sorted(range.GroupBy(v => v.Urls[0]).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", range), "visit_page_title",
-                        g => new { name = g.Key, pageId = Id(null, g.Key) }, metrics, start, max, span);
+                    return visitTable(range, v => v.Urls[0], "visit_page_title", g => new { name = g.Key, pageId = Id(null, g.Key) });
                 case "visit/topdomain/a":
-                    var all = range.SelectMany(v => v.Views).ToList();
-                    return Table(Sorted(all.GroupBy(x => Host(x.Url)).Select(g => Group.OfViews(g.Key, g)), metrics), Group.OfViews("", all), "visit_domain_title",
-                        g => new { name = g.Key, domainId = Id(v => v.Domain, g.Key) }, metrics, start, max, span);
+                    return viewTable(x => Host(x.Url), "visit_domain_title", g => new { name = g.Key, domainId = Id(v => v.Domain, g.Key) });
                 case "visit/district/a":
-                    return Table(Sorted(china.GroupBy(v => v.Province).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", china), "visit_district_title",
-                        g => new { name = g.Key, area = "中国" }, metrics, start, max, span);
+                    return visitTable(china, v => v.Province, "visit_district_title", g => new { name = g.Key, area = "中国" });
                 case "visit/world/a":
-                    return Table(Sorted(range.GroupBy(v => v.Country).Select(g => Group.OfVisits(g.Key, g)), metrics), Group.OfVisits("", range), "visit_district_title",
-                        g => new { name = g.Key, countryId = Id(v => v.Country, g.Key) }, metrics, start, max, span);
+                    return visitTable(range, v => v.Country, "visit_district_title", g => new { name = g.Key, countryId = Id(v => v.Country, g.Key) });
                 default:
                     throw new ArgumentException("method is not valid");
             }
         }
+
+        static IEnumerable<Group> ByVisits(IEnumerable<Visit> visits, Func<Visit, string> key) { return visits.GroupBy(key).Select(g => Group.OfVisits(g.Key, g)); }
+        static IEnumerable<Group> ByViews(IEnumerable<View> views, Func<View, string> key) { return views.GroupBy(key).Select(g => Group.OfViews(g.Key, g)); }
 
         static DateTime Day(string text, string name)
         {
@@ -430,14 +413,14 @@ namespace Lanravia.BaiduTongjiServer
 
         static List<object> Values(List<string> metrics, Group g, Group total) { return metrics.Select(m => Metric(m, g, total)).ToList(); }
 
-        /// <summary>The list-report shape: fields (dimension first), items [dimensions, values], pageSum and sum.</summary>
-        static object Table(List<Group> rows, Group total, string title, Func<Group, object> dimension, List<string> metrics, int start, int max, string[] span)
+        /// <summary>The list-report shape: total, offset, fields (dimension first), items [dimensions, values], pageSum and sum.</summary>
+        static object Table(List<Group> rows, Group total, string title, Func<Group, object> dimension, List<string> metrics, int start, int max)
         {
             var page = rows.Skip(start).Take(max).ToList();
             var pageTotal = new Group { Visits = page.SelectMany(g => g.Visits).Distinct().ToList(), Views = page.SelectMany(g => g.Views).Distinct().ToList() };
             return new
             {
-                timeSpan = span, total = rows.Count, offset = start,
+                total = rows.Count, offset = start,
                 fields = new[] { title }.Concat(metrics),
                 items = new object[] { page.Select(g => new[] { dimension(g) }), page.Select(g => Values(metrics, g, total)) },
                 pageSum = new[] { Values(metrics, pageTotal, total) },
@@ -445,12 +428,11 @@ namespace Lanravia.BaiduTongjiServer
             };
         }
 
-        static object Simple(List<Group> rows, Group total, string title, List<string> metrics, string[] span)
+        static object Simple(List<Group> rows, Group total, string title, List<string> metrics)
         {
             metrics = metrics.Where(m => m != title).ToList();
             return new
             {
-                timeSpan = span,
                 fields = new[] { title }.Concat(metrics),
                 items = new object[] { rows.Select(g => new[] { g.Key }), rows.Select(g => Values(metrics, g, total)) }
             };
@@ -477,10 +459,10 @@ namespace Lanravia.BaiduTongjiServer
             };
             return new
             {
-                sourceSite = top("simple_link_title", range.GroupBy(v => v.Source == "through" ? SourceNames["through"] : Host(v.Referrer)).Select(g => Group.OfVisits(g.Key, g))),
-                word = top("simple_searchword_title", range.Where(v => v.Word != "").GroupBy(v => v.Word).Select(g => Group.OfVisits(g.Key, g))),
-                landingPage = top("simple_landingpage_title", range.GroupBy(v => v.Urls[0]).Select(g => Group.OfVisits(g.Key, g))),
-                visitPage = top("simple_visitpage_title", range.SelectMany(v => v.Views).GroupBy(x => x.Url).Select(g => Group.OfViews(g.Key, g))),
+                sourceSite = top("simple_link_title", ByVisits(range, v => v.Source == "through" ? SourceNames["through"] : Host(v.Referrer))),
+                word = top("simple_searchword_title", ByVisits(range.Where(v => v.Word != ""), v => v.Word)),
+                landingPage = top("simple_landingpage_title", ByVisits(range, v => v.Urls[0])),
+                visitPage = top("simple_visitpage_title", ByViews(range.SelectMany(v => v.Views), x => x.Url)),
                 visitType = new { newVisitor = visitType(true), oldVisitor = visitType(false) }
             };
         }
@@ -504,7 +486,6 @@ namespace Lanravia.BaiduTongjiServer
                     case "source": return from(v);
                     case "access_page": return v.Urls[0];
                     case "searchword": return v.Word;
-                    case "is_ad": return 0;
                     case "visitorId": return v.Visitor;
                     case "ip": return v.Ip;
                     case "visit_time": return v.Duration;
@@ -527,8 +508,7 @@ namespace Lanravia.BaiduTongjiServer
                         paths = v.Views.Select(x => new[] { v.Time.AddSeconds(v.Stays.Take(x.Index).Sum()).ToString("HH:mm:ss"), v.Stays[x.Index] + "", x.Url })
                     } } }),
                     page.Select(v => metrics.Select(m => cell(v, m)))
-                },
-                notice = ""
+                }
             };
         }
         #endregion
