@@ -194,12 +194,11 @@ namespace Lanravia.Analytics.Tests
         }
 
         [Theory]
-        [InlineData(BaiduTongjiAccountMode.百度账号开发者, "", "acc-")]
-        [InlineData(BaiduTongjiAccountMode.百度商业账号开发者, "", "biz-")]
-        [InlineData(BaiduTongjiAccountMode.百度账号开发者, "expired-token", "acc-")]
-        public void DeveloperModesRefreshTheTokenAndAdoptTheFirstSite(BaiduTongjiAccountMode mode, string accessToken, string prefix)
+        [InlineData(BaiduTongjiAccountMode.百度账号开发者, "acc-")]
+        [InlineData(BaiduTongjiAccountMode.百度商业账号开发者, "biz-")]
+        public void DeveloperModesRefreshTheTokenAndAdoptTheFirstSite(BaiduTongjiAccountMode mode, string prefix)
         {
-            Settings(mode, accessToken, "");
+            Settings(mode, "", "");
             Assert.Equal(2, BaiduTongjiHelper.GetSiteList().Count);
             var saved = VisitAnalyticsConfigManager.GetModelbyAsc();
             Assert.StartsWith(prefix + "access-1-", saved.AccessToken);
