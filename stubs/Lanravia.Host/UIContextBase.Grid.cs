@@ -103,14 +103,14 @@ namespace Lanravia
     }
 
     /// <summary>What a grid's list call answers as its content.</summary>
-    public class GridResult
+    internal class GridResult
     {
         public int page { get; set; }
         public long total { get; set; }
         public List<GridRow> rows { get; set; }
     }
 
-    public class GridRow
+    internal class GridRow
     {
         public object id { get; set; }
         /// <summary>Cell values by column field.</summary>

@@ -11,8 +11,4 @@ namespace Lanravia
     public enum GridButtonType { Custom, Delete }
 
     public enum FormValidType { NonNull, NotConvertErrorInt }
-
-    public abstract partial class UIContextBase
-    {
-    }
 }
