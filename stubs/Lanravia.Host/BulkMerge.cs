@@ -49,9 +49,8 @@ public static class DbContextExtensions
     /// <summary>Property names of `m => new { m.A, B = m.B }` or `m => m.A`.</summary>
     private static List<string> Members<T>(Expression<Func<T, object>> columns)
     {
-        var body = columns.Body is UnaryExpression ? ((UnaryExpression)columns.Body).Operand : columns.Body;
-        var created = body as NewExpression;
-        if (created == null) return new List<string> { PropertyHelper.GetMemberName(body) };
+        var created = columns.Body as NewExpression;
+        if (created == null) return new List<string> { PropertyHelper.GetMemberName(columns.Body) };
         return created.Arguments.Select(PropertyHelper.GetMemberName).ToList();
     }
 

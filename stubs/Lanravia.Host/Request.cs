@@ -2,7 +2,6 @@
 // PostHelper reads the posted form fields of the current request, or, when the body is JSON, the fields of that JSON object.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
@@ -56,12 +55,7 @@ namespace Lanravia
             {
                 try
                 {
-                    var stream = request.InputStream;
-                    var position = stream.CanSeek ? stream.Position : 0;
-                    if (stream.CanSeek) stream.Position = 0;
-                    var text = new StreamReader(stream, request.ContentEncoding ?? Encoding.UTF8).ReadToEnd();
-                    if (stream.CanSeek) stream.Position = position;
-                    body = JToken.Parse(text) as JObject;
+                    body = JToken.Parse(GetPostBodyString(context, request.ContentEncoding ?? Encoding.UTF8)) as JObject;
                 }
                 catch (Exception)
                 {

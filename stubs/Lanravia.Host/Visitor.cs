@@ -108,12 +108,15 @@ namespace Lanravia
             return ToDictionary(context.Request.Form);
         }
 
-        /// <summary>The whole request body, read from its start, in the given encoding.</summary>
+        /// <summary>The whole request body, read from its start, in the given encoding (the stream is left where it was).</summary>
         public static string GetPostBodyString(System.Web.HttpContext context, Encoding encoding)
         {
             var stream = context.Request.InputStream;
+            var position = stream.CanSeek ? stream.Position : 0;
             if (stream.CanSeek) stream.Position = 0;
-            return new System.IO.StreamReader(stream, encoding).ReadToEnd();
+            var text = new System.IO.StreamReader(stream, encoding).ReadToEnd();
+            if (stream.CanSeek) stream.Position = position;
+            return text;
         }
 
         internal static MyDictionary<string, object> ToDictionary(System.Collections.Specialized.NameValueCollection values)
