@@ -13,7 +13,7 @@ ROOT=$(cd "$(dirname "$0")/.." && pwd)
 SITE="$ROOT/stubs/ExampleSite"
 export SITE_PORT=${SITE_PORT:-8080}
 export BAIDU_PORT=${BAIDU_PORT:-$((SITE_PORT + 1))}
-RUN="${TMPDIR:-/tmp}/lanravia-site-$SITE_PORT"
+RUN="/tmp/lanravia-site-$SITE_PORT"
 URL="http://127.0.0.1:$SITE_PORT"
 mkdir -p "$RUN"
 # an earlier copy still running on this port is stopped first (it stops what it started)
@@ -71,16 +71,13 @@ trap cleanup EXIT
 trap 'exit 130' INT
 trap 'exit 143' TERM
 
-# the Baidu Tongji replacement server, when present, listens on BAIDU_PORT
-if [ -x "$ROOT/stubs/BaiduTongjiServer/start.sh" ]; then
-  "$ROOT/stubs/BaiduTongjiServer/start.sh" > "$RUN/baidu.log" 2>&1 &
-  echo $! > "$RUN/baidu.pid"
-fi
+# the Baidu Tongji replacement server listens on BAIDU_PORT
+"$ROOT/stubs/BaiduTongjiServer/start.sh" > "$RUN/baidu.log" 2>&1 &
+echo $! > "$RUN/baidu.pid"
 
 fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=unix:"$RUN/fastcgi.sock" /printlog=false > "$RUN/fastcgi.log" 2>&1 &
 echo $! > "$RUN/fastcgi.pid"
 for _ in $(seq 1 100); do [ -S "$RUN/fastcgi.sock" ] && break; sleep 0.1; done
-chmod 666 "$RUN/fastcgi.sock" 2>/dev/null || true
 
 nginx -p "$RUN" -c "$RUN/nginx.conf" > "$RUN/nginx.log" 2>&1 &
 echo $! > "$RUN/nginx.pid"
