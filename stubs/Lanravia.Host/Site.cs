@@ -136,7 +136,7 @@ namespace Lanravia
     public class WebInfo
     {
         /// <summary>ID of the one site configured in Web.config (appSetting WebId).</summary>
-        public static long ConfiguredId { get { long id; return long.TryParse(HostSettings.Get("WebId", "1"), out id) ? id : 1; } }
+        internal static long ConfiguredId { get { long id; return long.TryParse(HostSettings.Get("WebId", "1"), out id) ? id : 1; } }
 
         internal WebInfo(long id, bool exists)
         {
