@@ -13,10 +13,10 @@ namespace Lanravia
 {
     public class InputValidator
     {
-        public FormValidType Type { get; }
-        public string Min { get; }
-        public string Max { get; }
-        public string Message { get; }
+        internal FormValidType Type { get; }
+        internal string Min { get; }
+        internal string Max { get; }
+        internal string Message { get; }
 
         public InputValidator(FormValidType type, string min, string max, string message)
         {
@@ -24,7 +24,7 @@ namespace Lanravia
         }
 
         /// <summary>NonNull: text length within [Min, Max]; NotConvertErrorInt: a whole number within [Min, Max].</summary>
-        public bool IsValid(string value)
+        internal bool IsValid(string value)
         {
             value = (value ?? "").Trim();
             decimal min = decimal.Parse(Min, CultureInfo.InvariantCulture), max = decimal.Parse(Max, CultureInfo.InvariantCulture);
@@ -52,7 +52,7 @@ namespace Lanravia
             private long language;
             private bool translate;
 
-            public FormValidator(string title, string command) { this.title = title; this.command = command; }
+            internal FormValidator(string title, string command) { this.title = title; this.command = command; }
 
             public FormValidator SetGroup(string group) { this.group = group; return this; }
 
@@ -146,19 +146,19 @@ namespace Lanravia
 
         public class FormValidatorItem
         {
-            public string Title { get; }
-            public string Name { get; }
-            public DoNetControl Control { get; }
+            internal string Title { get; }
+            internal string Name { get; }
+            internal DoNetControl Control { get; }
             /// <summary>The model property the item edits; null for an item named by a plain string.</summary>
-            public PropertyInfo Property { get; internal set; }
-            public string DefaultValue { get; private set; } = "";
-            public Dictionary<string, string> Param { get; private set; } = new Dictionary<string, string>();
+            internal PropertyInfo Property { get; set; }
+            internal string DefaultValue { get; private set; } = "";
+            internal Dictionary<string, string> Param { get; private set; } = new Dictionary<string, string>();
             /// <summary>Switch: "on text|off text"; other controls: the help line.</summary>
-            public string ShowTips { get; private set; } = "";
-            public string Placeholder { get; private set; } = "";
-            public InputValidator Validator { get; private set; }
+            internal string ShowTips { get; private set; } = "";
+            internal string Placeholder { get; private set; } = "";
+            internal InputValidator Validator { get; private set; }
 
-            public FormValidatorItem(string title, string name, DoNetControl control)
+            internal FormValidatorItem(string title, string name, DoNetControl control)
             {
                 Title = title; Name = name; Control = control;
             }
@@ -170,7 +170,7 @@ namespace Lanravia
             public FormValidatorItem SetInputValidator(InputValidator v) { Validator = v; return this; }
 
             /// <summary>The current value as form text: the model's property, or the default value when that is empty.</summary>
-            public string GetValue(object model)
+            internal string GetValue(object model)
             {
                 object v = Property != null && model != null && Property.DeclaringType.IsInstanceOfType(model) ? Property.GetValue(model) : null;
                 string s = v is bool ? ((bool)v ? "true" : "false") : Convert.ToString(v, CultureInfo.InvariantCulture);

@@ -19,7 +19,7 @@ namespace Lanravia
 
         public static GridServiceFun Creat<T>(Func<T, object> fun) { return new GridServiceFun(row => fun((T)row)); }
 
-        public object Invoke(object row) { return fun(row); }
+        internal object Invoke(object row) { return fun(row); }
     }
 
     public class GridColumn
@@ -33,15 +33,15 @@ namespace Lanravia
             Title = title; Field = field; Fun = fun; Hide = b1; Align = align; Width = width; NoWrap = b2; Tip = b3; CssClass = s;
         }
 
-        public string Title { get; }
-        public string Field { get; }
-        public GridServiceFun Fun { get; }
-        public bool Hide { get; }
-        public string Align { get; }
-        public int Width { get; }
-        public bool NoWrap { get; }
-        public bool Tip { get; }
-        public string CssClass { get; }
+        internal string Title { get; }
+        internal string Field { get; }
+        internal GridServiceFun Fun { get; }
+        internal bool Hide { get; }
+        internal string Align { get; }
+        internal int Width { get; }
+        internal bool NoWrap { get; }
+        internal bool Tip { get; }
+        internal string CssClass { get; }
     }
 
     public class GridButton
@@ -57,13 +57,13 @@ namespace Lanravia
             Controller = controller; Type = type; Action = action; Text = text; Command = command; Icon = icon; CssClass = s;
         }
 
-        public string Controller { get; }
-        public GridButtonType Type { get; }
-        public string Action { get; }
-        public string Text { get; }
-        public string Command { get; }
-        public string Icon { get; }
-        public string CssClass { get; }
+        internal string Controller { get; }
+        internal GridButtonType Type { get; }
+        internal string Action { get; }
+        internal string Text { get; }
+        internal string Command { get; }
+        internal string Icon { get; }
+        internal string CssClass { get; }
     }
 
     public class GridSearch
@@ -92,14 +92,14 @@ namespace Lanravia
             return dic;
         }
 
-        public DoNetControl Control { get; }
-        public bool AllowEmpty { get; }
-        public string Name { get; }
-        public string Title { get; }
-        public string DefaultValue { get; }
-        public int Width { get; }
-        public Dictionary<string, string> List { get; }
-        public string Placeholder { get; }
+        internal DoNetControl Control { get; }
+        internal bool AllowEmpty { get; }
+        internal string Name { get; }
+        internal string Title { get; }
+        internal string DefaultValue { get; }
+        internal int Width { get; }
+        internal Dictionary<string, string> List { get; }
+        internal string Placeholder { get; }
     }
 
     /// <summary>What a grid's list call answers as its content.</summary>
