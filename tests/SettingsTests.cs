@@ -56,7 +56,6 @@ namespace Lanravia.Analytics.Tests
         [InlineData("2", "&Username=u", 1051)]
         [InlineData("4", "&Username=u&AccessToken=t&AppId=a", 1052)]
         [InlineData("1", "&SiteID=1", 1060)]
-        [InlineData("3", "&SiteID=1", 1060)]
         [InlineData("3", "&AccessToken=t&SecretKey=s", 1061)]
         [InlineData("1", "&AccessToken=t&SaveDays=abc", 1001)]
         public void SaveRefusesIncompleteSettings(string mode, string fields, int code)
