@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace Lanravia
 {
-    // ---------- contracts implemented / inherited by the module ----------
     public interface IGlobalRegister
     {
         void Application_Start(object sender, EventArgs e);

@@ -1,4 +1,5 @@
-// Stand-in for the absent CMS framework that loads the module: collections, time, task, log, cache, file, string, enum and JSON helpers.
+// Stand-in for the absent CMS framework that loads the module: collection, time, task, log, cache, file, string, number, encoding, enum,
+// JSON, expression and property helpers.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

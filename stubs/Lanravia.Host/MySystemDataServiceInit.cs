@@ -3,7 +3,7 @@ using System.Data.Entity.ModelConfiguration.Configuration;
 
 namespace Lanravia
 {
-    // ---------- EF6 fluent-API extensions (static class name as used at the call site) ----------
+    // Static class name as used at the call site.
     public static class MySystemDataServiceInit
     {
         /// <summary>Unicode concerns text columns only: a non-text column's configuration is passed on as it is.</summary>

@@ -2,7 +2,6 @@
 
 namespace Lanravia
 {
-    // ---------- result object ----------
     /// <summary>Outcome of a manager or API call: which command, whether it succeeded, a numeric code, a message and any content.</summary>
     public class ResultModel
     {
