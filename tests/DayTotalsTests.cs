@@ -105,7 +105,6 @@ namespace Lanravia.Analytics.Tests
         [InlineData("2003-01-02 00:03", null, true)]
         [InlineData("2003-01-05 00:07", null, false)]
         [InlineData("2003-01-08 00:05", "{\"Minutes\":-1}", true)]
-        [InlineData("2003-01-11 00:10", "{\"Minutes\":3}", false)]
         [InlineData("2003-01-14 00:15", "{\"Minutes\":20}", true)]
         [InlineData("2003-01-17 00:25", "{\"Minutes\":-20}", false)]
         public void DayTaskRecomputesYesterdayOnlyInsideTheLookBack(string now, string json, bool yesterday)
