@@ -81,7 +81,6 @@ namespace Lanravia.BaiduTongjiServer
 
         readonly JObject accounts;
         readonly List<Visit> visits = new List<Visit>();
-        HttpListener listener;
 
         public TongjiServer(string dataFolder)
         {
@@ -120,7 +119,7 @@ namespace Lanravia.BaiduTongjiServer
 
         public void Start(int port)
         {
-            listener = new HttpListener();
+            var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             new Thread(() =>

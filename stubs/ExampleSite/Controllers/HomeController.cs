@@ -1,5 +1,4 @@
 // Example host site: the admin main page (menu + frame), the job screen action and the permission-log list of the CMS.
-using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
