@@ -36,9 +36,10 @@ namespace Lanravia.Analytics.Tests
             return result["content"]["rows"].Select(r => (string)r["cell"][field]).ToArray();
         }
 
-        /// <summary>Deletes the ids; then again (now missing): each time one log entry of the outcome; no ids: code 10000.</summary>
+        /// <summary>Deletes the ids; then again (now missing): each time one log entry of the outcome, of a registered log type; no ids: code 10000.</summary>
         static void DeleteJob(string action, string form, long[] ids, Func<long, object> find)
         {
+            ExampleSite.MvcApplication.RegisterPermissionsLogTypes();
             var idText = string.Join(",", ids);
             var done = Post(action, form + "&id=" + idText);
             Assert.True((bool)done["success"], (string)done["showMessage"]);
@@ -46,7 +47,9 @@ namespace Lanravia.Analytics.Tests
             Assert.All(ids, id => Assert.Null(find(id)));
             var again = Post(action, form + "&id=" + idText);
             Assert.False((bool)again["success"]);
-            var log = PermissionsLogManager.Entries.Where(e => e.Action.Contains("[ID:[" + idText + "]]")).Select(e => e.Action).ToList();
+            var entries = PermissionsLogManager.Entries.Where(e => e.Action.Contains("[ID:[" + idText + "]]")).ToList();
+            Assert.All(entries, e => Assert.NotEqual("", e.LogTypeName));
+            var log = entries.Select(e => e.Action).ToList();
             Assert.Equal(2, log.Count);
             Assert.StartsWith("成功", log[0]);
             Assert.Contains("失败", log[1]);

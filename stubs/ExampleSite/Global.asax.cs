@@ -38,6 +38,15 @@ namespace ExampleSite
             routes.MapRoute("Sample", "Sample/{name}", new { controller = "Sample", action = "Index", name = "" });
         }
 
+        /// <summary>The module's permission-log types join the host's list of types.</summary>
+        public static void RegisterPermissionsLogTypes()
+        {
+            foreach (var type in ModuleInstances<IPermissionsLogType>())
+            {
+                PermissionsLogManager.RegistType(type.RegistTo());
+            }
+        }
+
         protected void Application_Start(object sender, EventArgs e)
         {
             GlobalConfiguration.Configure(config => RegisterApiRoutes(config));
@@ -45,10 +54,7 @@ namespace ExampleSite
             GlobalConfiguration.Configuration.Formatters.JsonFormatter.SerializerSettings.ContractResolver = new Newtonsoft.Json.Serialization.DefaultContractResolver();
             RegisterRoutes(RouteTable.Routes);
 
-            foreach (var type in ModuleInstances<IPermissionsLogType>())
-            {
-                PermissionsLogManager.RegistType(type.RegistTo());
-            }
+            RegisterPermissionsLogTypes();
             foreach (var register in ModuleInstances<IGlobalRegister>())
             {
                 registers.Add(register);
