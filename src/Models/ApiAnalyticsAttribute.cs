@@ -19,10 +19,11 @@ namespace Lanravia.Models
     public class ApiAnalyticsAttribute : ApiValidateAttribute
     {
         /// <summary>
-        /// Built in OnActionExecuting and saved in OnActionExecuted. It stays null when logging is
-        /// off or there is no request.
+        /// Key of the request property that carries the record from OnActionExecuting to
+        /// OnActionExecuted. The filter instance is shared by concurrent calls, so the record is
+        /// kept with its own request; it is missing when logging is off or there is no request.
         /// </summary>
-        VisitAnalyticsApiList visitAnalytics;
+        const string VisitAnalyticsKey = "Lanravia.ApiAnalytics.VisitAnalytics";
         public ApiAnalyticsAttribute():base()
         {
         }
@@ -65,7 +66,7 @@ namespace Lanravia.Models
 
                         // ClientId is cut to 100 characters. RenderDuration -1 marks "not measured
                         // yet", and the location fields start empty.
-                        visitAnalytics = new VisitAnalyticsApiList()
+                        filterContext.Request.Properties[VisitAnalyticsKey] = new VisitAnalyticsApiList()
                         {
                             AddTime = TimeHelper.Now,
                             ClientId = Dict.GetStringValue("client_id", "").Lanravia_SubStringPading(100),
@@ -102,6 +103,7 @@ namespace Lanravia.Models
             // Base handling runs first; logging happens afterwards.
             base.OnActionExecuted(actionExecutedContext);
 
+            var visitAnalytics = actionExecutedContext.Request.Properties.TryGetValue(VisitAnalyticsKey, out var stored) ? stored as VisitAnalyticsApiList : null;
             if (VisitAnalyticsConfigManager.GetConfigByCache().EnableLogApis)
             {
                 if (visitAnalytics != null)
@@ -128,7 +130,7 @@ namespace Lanravia.Models
                 }
             }
             // Cleared every time, including when logging is off.
-            visitAnalytics = null;
+            actionExecutedContext.Request.Properties.Remove(VisitAnalyticsKey);
         }
     }
 }

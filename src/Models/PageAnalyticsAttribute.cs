@@ -17,7 +17,11 @@ namespace Lanravia.Models
     /// </summary>
     public class PageAnalyticsAttribute : PageValidateAttribute
     {
-        VisitAnalyticsPageList visitAnalytics;
+        /// <summary>
+        /// Key of the request item that carries the record from OnActionExecuting to
+        /// OnResultExecuted: the filter instance is shared by concurrent requests.
+        /// </summary>
+        const string VisitAnalyticsKey = "Lanravia.PageAnalytics.VisitAnalytics";
         public PageAnalyticsAttribute() : base()
         {
         }
@@ -44,7 +48,7 @@ namespace Lanravia.Models
 
                         // Url is cut to 10000 characters and UserAgent to 2000. RenderDuration -1
                         // means not measured yet.
-                        visitAnalytics = new VisitAnalyticsPageList()
+                        filterContext.HttpContext.Items[VisitAnalyticsKey] = new VisitAnalyticsPageList()
                         {
                             AddTime = TimeHelper.Now,
                             ClientId = clientId,
@@ -77,6 +81,7 @@ namespace Lanravia.Models
         public override void OnResultExecuted(ResultExecutedContext context)
         {
             base.OnResultExecuted(context);
+            var visitAnalytics = context.HttpContext.Items[VisitAnalyticsKey] as VisitAnalyticsPageList;
             // Runs after the result has executed, so the duration includes view rendering.
             // Redirect results are not recorded.
             if (VisitAnalyticsConfigManager.GetConfigByCache().EnableLogPages && visitAnalytics != null &&context.Result.GetType() != typeof(RedirectResult))
