@@ -50,6 +50,10 @@ namespace Lanravia.Analytics.Tests
             var row = Assert.Single(DailyRows(api, day));
             Assert.Equal(new long[] { 3, 2, 2, 1, 1, 1 },
                 new[] { row.PageViews, row.IPViews, row.ClientIdViews, row.YesterdayPageViews, row.YesterdayIPViews, row.YesterdayClientIdViews });
+            // a range starting at a time of day lists that day's stored row
+            var listed = api ? VisitAnalyticsApiDayManager.GetAllListByDay(day.AddHours(12), day.AddDays(1)).Cast<VisitAnalyticsDay>()
+                             : VisitAnalyticsPageDayManager.GetAllListByDay(day.AddHours(12), day.AddDays(1)).Cast<VisitAnalyticsDay>();
+            Assert.Equal(3, Assert.Single(listed).PageViews);
         }
 
         [Theory, InlineData(false), InlineData(true)]

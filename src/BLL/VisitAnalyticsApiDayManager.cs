@@ -222,7 +222,7 @@ namespace Lanravia.BLL
         /// <returns></returns>
         public static IList<VisitAnalyticsApiDay> GetAllListByDay(DateTime minDay, DateTime maxDay)
         {
-            var list = GetAllList(0, m => m.AnalyticsDay >= minDay && m.AnalyticsDay < maxDay,m => m.AnalyticsDay) ?? new List<VisitAnalyticsApiDay>();
+            var list = GetAllList(0, m => m.AnalyticsDay >= minDay.Date && m.AnalyticsDay < maxDay,m => m.AnalyticsDay) ?? new List<VisitAnalyticsApiDay>();
            
             var newList = new List<VisitAnalyticsApiDay>();
             var insertList = new List<DateTime>();

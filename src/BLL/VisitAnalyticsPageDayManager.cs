@@ -248,7 +248,7 @@ namespace Lanravia.BLL
 		{
 			// maxDay is exclusive. The result has one entry per calendar day from minDay's date up
 			// to, but not including, maxDay.
-			IList<VisitAnalyticsPageDay> dblist = GetAllList(0, m => m.AnalyticsDay >= minDay && m.AnalyticsDay < maxDay, m => m.AnalyticsDay) ?? new List<VisitAnalyticsPageDay>();
+			IList<VisitAnalyticsPageDay> dblist = GetAllList(0, m => m.AnalyticsDay >= minDay.Date && m.AnalyticsDay < maxDay, m => m.AnalyticsDay) ?? new List<VisitAnalyticsPageDay>();
 
 			var list = new List<VisitAnalyticsPageDay>();
 			var insertList = new List<DateTime>();
