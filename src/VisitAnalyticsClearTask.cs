@@ -43,7 +43,7 @@ namespace Lanravia
             }
             catch (Exception e)
             {
-                return new KeyValuePair<bool, string>(true, e.Message);
+                return new KeyValuePair<bool, string>(false, e.Message);
             }
         }
     }

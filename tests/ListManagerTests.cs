@@ -69,6 +69,9 @@ namespace Lanravia.Analytics.Tests
             var result = Visits.At(new DateTime(1991, 3, 10, 12, 0, 0), () => new VisitAnalyticsClearTask().Execute());
             Assert.Equal(new System.Collections.Generic.KeyValuePair<bool, string>(true, "成功清理[1991-03-07]前3条数据[2条页面数据,1条API数据]"), result);
             Assert.Equal(1, VisitAnalyticsApiListManager.GetCount(m => m.AddTime == cut));
+
+            Visits.Settings(saveDays: 999999); // a cut-off before year 1 fails, and the job says so
+            Assert.False(Visits.At(new DateTime(1991, 3, 10, 12, 0, 0), () => new VisitAnalyticsClearTask().Execute()).Key);
         }
     }
 }
