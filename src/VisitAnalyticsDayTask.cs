@@ -50,7 +50,7 @@ namespace Lanravia
                         // Positive values above 6 are treated as a look-back and negated. Any
                         // value above -6 becomes -6. For example, 10 becomes -10, 3 becomes -6, 6
                         // becomes -6, and -20 stays -20.
-                        var mi = ex.Minutes == null ? Minutes : ex.Minutes.Value;
+                        var mi = ex?.Minutes == null ? Minutes : ex.Minutes.Value;
                         if (mi > 6)
                         {
                             mi = 0 - mi;
@@ -106,7 +106,7 @@ namespace Lanravia
                         var now = TimeHelper.Now.Date;
                         // Applies the same clamping as the page branch: the look-back is at least
                         // six minutes.
-                        var mi = ex.Minutes == null ? Minutes : ex.Minutes.Value;
+                        var mi = ex?.Minutes == null ? Minutes : ex.Minutes.Value;
                         if (mi > 6)
                         {
                             mi = 0 - mi;
