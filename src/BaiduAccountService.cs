@@ -93,8 +93,9 @@ namespace Lanravia
                 if (!string.IsNullOrWhiteSpace(_apiKey + _secretKey + _refreshToken))
                 {
                     // The refresh request carries the refresh token and the secret key in the
-                    // query string. This is a GET, so those values appear in the request URL.
-                    var result = "http://openapi.baidu.com/oauth/2.0/token?grant_type=refresh_token&refresh_token=" + _refreshToken + "&client_id=" + _apiKey + "&client_secret=" + _secretKey;
+                    // query string. This is a GET, so those values appear in the request URL, which
+                    // HTTPS keeps from anyone on the path.
+                    var result = "https://openapi.baidu.com/oauth/2.0/token?grant_type=refresh_token&refresh_token=" + _refreshToken + "&client_id=" + _apiKey + "&client_secret=" + _secretKey;
                     var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
                     // Key is the success flag returned by GetWithStatus. On failure nothing is
                     // changed, and the current access token, possibly empty or expired, is
