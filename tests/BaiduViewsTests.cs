@@ -48,5 +48,14 @@ namespace Lanravia.Analytics.Tests
             Assert.IsType<BaiduTongjiModel>(result.Model);
             Assert.True(File.Exists(ViewFile("TrendAnalysis")));
         }
+
+        [Fact]
+        public void ReportTableClosesItsHeaderBodyAndSumRows()
+        {
+            var html = new BaiduTongjiConfigModel().AddRows("t", "t1", "data.list", new System.Collections.Generic.List<BaiduTongjiDataTableModel> {
+                new BaiduTongjiDataTableModel { Title = "a", Field = "a", Value = "item.a" } }).ToString();
+            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(html, "<tr[ >]").Count);
+            Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(html, "</tr>").Count);
+        }
     }
 }
