@@ -121,10 +121,9 @@ namespace Lanravia.Models
                     visitAnalytics.RenderDuration = (long)TimeHelper.DateDiffMilliseconds(TimeHelper.Now, visitAnalytics.AddTime);
                     // Saved on a background task so the response is not held up by the database
                     // insert.
-                    var model = visitAnalytics;
                     TaskHelper.Run(() =>
                     {
-                        BLL.VisitAnalyticsApiListManager.Insert(model);
+                        BLL.VisitAnalyticsApiListManager.Insert(visitAnalytics);
 
                     });
                 }

@@ -97,10 +97,9 @@ namespace Lanravia.Models
                 }
                 visitAnalytics.RenderDuration = (long)TimeHelper.DateDiffMilliseconds(TimeHelper.Now, visitAnalytics.AddTime);
                 // Inserted on a background task so the page response is not delayed.
-                var model = visitAnalytics;
                 TaskHelper.Run(() =>
                 {
-                    BLL.VisitAnalyticsPageListManager.Insert(model);
+                    BLL.VisitAnalyticsPageListManager.Insert(visitAnalytics);
 
                 });
             }
