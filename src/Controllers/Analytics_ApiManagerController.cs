@@ -596,7 +596,7 @@ namespace Lanravia.Controllers
 
                     // On success, content is set to the string "2000" for the client; on failure
                     // it is left as the manager returned it.
-                    apiResult.content = 2000.ToString();
+                    apiResult.content = "2000";
                 }
                 else
                 {
@@ -612,7 +612,7 @@ namespace Lanravia.Controllers
                 {//成功 
                     PermissionsLogManager.Insert(PermissionsLogType.VisitAnalyticsApiDayLogType.VisitAnalyticsApiDayList, principal.UserModel.ID, principal.UserModel.UserName, principal.UserModel.Name, "成功" + action);
 
-                    apiResult.content = 2000.ToString();
+                    apiResult.content = "2000";
                 }
                 else
                 {
@@ -771,7 +771,7 @@ namespace Lanravia.Controllers
                 {//成功 
                     PermissionsLogManager.Insert(PermissionsLogType.VisitAnalyticsPageDayHourGroupLogType.VisitAnalyticsPageDayHourGroupList, principal.UserModel.ID, principal.UserModel.UserName, principal.UserModel.Name, "成功" + action);
 
-                    apiResult.content = 2000.ToString();
+                    apiResult.content = "2000";
                 }
                 else
                 {
@@ -787,7 +787,7 @@ namespace Lanravia.Controllers
                 {//成功 
                     PermissionsLogManager.Insert(PermissionsLogType.VisitAnalyticsApiDayHourGroupLogType.VisitAnalyticsApiDayHourGroupList, principal.UserModel.ID, principal.UserModel.UserName, principal.UserModel.Name, "成功" + action);
 
-                    apiResult.content = 2000.ToString();
+                    apiResult.content = "2000";
                 }
                 else
                 {
@@ -935,7 +935,7 @@ namespace Lanravia.Controllers
                 {//成功 
                     PermissionsLogManager.Insert(PermissionsLogType.VisitAnalyticsPageDayProvinceGroupLogType.VisitAnalyticsPageDayProvinceGroupList, principal.UserModel.ID, principal.UserModel.UserName, principal.UserModel.Name, "成功" + action);
 
-                    apiResult.content = 2000.ToString();
+                    apiResult.content = "2000";
                 }
                 else
                 {
@@ -951,7 +951,7 @@ namespace Lanravia.Controllers
                 {//成功 
                     PermissionsLogManager.Insert(PermissionsLogType.VisitAnalyticsApiDayProvinceGroupLogType.VisitAnalyticsApiDayProvinceGroupList, principal.UserModel.ID, principal.UserModel.UserName, principal.UserModel.Name, "成功" + action);
 
-                    apiResult.content = 2000.ToString();
+                    apiResult.content = "2000";
                 }
                 else
                 {
@@ -1190,7 +1190,7 @@ namespace Lanravia.Controllers
                 {//成功 
                     PermissionsLogManager.Insert(PermissionsLogType.VisitAnalyticsPageListLogType.VisitAnalyticsPageListList, principal.UserModel.ID, principal.UserModel.UserName, principal.UserModel.Name, "成功" + action);
 
-                    apiResult.content = 2000.ToString();
+                    apiResult.content = "2000";
                 }
                 else
                 {
@@ -1207,7 +1207,7 @@ namespace Lanravia.Controllers
                 {//成功 
                     PermissionsLogManager.Insert(PermissionsLogType.VisitAnalyticsApiListLogType.VisitAnalyticsApiListList, principal.UserModel.ID, principal.UserModel.UserName, principal.UserModel.Name, "成功" + action);
 
-                    apiResult.content = 2000.ToString();
+                    apiResult.content = "2000";
                 }
                 else
                 {

@@ -134,8 +134,7 @@ namespace Lanravia.Controllers
             // The title string is passed to the model. The two empty strings are left as they are
             // in all statistics pages.
             var model = new BaiduTongjiModel(webInfo, "站点列表", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             // The view name is relative to Views/Manager and uses "/" separators; GetEmbeddedView
             // adds the .cshtml extension.
             return GetEmbeddedView("BaiduTongji/BaiduTongjiSiteList", model);
@@ -160,8 +159,7 @@ namespace Lanravia.Controllers
 
 
             var model = new BaiduTongjiModel(webInfo, "趋势分析数据", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiTrendAnalysis", model);
         }
 
@@ -184,8 +182,7 @@ namespace Lanravia.Controllers
 
 
             var model = new BaiduTongjiModel(webInfo, "网站概况来源数据", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiOverviewSource", model);
         }
 
@@ -207,8 +204,7 @@ namespace Lanravia.Controllers
             }
 
             var model = new BaiduTongjiModel(webInfo, "实时访客", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiRealTimeVisitors", model);
         }
 
@@ -230,8 +226,7 @@ namespace Lanravia.Controllers
             }
 
             var model = new BaiduTongjiModel(webInfo, "全部来源", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiAllSources", model);
         }
 
@@ -252,8 +247,7 @@ namespace Lanravia.Controllers
             }
 
             var model = new BaiduTongjiModel(webInfo, "搜索引擎", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiSearchEngines", model);
         }
 
@@ -275,8 +269,7 @@ namespace Lanravia.Controllers
             }
 
             var model = new BaiduTongjiModel(webInfo, "搜索词", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiSearchKeywords", model);
         }
 
@@ -298,8 +291,7 @@ namespace Lanravia.Controllers
             }
 
             var model = new BaiduTongjiModel(webInfo, "外部链接", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiExternalLinks", model);
         }
 
@@ -322,8 +314,7 @@ namespace Lanravia.Controllers
             }
 
             var model = new BaiduTongjiModel(webInfo, "受访页面", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiVisitedPages", model);
         }
 
@@ -345,8 +336,7 @@ namespace Lanravia.Controllers
             }
 
             var model = new BaiduTongjiModel(webInfo, "入口页面", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiEntryPages", model);
         }
 
@@ -369,8 +359,7 @@ namespace Lanravia.Controllers
 
 
             var model = new BaiduTongjiModel(webInfo, "受访域名", "", "");
-            StringBuilder sb = SetPageScripts(model);
-            model.ScriptCss = new HtmlString(sb.ToString());
+            model.ScriptCss = new HtmlString(SetPageScripts(model).ToString());
             return GetEmbeddedView("BaiduTongji/BaiduTongjiVisitedDomains", model);
         }
 
