@@ -20,8 +20,8 @@ namespace Lanravia
                 // on the 10th keeps records from the 10th of the month before. SaveDays 0 purges
                 // everything before today.
                 var minDate = TimeHelper.Now.Date;
-                int sds = VisitAnalyticsConfigManager.GetConfigByCache().SaveDays;
-                minDate = minDate.AddDays(0 - sds);
+                int saveDays = VisitAnalyticsConfigManager.GetConfigByCache().SaveDays;
+                minDate = minDate.AddDays(0 - saveDays);
 
                 if (VisitAnalyticsConfigManager.GetConfigByCache().BaiduAccountMode != Enum.BaiduTongjiAccountMode.未设置)
                 {
@@ -30,14 +30,14 @@ namespace Lanravia
                     BaiduTongjiHelper.GetAccessToken();
                 }
 
-                var count1 = VisitAnalyticsPageListManager.Clear(minDate);
-                var count2 = VisitAnalyticsApiListManager.Clear(minDate);
+                var pageCount = VisitAnalyticsPageListManager.Clear(minDate);
+                var apiCount = VisitAnalyticsApiListManager.Clear(minDate);
 
                 // A count of -1 marks a failed purge. The run reports success if either purge
                 // worked, and Math.Max keeps a -1 out of the total.
-                if (count1 > -1 || count2 > -1)
+                if (pageCount > -1 || apiCount > -1)
                 {
-                    return new KeyValuePair<bool, string>(true, string.Format("成功清理[{0}]前{1}条数据[{2}条页面数据,{3}条API数据]", minDate.ToString("yyyy-MM-dd"), Math.Max(0, count1) + Math.Max(0, count2), count1, count2));
+                    return new KeyValuePair<bool, string>(true, string.Format("成功清理[{0}]前{1}条数据[{2}条页面数据,{3}条API数据]", minDate.ToString("yyyy-MM-dd"), Math.Max(0, pageCount) + Math.Max(0, apiCount), pageCount, apiCount));
                 }
                 return new KeyValuePair<bool, string>(false, "清理失败");
             }

@@ -35,12 +35,12 @@ namespace Lanravia
                 {
                     try
                     {
-                        var ex = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
-                        if (ex != null)
+                        var data = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
+                        if (data != null)
                         {
-                            if (ex.Day != null)
+                            if (data.Day != null)
                             {
-                                now = ex.Day.Value;
+                                now = data.Day.Value;
                             }
                         }
                     }
@@ -71,12 +71,12 @@ namespace Lanravia
                 {
                     try
                     {
-                        var ex = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
-                        if (ex != null)
+                        var data = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
+                        if (data != null)
                         {
-                            if (ex.Day != null)
+                            if (data.Day != null)
                             {
-                                now = ex.Day.Value;
+                                now = data.Day.Value;
                             }
                         }
                     }

@@ -18,14 +18,14 @@ namespace Lanravia
         {
             if (VisitAnalyticsConfigManager.GetConfigByCache().EnableLogPages)
             {
-                var now = TimeHelper.Now.Date;
+                var day = TimeHelper.Now.Date;
 
                 // This holds only during the first six minutes after midnight. For example, at
                 // 00:04 the time six minutes earlier is 23:58 on the previous day, so yesterday
                 // gets a final recompute.
-                if (TimeHelper.Now.AddMinutes(-6) < now)
+                if (TimeHelper.Now.AddMinutes(-6) < day)
                 {
-                    Lanravia.BLL.VisitAnalyticsPageDayProvinceGroupManager.InsertOrUpdate(now.AddDays(-1));
+                    Lanravia.BLL.VisitAnalyticsPageDayProvinceGroupManager.InsertOrUpdate(day.AddDays(-1));
                 }
 
                 // A Day in the payload replaces today as the target, truncated to midnight. Parse
@@ -34,12 +34,12 @@ namespace Lanravia
                 {
                     try
                     {
-                        var ex = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
-                        if (ex != null)
+                        var data = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
+                        if (data != null)
                         {
-                            if (ex.Day != null)
+                            if (data.Day != null)
                             {
-                                now = ex.Day.Value.Date;
+                                day = data.Day.Value.Date;
                             }
                         }
                     }
@@ -48,27 +48,27 @@ namespace Lanravia
                     }
 
                 }
-                Lanravia.BLL.VisitAnalyticsPageDayProvinceGroupManager.InsertOrUpdate(now);
+                Lanravia.BLL.VisitAnalyticsPageDayProvinceGroupManager.InsertOrUpdate(day);
             }
 
             if (VisitAnalyticsConfigManager.GetConfigByCache().EnableLogApis)
             {
-                var now = TimeHelper.Now.Date;
+                var day = TimeHelper.Now.Date;
                 // Uses the same midnight grace window as the page branch.
-                if (TimeHelper.Now.AddMinutes(-6) < now)
+                if (TimeHelper.Now.AddMinutes(-6) < day)
                 {
-                    Lanravia.BLL.VisitAnalyticsApiDayProvinceGroupManager.InsertOrUpdate(now.AddDays(-1));
+                    Lanravia.BLL.VisitAnalyticsApiDayProvinceGroupManager.InsertOrUpdate(day.AddDays(-1));
                 }
                 if (!string.IsNullOrWhiteSpace(json))
                 {
                     try
                     {
-                        var ex = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
-                        if (ex != null)
+                        var data = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
+                        if (data != null)
                         {
-                            if (ex.Day != null)
+                            if (data.Day != null)
                             {
-                                now = ex.Day.Value.Date;
+                                day = data.Day.Value.Date;
                             }
                         }
                     }
@@ -77,7 +77,7 @@ namespace Lanravia
                     }
 
                 }
-                Lanravia.BLL.VisitAnalyticsApiDayProvinceGroupManager.InsertOrUpdate(now);
+                Lanravia.BLL.VisitAnalyticsApiDayProvinceGroupManager.InsertOrUpdate(day);
             }
 
             return new KeyValuePair<bool, string>(true, "操作完成");

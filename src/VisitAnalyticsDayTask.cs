@@ -30,41 +30,41 @@ namespace Lanravia
                 {
                     try
                     {
-                        var ex = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
-                        if (ex != null)
+                        var data = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
+                        if (data != null)
                         {
-                            if (ex.Day != null)
+                            if (data.Day != null)
                             {
                                 try
                                 {
                                     // The requested day is recomputed in its own try block, so a
                                     // failure there still lets the yesterday check and today's
                                     // recompute run.
-                                    Lanravia.BLL.VisitAnalyticsPageDayManager.InsertOrUpdate(ex.Day.Value);
+                                    Lanravia.BLL.VisitAnalyticsPageDayManager.InsertOrUpdate(data.Day.Value);
                                 }
                                 catch { }
                             }
                         }
 
-                        var now = TimeHelper.Now.Date;
+                        var today = TimeHelper.Now.Date;
                         // Positive values above 6 are treated as a look-back and negated. Any
                         // value above -6 becomes -6. For example, 10 becomes -10, 3 becomes -6, 6
                         // becomes -6, and -20 stays -20.
-                        var mi = ex?.Minutes == null ? Minutes : ex.Minutes.Value;
-                        if (mi > 6)
+                        var lookBackMinutes = data?.Minutes == null ? Minutes : data.Minutes.Value;
+                        if (lookBackMinutes > 6)
                         {
-                            mi = 0 - mi;
+                            lookBackMinutes = 0 - lookBackMinutes;
                         }
-                        else if (mi > Minutes)
+                        else if (lookBackMinutes > Minutes)
                         {
-                            mi = Minutes;
+                            lookBackMinutes = Minutes;
                         }
-                        // With an offset of mi minutes, yesterday is recomputed only while the
-                        // current time is less than |mi| minutes past midnight. For example, with
-                        // mi of -20 this happens at 00:15 but not at 00:25.
-                        if (TimeHelper.Now.AddMinutes(mi) < now)
+                        // With a look-back of lookBackMinutes, yesterday is recomputed only while
+                        // the current time is less than |lookBackMinutes| minutes past midnight.
+                        // For example, with -20 this happens at 00:15 but not at 00:25.
+                        if (TimeHelper.Now.AddMinutes(lookBackMinutes) < today)
                         {
-                            Lanravia.BLL.VisitAnalyticsPageDayManager.InsertOrUpdate(now.AddDays(-1));
+                            Lanravia.BLL.VisitAnalyticsPageDayManager.InsertOrUpdate(today.AddDays(-1));
                         }
                     }
                     catch
@@ -74,10 +74,10 @@ namespace Lanravia
                 }
                 else
                 {
-                    var now = TimeHelper.Now.Date;
-                    if (TimeHelper.Now.AddMinutes(Minutes) < now)
+                    var today = TimeHelper.Now.Date;
+                    if (TimeHelper.Now.AddMinutes(Minutes) < today)
                     {
-                        Lanravia.BLL.VisitAnalyticsPageDayManager.InsertOrUpdate(now.AddDays(-1));
+                        Lanravia.BLL.VisitAnalyticsPageDayManager.InsertOrUpdate(today.AddDays(-1));
                     }
                 }
                 // Today is always recomputed, even when the payload named another day.
@@ -90,34 +90,34 @@ namespace Lanravia
                 {
                     try
                     {
-                        var ex = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
-                        if (ex != null)
+                        var data = Lanravia.JsonHelper.StringToJson<ExecuteData>(json);
+                        if (data != null)
                         {
-                            if (ex.Day != null)
+                            if (data.Day != null)
                             {
                                 try
                                 {
-                                    Lanravia.BLL.VisitAnalyticsApiDayManager.InsertOrUpdate(ex.Day.Value);
+                                    Lanravia.BLL.VisitAnalyticsApiDayManager.InsertOrUpdate(data.Day.Value);
                                 }
                                 catch { }
                             }
                         }
 
-                        var now = TimeHelper.Now.Date;
+                        var today = TimeHelper.Now.Date;
                         // Applies the same clamping as the page branch: the look-back is at least
                         // six minutes.
-                        var mi = ex?.Minutes == null ? Minutes : ex.Minutes.Value;
-                        if (mi > 6)
+                        var lookBackMinutes = data?.Minutes == null ? Minutes : data.Minutes.Value;
+                        if (lookBackMinutes > 6)
                         {
-                            mi = 0 - mi;
+                            lookBackMinutes = 0 - lookBackMinutes;
                         }
-                        else if (mi > Minutes)
+                        else if (lookBackMinutes > Minutes)
                         {
-                            mi = Minutes;
+                            lookBackMinutes = Minutes;
                         }
-                        if (TimeHelper.Now.AddMinutes(mi) < now)
+                        if (TimeHelper.Now.AddMinutes(lookBackMinutes) < today)
                         {
-                            Lanravia.BLL.VisitAnalyticsApiDayManager.InsertOrUpdate(now.AddDays(-1));
+                            Lanravia.BLL.VisitAnalyticsApiDayManager.InsertOrUpdate(today.AddDays(-1));
                         }
                     }
                     catch
@@ -127,10 +127,10 @@ namespace Lanravia
                 }
                 else
                 {
-                    var now = TimeHelper.Now.Date;
-                    if (TimeHelper.Now.AddMinutes(Minutes) < now)
+                    var today = TimeHelper.Now.Date;
+                    if (TimeHelper.Now.AddMinutes(Minutes) < today)
                     {
-                        Lanravia.BLL.VisitAnalyticsApiDayManager.InsertOrUpdate(now.AddDays(-1));
+                        Lanravia.BLL.VisitAnalyticsApiDayManager.InsertOrUpdate(today.AddDays(-1));
                     }
                 }
                 // API totals for today are recomputed on every run, regardless of the payload.
