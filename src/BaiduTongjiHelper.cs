@@ -34,7 +34,7 @@ namespace Lanravia
         /// <summary>
         /// The last argument is a lifetime in seconds. Null means no lifetime was reported.
         /// </summary>
-        public delegate void UpdateBaiduConfig(string _accessToken, string _refreshToken, string _siteID, int? _expiresTime = null);
+        public delegate void UpdateBaiduConfig(string accessToken, string refreshToken, string siteID, int? expiresIn = null);
         public static IBaiduTongjiService GetBaiduTongjiService()
         {
             lock (lockObj)
@@ -84,7 +84,7 @@ namespace Lanravia
                             // value of 2592000 seconds sets it to 30 days from now.
                             if (_expiresIn != null)
                             {
-                                ExpiresTime = DateTime.Now.AddSeconds((double)_expiresIn.Value);
+                                ExpiresTime = DateTime.Now.AddSeconds(_expiresIn.Value);
                             }
                             VisitAnalyticsConfigServices.Update(_model);
                         }));
@@ -202,10 +202,9 @@ namespace Lanravia
                         {
                             using (StreamReader reader = new StreamReader(resourceStream, Encoding.UTF8))
                             {
-                                string content = reader.ReadToEnd();
                                 // Existing files with the same path are overwritten with the
                                 // bundled content.
-                                File.WriteAllText(targetPath, content, Encoding.UTF8);
+                                File.WriteAllText(targetPath, reader.ReadToEnd(), Encoding.UTF8);
                             }
                         }
                     }
@@ -224,7 +223,7 @@ namespace Lanravia
             {
                 string targetFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Views", "Manager");
                 Directory.CreateDirectory(targetFolder);
-                Assembly exe = Assembly.GetExecutingAssembly();
+                Assembly assembly = Assembly.GetExecutingAssembly();
                 // Slashes in the view name become dots to match the manifest resource naming. For
                 // example, "Stats/Trend" maps to
                 // "Lanravia.Analytics.Views.Manager.Stats.Trend.cshtml".
@@ -233,14 +232,13 @@ namespace Lanravia
                 // export.
                 string path =Path.Combine(targetFolder, viewName.Replace("/", "\\").Replace(".", "\\") + ".cshtml");
                 FileHelper.EnsureParentDirectory(path);
-                using (Stream resourceStream = exe.GetManifestResourceStream(name))
+                using (Stream resourceStream = assembly.GetManifestResourceStream(name))
                 {
                     if (resourceStream != null)
                     {
                         using (StreamReader reader = new StreamReader(resourceStream, Encoding.UTF8))
                         {
-                            string content = reader.ReadToEnd();
-                            File.WriteAllText(path, content, Encoding.UTF8);
+                            File.WriteAllText(path, reader.ReadToEnd(), Encoding.UTF8);
                         }
                     }
                 }
