@@ -63,7 +63,7 @@ namespace Lanravia
         /// <summary>
         /// 获得请求Token的跳转URL
         /// </summary>
-        private string GetAuthorizeCode()
+        private string GetAuthorizeUrl()
         {
             // Builds the user-facing authorization link for the code grant. redirect_uri=oob asks
             // the OAuth server to show the code to the user instead of redirecting back to this
@@ -95,8 +95,8 @@ namespace Lanravia
                     // The refresh request carries the refresh token and the secret key in the
                     // query string. This is a GET, so those values appear in the request URL, which
                     // HTTPS keeps from anyone on the path.
-                    var result = "https://openapi.baidu.com/oauth/2.0/token?grant_type=refresh_token&refresh_token=" + _refreshToken + "&client_id=" + _apiKey + "&client_secret=" + _secretKey;
-                    var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+                    var url = "https://openapi.baidu.com/oauth/2.0/token?grant_type=refresh_token&refresh_token=" + _refreshToken + "&client_id=" + _apiKey + "&client_secret=" + _secretKey;
+                    var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
                     // Key is the success flag returned by GetWithStatus. On failure nothing is
                     // changed, and the current access token, possibly empty or expired, is
                     // returned.
@@ -135,8 +135,8 @@ namespace Lanravia
         {
             // Each call runs GetAccessToken first, so listing sites may also trigger a token
             // refresh and its callback.
-            var result = IPUrlHelper.SetRequest("https://openapi.baidu.com/rest/2.0/tongji/config/getSiteList", "access_token", GetAccessToken());
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var url = IPUrlHelper.SetRequest("https://openapi.baidu.com/rest/2.0/tongji/config/getSiteList", "access_token", GetAccessToken());
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -176,7 +176,7 @@ namespace Lanravia
             // endpoint with a method name and metrics, and convert the result. Dates are sent as
             // yyyyMMdd, so any time of day on the arguments is dropped. For example, 2024-03-05
             // 18:30 becomes 20240305.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken()
                 , "site_id", _siteID
@@ -185,7 +185,7 @@ namespace Lanravia
                 , "end_date", endDate.ToString("yyyyMMdd")
                 , "metrics", "pv_count,visitor_count,ip_count,bounce_ratio,avg_visit_time,trans_count"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -211,7 +211,7 @@ namespace Lanravia
         {
             // Same shape as the trend report. The metrics here are the district title, page views
             // and their ratio.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken()
                 , "site_id", _siteID
@@ -220,7 +220,7 @@ namespace Lanravia
                 , "end_date", endDate.ToString("yyyyMMdd")
                 , "metrics", "simple_district_title,pv_count,ratio"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -242,7 +242,7 @@ namespace Lanravia
         {
             // The traffic source overview returns a single model, not a list. On failure it
             // returns an empty model.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken()
                 , "site_id", _siteID
@@ -251,7 +251,7 @@ namespace Lanravia
                 , "end_date", endDate.ToString("yyyyMMdd")
                 , "metrics", "pv_count,ratio"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -276,7 +276,7 @@ namespace Lanravia
         {
             // The real-time report takes no date range. It returns the latest visitors sorted by
             // start time, newest first.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken()
                 , "site_id", _siteID
@@ -286,7 +286,7 @@ namespace Lanravia
                 , "start_index", "0" //最大 17280=24*60*12
                 , "max_results", "100000"//最大10万条
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -315,7 +315,7 @@ namespace Lanravia
         {
             // Report for all source sites. The window is one request from start_index 0 with at
             // most 100000 rows, over the given date range.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken(),
                 "site_id", _siteID,
@@ -326,7 +326,7 @@ namespace Lanravia
                   "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                   "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_time,avg_visit_pages,trans_count,trans_ratio"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -350,7 +350,7 @@ namespace Lanravia
         {
             // Visited pages report. Its metric set includes exit and stay-time columns that the
             // other reports do not ask for.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken(),
                 "site_id", _siteID,
@@ -361,7 +361,7 @@ namespace Lanravia
                   "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                   "metrics", "pv_count,visitor_count,ip_count,visit1_count,outward_count,exit_count,average_stay_time,exit_ratio"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -385,7 +385,7 @@ namespace Lanravia
         {
             // Entry (landing) pages report. It asks for out_pv_count in addition to the common
             // visit metrics.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken(),
                 "site_id", _siteID,
@@ -396,7 +396,7 @@ namespace Lanravia
                   "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                   "metrics", "visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_time,avg_visit_pages,trans_count,trans_ratio,out_pv_count"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -421,7 +421,7 @@ namespace Lanravia
         {
             // Visited domains report. It uses average_stay_time rather than avg_visit_time,
             // matching the names this method accepts.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                , "access_token", GetAccessToken(),
                "site_id", _siteID,
@@ -432,7 +432,7 @@ namespace Lanravia
                  "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                  "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,session_bounce_ratio,avg_visit_pages,average_stay_time"
                );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -456,7 +456,7 @@ namespace Lanravia
         {
             // Distribution by province. It uses the same metric set as the country, keyword,
             // engine and link reports.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken(),
                 "site_id", _siteID,
@@ -467,7 +467,7 @@ namespace Lanravia
                   "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                   "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_time,avg_visit_pages,trans_count,trans_ratio"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -489,7 +489,7 @@ namespace Lanravia
         {
             // Distribution by country. It differs from the province report only in method name and
             // result type.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken(),
                 "site_id", _siteID,
@@ -500,7 +500,7 @@ namespace Lanravia
                   "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                   "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_time,avg_visit_pages,trans_count,trans_ratio"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -524,7 +524,7 @@ namespace Lanravia
         {
             // Search keyword report. It has the same paging and date handling as the other source
             // reports.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken(),
                 "site_id", _siteID,
@@ -535,7 +535,7 @@ namespace Lanravia
                   "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                   "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_time,avg_visit_pages,trans_count,trans_ratio"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -560,7 +560,7 @@ namespace Lanravia
         {
             // Time trend report. It adds a granularity parameter and revenue columns
             // (avg_trans_cost, income, profit, roi) to the common metrics.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken(),
                 "site_id", _siteID,
@@ -572,7 +572,7 @@ namespace Lanravia
                   "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                   "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_time,avg_visit_pages,trans_count,trans_ratio,avg_trans_cost,income,profit,roi"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -598,7 +598,7 @@ namespace Lanravia
         public override BaiduTongjiResponse.ReturnSearchEnginesModel GetSearchEngines(DateTime startDate, DateTime endDate)
         {
             // Search engine report. Same request shape as the keyword report.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken(),
                 "site_id", _siteID,
@@ -609,7 +609,7 @@ namespace Lanravia
                   "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                   "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_time,avg_visit_pages,trans_count,trans_ratio"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try
@@ -633,7 +633,7 @@ namespace Lanravia
         public override BaiduTongjiResponse.ReturnExternalLinksModel GetExternalLinks(DateTime startDate, DateTime endDate)
         {
             // External link report. Same request shape as the other source reports.
-            var result = IPUrlHelper.SetRequest(
+            var url = IPUrlHelper.SetRequest(
                 "https://openapi.baidu.com/rest/2.0/tongji/report/getData"
                 , "access_token", GetAccessToken(),
                 "site_id", _siteID,
@@ -644,7 +644,7 @@ namespace Lanravia
                   "end_date", endDate.ToString("yyyyMMdd"), //最大 37天
                   "metrics", "pv_count,pv_ratio,visit_count,visitor_count,new_visitor_count,new_visitor_ratio,ip_count,bounce_ratio,avg_visit_time,avg_visit_pages,trans_count,trans_ratio"
                 );
-            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(result);
+            var httpResult = HttpHelper.GetHttpHelper().GetWithStatus(url);
             if (httpResult.Key == true)
             {
                 try

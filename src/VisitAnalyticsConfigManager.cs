@@ -49,7 +49,7 @@ namespace Lanravia
             pageUrl = pageUrl.Trim().ToLower();
             // The parsed suffix list has its own cache entry under the same prefix, so saving the
             // settings rebuilds it.
-            var set = CacheHelper.GetOrSet<IList<string>>(Command + "_Cache_ExcludeSuffixNames", () =>
+            var excludeSuffixes = CacheHelper.GetOrSet<IList<string>>(Command + "_Cache_ExcludeSuffixNames", () =>
             {
                 // Each line holds one suffix with no dot. Trim also drops a trailing '\r', so
                 // "CSS\r\njs\n\n" becomes ["css", "js"].
@@ -62,7 +62,7 @@ namespace Lanravia
             });
             // A suffix only matches at the very end after a dot. With "css", "/a/site.css" is
             // refused, but "/a/site.css?v=1" and "/a/mycss" are not.
-            return set.FirstOrDefault(x => pageUrl.EndsWith("." + x)) != null;
+            return excludeSuffixes.FirstOrDefault(x => pageUrl.EndsWith("." + x)) != null;
         }
 
         private static Dictionary<string, string> GetBaiduAccountModeList()
@@ -80,9 +80,9 @@ namespace Lanravia
         {
             // The cache key includes the mode, so each account mode gets its own validator with
             // its own field set.
-            var all = UIContextBase.SimpleFormValidator("基本设置", Command + "_GetFormValidator_" + ((int)baiduMode).ToString()).SetGroup(groupName);
+            var validator = UIContextBase.SimpleFormValidator("基本设置", Command + "_GetFormValidator_" + ((int)baiduMode).ToString()).SetGroup(groupName);
 
-            all.AddFormValidatorItem(op =>
+            validator.AddFormValidatorItem(op =>
            {
                op.Creat<Models.VisitAnalyticsConfig>("百度账号类型", m => m.BaiduAccountMode, DoNetControl.RadioButtonList).SetDefaultValue("").SetParam(GetBaiduAccountModeList())
                .SetOnShow("请选择所使用的百度账号类型", "请选择所使用的百度账号类型", "请选择所使用的百度账号类型").SetInputValidator(new InputValidator(FormValidType.NonNull, "0", int.MaxValue.ToString(), "请选择所使用的百度账号类型"));
@@ -92,7 +92,7 @@ namespace Lanravia
             // are added.
             if (baiduMode == Enum.BaiduTongjiAccountMode.百度账号30天手动更新Token)
             {
-                all.AddFormValidatorItem(op =>
+                validator.AddFormValidatorItem(op =>
                 {
                     op.Creat<Models.VisitAnalyticsConfig>("Access Token", m => m.AccessToken).SetDefaultValue("").SetOnShow("请输入Access Token，前往百度统计控制台->数据管理->数据API获取", "请输入Access Token", "请输入Access Token").SetInputValidator(new InputValidator(FormValidType.NonNull, "0", "1000", "Token/Secret Key请输入1000字符以内"));
                 }).AddFormValidatorItem(op =>
@@ -105,7 +105,7 @@ namespace Lanravia
             }
             else if (baiduMode == Enum.BaiduTongjiAccountMode.百度商业账号30天手动更新Token)
             {
-                all.AddFormValidatorItem(op =>
+                validator.AddFormValidatorItem(op =>
                 {
                     op.Creat<Models.VisitAnalyticsConfig>("用户名", m => m.Username).SetDefaultValue("").SetOnShow("请输入百度商业账号用户名", "请输入百度商业账号用户名", "请输入百度商业账号用户名").SetInputValidator(new InputValidator(FormValidType.NonNull, "0", "200", "百度商业账号用户名请输入200字符以内"));
                 }).AddFormValidatorItem(op =>
@@ -121,7 +121,7 @@ namespace Lanravia
             }
             else if (baiduMode == Enum.BaiduTongjiAccountMode.百度商业账号开发者)
             {
-                all.AddFormValidatorItem(op =>
+                validator.AddFormValidatorItem(op =>
                 {
                     op.Creat<Models.VisitAnalyticsConfig>("用户名", m => m.Username).SetDefaultValue("").SetOnShow("请输入百度商业账号用户名", "请输入百度商业账号用户名", "请输入百度商业账号用户名").SetInputValidator(new InputValidator(FormValidType.NonNull, "0", "200", "百度商业账号用户名请输入200字符以内"));
                 }).AddFormValidatorItem(op =>
@@ -149,7 +149,7 @@ namespace Lanravia
             }
             else if (baiduMode == Enum.BaiduTongjiAccountMode.百度账号开发者)
             {
-                all.AddFormValidatorItem(op =>
+                validator.AddFormValidatorItem(op =>
                {
                    op.Creat<Models.VisitAnalyticsConfig>("API Key", m => m.AppId).SetDefaultValue("").SetOnShow("请输入API Key", "请输入API Key", "请输入API Key").SetInputValidator(new InputValidator(FormValidType.NonNull, "0", "200", "API Key请输入200字符以内"));
                }).AddFormValidatorItem(op =>
@@ -170,7 +170,7 @@ namespace Lanravia
                });
             }
 
-            all.AddFormValidatorItem(op =>
+            validator.AddFormValidatorItem(op =>
             {
                 op.Creat<Models.VisitAnalyticsConfig>("后台首页统计", m => m.SystemShowTongji, DoNetControl.RadioButtonList)
                 .SetDefaultValue("").SetParam(GetSystemShowTongjiModeList())
@@ -199,7 +199,7 @@ namespace Lanravia
                     .SetDefaultValue("").SetOnShow("请输入要排除记录统计的后缀名，每行一个，不需要输入小数点", "请输入要排除记录统计的后缀名，每行一个，不需要输入小数点", "");
             });
 
-            return all;
+            return validator;
         }
 
         public static ResultModel InsertOrUpdate(Models.VisitAnalyticsConfig model)
