@@ -50,8 +50,7 @@ namespace Lanravia.DAL
         /// </summary>
         public static long Insert(VisitAnalyticsApiDayHourGroup model)
         {
-            bool IsSuccess = MySystemDataServiceBase.WriteContext.InsertEntity(model);
-            return IsSuccess ? model.ID : -1;
+            return MySystemDataServiceBase.WriteContext.InsertEntity(model) ? model.ID : -1;
         }
         public static bool Update(VisitAnalyticsApiDayHourGroup model)
         {
@@ -65,7 +64,7 @@ namespace Lanravia.DAL
         /// </summary>
         public static bool Excel(IList<VisitAnalyticsApiDayHourGroup> list)
         {
-            bool IsSuccess = false;
+            bool result = false;
             if (list != null && list.Count > 0)
             {
                 DbContextExtensions.BulkMerge(MySystemDataServiceBase.WriteContext, list, options =>
@@ -97,13 +96,13 @@ namespace Lanravia.DAL
                     };
 
                 });
-                IsSuccess = true;
+                result = true;
             }
             else
             {
-                IsSuccess = true;
+                result = true;
             }
-            return IsSuccess;
+            return result;
         }
         public static bool DeletebyId(long id)
         {

@@ -193,8 +193,8 @@ namespace Lanravia.DAL
         public static VisitAnalyticsApiDayProvinceGroup GetModelbyId(long Id)
         {
             // At most one row is asked for; null means no row has that ID.
-            var v = GetAllList(1, model => model.ID == Id, model => model.ID, false);
-            if (v != null && v.Count > 0) { return v[0]; }
+            var list = GetAllList(1, model => model.ID == Id, model => model.ID, false);
+            if (list != null && list.Count > 0) { return list[0]; }
             return null;
         }
 

@@ -59,8 +59,7 @@ namespace Lanravia.DAL
         /// </summary>
         public static long Insert(VisitAnalyticsApiDay model)
         {
-            bool IsSuccess = MySystemDataServiceBase.WriteContext.InsertEntity(model);
-            return IsSuccess ? model.ID : -1;
+            return MySystemDataServiceBase.WriteContext.InsertEntity(model) ? model.ID : -1;
         }
         public static bool Update(VisitAnalyticsApiDay model)
         {

@@ -80,28 +80,28 @@ namespace Lanravia.DAL
         {
             // Maps each property name to a flag; only ID is passed true, every other column false.
             // The order of entries follows the column order of the table.
-            Dictionary<string, bool> PropertyDictionary = new Dictionary<string, bool>();
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.ID, true);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.ClientId, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.ClientIP, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.HttpCode, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.ISP, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.CountryGroup, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.Country, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.ProvinceGroup, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.Province, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.City, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.OperatingSystem, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.OperatingSystemVersion, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.Browser, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.BrowserVersion, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.PageUrl, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.Url, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.RefererUrl, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.RenderDuration, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.UserAgent, false);
-            PropertyHelper.AddProperty<VisitAnalyticsApiList>(PropertyDictionary, m => m.AddTime, false);
-            return PropertyDictionary;
+            Dictionary<string, bool> dic = new Dictionary<string, bool>();
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.ID, true);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.ClientId, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.ClientIP, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.HttpCode, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.ISP, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.CountryGroup, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.Country, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.ProvinceGroup, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.Province, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.City, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.OperatingSystem, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.OperatingSystemVersion, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.Browser, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.BrowserVersion, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.PageUrl, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.Url, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.RefererUrl, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.RenderDuration, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.UserAgent, false);
+            PropertyHelper.AddProperty<VisitAnalyticsApiList>(dic, m => m.AddTime, false);
+            return dic;
         }
 
         /// <summary>

@@ -90,8 +90,7 @@ namespace Lanravia.DAL
         {
             // InsertEntity is expected to fill in model.ID after a successful insert; the ID read
             // below is only meaningful when it returns true.
-            var o = WriteContext.InsertEntity<VisitAnalyticsConfig>(model);
-            if (o)
+            if (WriteContext.InsertEntity<VisitAnalyticsConfig>(model))
             {
                 return model.ID;
             }

@@ -168,10 +168,10 @@ namespace Lanravia.DAL
             // Removes every row whose AddTime is strictly earlier than currentDay, so rows stamped
             // exactly at currentDay survive. The date is passed as a parameter through the
             // provider's placeholder rather than being written into the SQL text.
-            var delteSql = $"delete from {TableName()} where id>0 and AddTime < {WriteContext.GetPlaceholder("AddTime")}";
+            var deleteSql = $"delete from {TableName()} where id>0 and AddTime < {WriteContext.GetPlaceholder("AddTime")}";
             // The same placeholder name must be used in the SQL and in the parameter, otherwise
             // the value is not bound. The return is the affected row count.
-            return WriteContext.ExecuteSqlCommand(delteSql, new MyDataParameter(WriteContext.GetPlaceholder("AddTime"), currentDay));
+            return WriteContext.ExecuteSqlCommand(deleteSql, new MyDataParameter(WriteContext.GetPlaceholder("AddTime"), currentDay));
         }
         /// <summary>
         /// 通过指定的Id返回实体对象

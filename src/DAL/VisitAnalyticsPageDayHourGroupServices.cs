@@ -156,9 +156,9 @@ namespace Lanravia.DAL
         public static VisitAnalyticsPageDayHourGroup GetModelbyId(long Id)
         {
             // Takes at most one row by ID and returns null when none is found.
-            var le = GetAllList(1, model => model.ID == Id, model => model.ID, false);
-            if (le != null && le.Count > 0)
-                return le[0];
+            var list = GetAllList(1, model => model.ID == Id, model => model.ID, false);
+            if (list != null && list.Count > 0)
+                return list[0];
             else
                 return null;
         }

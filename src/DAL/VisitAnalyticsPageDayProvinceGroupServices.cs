@@ -54,15 +54,15 @@ namespace Lanravia.DAL
         public static Dictionary<string, bool> GetDataColumn()
         {
             // Each value marks whether the column is the primary key; only ID is true.
-            Dictionary<string, bool> Dictionarydata = new Dictionary<string, bool>();
+            Dictionary<string, bool> dic = new Dictionary<string, bool>();
             //主键
-            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(Dictionarydata, m => m.ID, true);
+            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(dic, m => m.ID, true);
 
-            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(Dictionarydata, m => m.AnalyticsDay, false);
-            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(Dictionarydata, m => m.ProvinceGroup, false);
-            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(Dictionarydata, m => m.IPViews, false);
-            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(Dictionarydata, m => m.AddTime, false);
-            return Dictionarydata;
+            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(dic, m => m.AnalyticsDay, false);
+            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(dic, m => m.ProvinceGroup, false);
+            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(dic, m => m.IPViews, false);
+            PropertyHelper.AddProperty<VisitAnalyticsPageDayProvinceGroup>(dic, m => m.AddTime, false);
+            return dic;
         }
         #endregion
         #region 基本添加数据

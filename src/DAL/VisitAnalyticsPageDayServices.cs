@@ -129,9 +129,9 @@ namespace Lanravia.DAL
         {
             // Fetches at most one row ordered by ID; a missing ID gives null rather than an
             // exception.
-            var le = GetAllList(1, model => model.ID == Id, model => model.ID, false);
-            if (le != null && le.Count > 0)
-                return le[0];
+            var list = GetAllList(1, model => model.ID == Id, model => model.ID, false);
+            if (list != null && list.Count > 0)
+                return list[0];
             else
                 return null;
         }

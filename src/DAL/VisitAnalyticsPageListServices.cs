@@ -64,28 +64,28 @@ namespace Lanravia.DAL
         /// </summary>
         public static Dictionary<string, bool> GetDataColumn()
         {
-            var Dic = new Dictionary<string, bool>();
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.ID, true);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.ClientId, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.ClientIP, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.HttpCode, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.ISP, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.CountryGroup, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.Country, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.ProvinceGroup, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.Province, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.City, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.OperatingSystem, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.OperatingSystemVersion, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.Browser, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.BrowserVersion, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.PageUrl, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.Url, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.RefererUrl, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.RenderDuration, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.UserAgent, false);
-            Dic.AddProperty<VisitAnalyticsPageList>(m => m.AddTime, false);
-            return Dic;
+            var dic = new Dictionary<string, bool>();
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.ID, true);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.ClientId, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.ClientIP, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.HttpCode, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.ISP, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.CountryGroup, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.Country, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.ProvinceGroup, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.Province, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.City, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.OperatingSystem, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.OperatingSystemVersion, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.Browser, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.BrowserVersion, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.PageUrl, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.Url, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.RefererUrl, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.RenderDuration, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.UserAgent, false);
+            dic.AddProperty<VisitAnalyticsPageList>(m => m.AddTime, false);
+            return dic;
         }
         public static long Insert(VisitAnalyticsPageList model)
         {
