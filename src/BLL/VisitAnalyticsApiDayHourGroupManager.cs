@@ -102,16 +102,16 @@ namespace Lanravia.BLL
         /// <summary>
         /// 获取指定日期的小时统计信息
         /// </summary>
-        /// <param name="now"></param>
+        /// <param name="date"></param>
         /// <param name="hour"></param>
         /// <returns></returns>
-        public static VisitAnalyticsApiDayHourGroup GetHourGroupModel(DateTime now, int hour)
+        public static VisitAnalyticsApiDayHourGroup GetHourGroupModel(DateTime date, int hour)
         {
             // Out-of-range hours are clamped rather than rejected, so -5 counts hour 0 and 30
             // counts hour 23.
             if (hour < 0) hour = 0;
             else if (hour > 23) hour = 23;
-            DateTime currentDay = now.Date;
+            DateTime currentDay = date.Date;
             DateTime minDay = currentDay.Date.AddHours(hour);
             // The window is half-open [hour, hour+1). For hour 23 maxDay is the next day at 00:00,
             // so a visit at exactly midnight belongs only to the next day.

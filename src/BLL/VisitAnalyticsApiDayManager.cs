@@ -89,8 +89,7 @@ namespace Lanravia.BLL
         {
             ResultModel re = new ResultModel(Command);
 
-            var model = GetModelbyId(id);
-            if (model == null)
+            if (GetModelbyId(id) == null)
             {
                 // A row that is already gone counts as success (code 3001). Repeated deletes of
                 // the same ID therefore do not fail.
@@ -123,8 +122,7 @@ namespace Lanravia.BLL
             {
                 // Existence is checked first. If none of the IDs exist, the result is 3000, the
                 // same as for an empty selection.
-                Expression<Func<VisitAnalyticsApiDay, bool>> where = li => idlist.Contains(li.ID);
-                var list = VisitAnalyticsApiDayManager.GetAllList(0, where);
+                var list = GetAllList(0, li => idlist.Contains(li.ID));
                 if (list == null || list.Count == 0)
                 {
                     re.Set(false, 3000, "请选择要删除的信息！");
@@ -232,10 +230,10 @@ namespace Lanravia.BLL
             {
                 // When a day has more than one stored record, the one with the most page views is
                 // the one returned.
-                var item = list.Where(x => x.AnalyticsDay == day)?.OrderByDescending(m => m.PageViews);
+                var dayRecords = list.Where(x => x.AnalyticsDay == day)?.OrderByDescending(m => m.PageViews);
 
                 //先记录时间，循环后面再统一添加
-                if (item == null || item.Count() == 0)
+                if (dayRecords == null || dayRecords.Count() == 0)
                 {
                     insertList.Add(day);
                     var noData = new VisitAnalyticsApiDay()
@@ -249,11 +247,11 @@ namespace Lanravia.BLL
                 {
                     // Duplicate records for a day also queue a recount. InsertOrUpdate deletes
                     // every record for that day before it inserts, which leaves one.
-                    if (item.Count() > 1)
+                    if (dayRecords.Count() > 1)
                     {
-                        insertList.Add(item.FirstOrDefault().AnalyticsDay.Date);
+                        insertList.Add(dayRecords.FirstOrDefault().AnalyticsDay.Date);
                     }
-                    newList.Add(item.FirstOrDefault());
+                    newList.Add(dayRecords.FirstOrDefault());
                 }
             }
 

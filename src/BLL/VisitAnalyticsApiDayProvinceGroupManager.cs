@@ -147,9 +147,9 @@ namespace Lanravia.BLL
             return resultModel;
         }
 
-        public static VisitAnalyticsApiDayProvinceGroup GetProvinceGroupModel(DateTime now, string provinceGroup)
+        public static VisitAnalyticsApiDayProvinceGroup GetProvinceGroupModel(DateTime date, string provinceGroup)
         {
-            var day = now.Date;
+            var day = date.Date;
             DateTime minDay = day;
             // The window is the half-open day [00:00, next 00:00), so a visit at exactly midnight
             // counts toward the following day.

@@ -51,13 +51,13 @@ namespace Lanravia.BLL
 			model.AddTime = TimeHelper.Now;
 			// Location and network fields are filled from the IP before truncation runs. A null
 			// lookup result leaves every one of them as an empty string rather than null.
-			var ipAddress = IPAddressHelper.GetAddressDataFromIP(model.ClientIP);
-			model.ISP = ipAddress?.Isp ?? "";
-			model.Country = ipAddress?.Country ?? "";
-			model.CountryGroup = ipAddress?.Country ?? "";
-			model.Province = ipAddress?.Region ?? "";
-			model.ProvinceGroup = ipAddress?.Region ?? "";
-			model.City = ipAddress?.City ?? "";
+			var ipData = IPAddressHelper.GetAddressDataFromIP(model.ClientIP);
+			model.ISP = ipData?.Isp ?? "";
+			model.Country = ipData?.Country ?? "";
+			model.CountryGroup = ipData?.Country ?? "";
+			model.Province = ipData?.Region ?? "";
+			model.ProvinceGroup = ipData?.Region ?? "";
+			model.City = ipData?.City ?? "";
 
 			// Each text field is null-coalesced and then cut to a maximum length, for example 100
 			// for ClientId and 5000 for Url. Stored values therefore never exceed these limits,

@@ -31,7 +31,7 @@ namespace Lanravia.BLL
             // values come from request data such as URLs and user agents. Address shows province
             // and city for "中国" and country and province otherwise. Any status code other than 200
             // is wrapped in red markup.
-            UIContextBase.FlexiGrid FlexiGrid1 = UIContextBase.SimpleGrid("Analytics_ApiManager", Command + "List")
+            UIContextBase.FlexiGrid grid = UIContextBase.SimpleGrid("Analytics_ApiManager", Command + "List")
                 .SetUsePager(true)
                 .AddGridColumn(new GridColumn("ID", "ID", GridServiceFun.Creat<VisitAnalyticsList>(m => m.ID), false, "left", 50, false, false, ""))
                 .AddGridColumn(new GridColumn("客户端ID", "ClientId", GridServiceFun.Creat<VisitAnalyticsList>(m => EncodingHelper.HtmlEncode(m.ClientId)), false, "left", 180, false, false, ""))
@@ -54,13 +54,13 @@ namespace Lanravia.BLL
                 {
                     if (AdminHelper.CheckMenus(authorizeIdentity.UserModel, Command + "Delete").success)
                     {
-                        FlexiGrid1.AddGridButton(new GridButton("Analytics_ApiManager", GridButtonType.Delete, "Delete", "删除", Command + "Delete", "delete", " "));
+                        grid.AddGridButton(new GridButton("Analytics_ApiManager", GridButtonType.Delete, "Delete", "删除", Command + "Delete", "delete", " "));
                     }
                 }
 
                 // The result-set selector defaults to "True", so the list opens on page requests
                 // rather than API calls.
-                FlexiGrid1.AddGridSearch(new GridSearch(DoNetControl.SelectList, false, "IsPage", "结果集", "True", 150, GetIsPageOrApiList()))
+                grid.AddGridSearch(new GridSearch(DoNetControl.SelectList, false, "IsPage", "结果集", "True", 150, GetIsPageOrApiList()))
                 .AddGridSearch(new GridSearch(DoNetControl.Text, true, "ClientId", "客户端ID", "", 150))
                 .AddGridSearch(new GridSearch(DoNetControl.Text, true, "ClientIP", "客户端IP", "", 150))
                 .AddGridSearch(new GridSearch(DoNetControl.Text, true, "PageUrl", "请求页面", "", 200))
@@ -72,7 +72,7 @@ namespace Lanravia.BLL
                 .AddGridSearch(new GridSearch(DoNetControl.Date, true, "MinTime", "开始时间", ""))
                 .AddGridSearch(new GridSearch(DoNetControl.Date, true, "MaxTime", "结束时间", ""))
                 ;
-                return FlexiGrid1;
+                return grid;
         }
 
         /// <summary>

@@ -117,10 +117,10 @@ namespace Lanravia.BLL
         /// <summary>
         /// 获取某个时间小时的数据
         /// </summary>
-        /// <param name="now">时间</param>
+        /// <param name="date">时间</param>
         /// <param name="hour">0<=hour<=23</param>
         /// <returns></returns>
-        public static VisitAnalyticsPageDayHourGroup GetHourGroupModel(DateTime now, int hour)
+        public static VisitAnalyticsPageDayHourGroup GetHourGroupModel(DateTime date, int hour)
         {
             #region 大小调整
             // Out-of-range hours are clamped, not rejected. For example, -3 gives hour 0 and 30
@@ -135,7 +135,7 @@ namespace Lanravia.BLL
             }
             #endregion
 
-            var currentDay = now.Date;
+            var currentDay = date.Date;
             // The window is half-open, [minDay, maxDay). For hour 23 the upper bound is 00:00 of
             // the next day, so a visit at exactly 00:00 counts only in the next day's hour 0.
             var minDay = currentDay.Date.AddHours(hour);

@@ -55,14 +55,14 @@ namespace Lanravia.BLL
 			// raw visits. If that row is absent, they stay at their defaults.
 			minDay = currentDay.Date.AddDays(-1);
 			maxDay = currentDay.Date;
-			var olist = GetAllList(0, m => m.AnalyticsDay >= minDay && m.AnalyticsDay < maxDay);
-			if (olist != null)
+			var lastDayList = GetAllList(0, m => m.AnalyticsDay >= minDay && m.AnalyticsDay < maxDay);
+			if (lastDayList != null)
 			{
 				// Sums rather than picks a single row, so if duplicate summary rows exist for
 				// yesterday, their figures are added together.
-				model.YesterdayPageViews = olist.Where(m => m.AnalyticsDay == currentDay.AddDays(-1)).Sum(m => m.PageViews);
-				model.YesterdayIPViews = olist.Where(m => m.AnalyticsDay == currentDay.AddDays(-1)).Sum(m => m.IPViews);
-				model.YesterdayClientIdViews = olist.Where(m => m.AnalyticsDay == currentDay.AddDays(-1)).Sum(m => m.ClientIdViews);
+				model.YesterdayPageViews = lastDayList.Where(m => m.AnalyticsDay == currentDay.AddDays(-1)).Sum(m => m.PageViews);
+				model.YesterdayIPViews = lastDayList.Where(m => m.AnalyticsDay == currentDay.AddDays(-1)).Sum(m => m.IPViews);
+				model.YesterdayClientIdViews = lastDayList.Where(m => m.AnalyticsDay == currentDay.AddDays(-1)).Sum(m => m.ClientIdViews);
 			}
 
 			model.AddTime = TimeHelper.Now;
@@ -258,8 +258,8 @@ namespace Lanravia.BLL
 			{
 				// When a day has more than one stored row, the one with the highest PageViews is
 				// shown.
-				var templist = dblist.Where(x => x.AnalyticsDay == day)?.OrderByDescending(m => m.PageViews);
-				if (templist == null || templist.Count() == 0)
+				var dayRecords = dblist.Where(x => x.AnalyticsDay == day)?.OrderByDescending(m => m.PageViews);
+				if (dayRecords == null || dayRecords.Count() == 0)
 				{
 					insertList.Add(day);
 					var dayRecord = new VisitAnalyticsPageDay()
@@ -273,11 +273,11 @@ namespace Lanravia.BLL
 				{
 					// Days with duplicate rows are also queued, so that InsertOrUpdate can
 					// collapse them to a single row.
-					if (templist.Count() > 1)
+					if (dayRecords.Count() > 1)
 					{
-						insertList.Add(templist.FirstOrDefault().AnalyticsDay.Date);
+						insertList.Add(dayRecords.FirstOrDefault().AnalyticsDay.Date);
 					}
-					list.Add(templist.FirstOrDefault());
+					list.Add(dayRecords.FirstOrDefault());
 				}
 				day = day.AddDays(1);
 			}

@@ -165,15 +165,15 @@ namespace Lanravia.BLL
         /// <summary>
         /// 获取某个时间某个分组的聚合数据
         /// </summary>
-        /// <param name="now"></param>
+        /// <param name="date"></param>
         /// <param name="provinceGroup"></param>
         /// <returns></returns>
         public static VisitAnalyticsPageDayProvinceGroup GetProvinceGroupModel(
-            DateTime now, string provinceGroup)
+            DateTime date, string provinceGroup)
         {
 
 
-            var currentDay = now.Date;
+            var currentDay = date.Date;
             // The window is half-open, [midnight, next midnight), so a visit at exactly 00:00
             // belongs to the new day.
             var minDay = currentDay.Date;

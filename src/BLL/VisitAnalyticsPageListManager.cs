@@ -47,15 +47,15 @@ namespace Lanravia.BLL {
             model.AddTime = TimeHelper.Now;
             // The lookup may return null; every field read below falls back to an empty string, so
             // a visit is still stored when the IP cannot be resolved.
-            QueryIPAddressResult iPData =  IPAddressHelper.GetAddressDataFromIP(model.ClientIP);
-            model.ISP = iPData?.Isp??"";
-            model.Country = iPData?.Country ?? "";
+            QueryIPAddressResult ipData =  IPAddressHelper.GetAddressDataFromIP(model.ClientIP);
+            model.ISP = ipData?.Isp??"";
+            model.Country = ipData?.Country ?? "";
             // CountryGroup and ProvinceGroup start as raw copies; both are replaced further down,
             // once the trimmed values are known.
-            model.CountryGroup = iPData?.Country ?? "";
-            model.Province = iPData?.Region ?? "";
-            model.ProvinceGroup = iPData?.Region ?? "";
-            model.City = iPData?.City ?? "";
+            model.CountryGroup = ipData?.Country ?? "";
+            model.Province = ipData?.Region ?? "";
+            model.ProvinceGroup = ipData?.Region ?? "";
+            model.City = ipData?.City ?? "";
             // Each field is cut to a fixed maximum before saving, e.g. a 130-character ClientId is
             // stored as its first 100 characters.
             model.ClientId = StringHelper.GetLength2(model.ClientId ?? "", 100);
@@ -142,8 +142,8 @@ namespace Lanravia.BLL {
             }
             // Only IDs that exist are looked up; if none of the requested IDs exist, the call
             // fails without touching the database.
-            var directorylist = GetAllList(0, li => idlist.Contains(li.ID));
-            if(directorylist == null || directorylist.Count == 0) {
+            var list = GetAllList(0, li => idlist.Contains(li.ID));
+            if(list == null || list.Count == 0) {
                 rm.Set(false, 3000, "请选择要删除的信息！");
                 return rm;
             }
@@ -152,7 +152,7 @@ namespace Lanravia.BLL {
                 // The distinct province groups of the deleted rows are gathered here but not read
                 // afterwards.
                 List<string> provinces = new List<string>();
-                foreach (var item in directorylist) {
+                foreach (var item in list) {
                     if (!provinces.Contains(item.ProvinceGroup)) {
                         provinces.Add(item.ProvinceGroup);
                     }
@@ -174,7 +174,6 @@ namespace Lanravia.BLL {
         /// <param name="currentDay">当天</param>
         /// <returns></returns>
         public static long Clear(DateTime currentDay) {
-            ResultModel rm = new ResultModel(Command, 0);
             // The cut-off is exclusive: only rows added strictly before currentDay are taken, at
             // most 300 per call.
             var list = GetAllList(300, li => li.AddTime < currentDay);
@@ -198,8 +197,7 @@ namespace Lanravia.BLL {
         /// <param name="ID"></param>
         /// <returns></returns>
         public static VisitAnalyticsPageList GetModelbyId(long ID) {
-            var model = VisitAnalyticsPageListServices.GetModelbyId(ID);
-            return model;
+            return VisitAnalyticsPageListServices.GetModelbyId(ID);
         }
 
 
@@ -211,9 +209,9 @@ namespace Lanravia.BLL {
         public static VisitAnalyticsPageList GetModelbyIpAddress(string clientIP) {
             // Sorted by ID ascending and taking one row, so this returns the earliest stored visit
             // for the IP, or null when the IP has none.
-            var m = GetAllList(1, model => model.ClientIP == clientIP, model => model.ID);
-            if (m != null && m.Count > 0) {
-                return m[0];
+            var list = GetAllList(1, model => model.ClientIP == clientIP, model => model.ID);
+            if (list != null && list.Count > 0) {
+                return list[0];
             }
             return null;
         }
