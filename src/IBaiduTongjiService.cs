@@ -88,40 +88,38 @@ namespace Lanravia
         {
             List<BaiduTongjiResponse.ReturnOverviewModel> list = new List<BaiduTongjiResponse.ReturnOverviewModel>();
             // 确认是否存在数据【强制不处理NULL】
-            var countList = result?.items?.FirstOrDefault();
+            var dateRows = result?.items?.FirstOrDefault();
             // A null result, null items or an empty items list all return an empty list rather
             // than null.
-            if (countList != null)
+            if (dateRows != null)
             {
-                int page = 0;
+                int rowIndex = 0;
                 // items[1] holds the metric rows; when it is missing every row fails the count
                 // check and the list stays empty.
                 var summaryList = result.items.ElementAtOrDefault(1);
 
-                // 字段存在问题则（不处理）
-                int notHandle = -1;
+                int fieldOffset = -1;
                 // Column positions are looked up by name in fields so a reordered response still
                 // maps correctly; the last argument is the position used when the lookup gives no
                 // result.
-                int i_pvCount = GetStringIndex(result.fields, notHandle, "pv_count", 0);
-                int i_visitorCount = GetStringIndex(result.fields, notHandle, "visitor_count", 1);
-                int i_ipCount = GetStringIndex(result.fields, notHandle, "ip_count", 2);
-                int i_bounceRatio = GetStringIndex(result.fields, notHandle, "bounce_ratio", 3);
-                int i_avgVisitTime = GetStringIndex(result.fields, notHandle, "avg_visit_time", 4);
-                int i_transCount = GetStringIndex(result.fields, notHandle, "trans_count", 5);
+                int i_pvCount = GetStringIndex(result.fields, fieldOffset, "pv_count", 0);
+                int i_visitorCount = GetStringIndex(result.fields, fieldOffset, "visitor_count", 1);
+                int i_ipCount = GetStringIndex(result.fields, fieldOffset, "ip_count", 2);
+                int i_bounceRatio = GetStringIndex(result.fields, fieldOffset, "bounce_ratio", 3);
+                int i_avgVisitTime = GetStringIndex(result.fields, fieldOffset, "avg_visit_time", 4);
+                int i_transCount = GetStringIndex(result.fields, fieldOffset, "trans_count", 5);
 
-                var tempFirst = result.items.FirstOrDefault();
-                foreach (var tempSecond in tempFirst)
+                foreach (var dateRow in dateRows)
                 {
                     // Rows are paired by position: the n-th date row in items[0] takes the n-th
                     // summary row in items[1]. Empty date rows and rows past the end of items[1]
                     // are skipped but still advance the counter, so later rows keep their pairing.
-                    if (tempSecond?.Count > 0 && summaryList?.Count > page)
+                    if (dateRow?.Count > 0 && summaryList?.Count > rowIndex)
                     {
-                        var summary = summaryList[page];
+                        var summary = summaryList[rowIndex];
                         list.Add(new BaiduTongjiResponse.ReturnOverviewModel()
                         {
-                            Date = Convert.ToDateTime(tempSecond.FirstOrDefault()),
+                            Date = Convert.ToDateTime(dateRow.FirstOrDefault()),
                             pv_count = summary.ElementAtOrDefault(i_pvCount) ?? "",
                             visitor_count = summary.ElementAtOrDefault(i_visitorCount) ?? "",
                             ip_count = summary.ElementAtOrDefault(i_ipCount) ?? "",
@@ -132,7 +130,7 @@ namespace Lanravia
                     }
                     // Must run for skipped rows too; moving it inside the if would shift every
                     // following date onto the wrong summary row.
-                    page++;
+                    rowIndex++;
                 }
             }
             return list;
@@ -145,33 +143,31 @@ namespace Lanravia
         {
             List<BaiduTongjiResponse.ReturnLocationOverviewModel> list = new List<BaiduTongjiResponse.ReturnLocationOverviewModel>();
             // 确认是否存在数据【强制不处理NULL】
-            var fieldList = result?.items?.FirstOrDefault();
-            if (fieldList != null)
+            var titleRows = result?.items?.FirstOrDefault();
+            if (titleRows != null)
             {
-                int page = 0;
-                // 字段存在问题则（不处理）
-                int NotHandle = -1;
-                int i_pvCount = GetStringIndex(result.fields, NotHandle, "pv_count", 0);
-                int i_ratio = GetStringIndex(result.fields, NotHandle, "ratio", 1);
+                int rowIndex = 0;
+                int fieldOffset = -1;
+                int i_pvCount = GetStringIndex(result.fields, fieldOffset, "pv_count", 0);
+                int i_ratio = GetStringIndex(result.fields, fieldOffset, "ratio", 1);
                 var summaryList = result.items.ElementAtOrDefault(1);
 
-                var tempFirst = result.items.FirstOrDefault();
-                foreach (var tempSecond in tempFirst)
+                foreach (var titleRow in titleRows)
                 {
-                    // Skipped rows still advance page below, keeping titles and metric rows
+                    // Skipped rows still advance rowIndex below, keeping titles and metric rows
                     // aligned.
-                    if (tempSecond?.Count > 0 && summaryList?.Count > page)
+                    if (titleRow?.Count > 0 && summaryList?.Count > rowIndex)
                     {
-                        var summary = summaryList[page];
+                        var summary = summaryList[rowIndex];
 
                         list.Add(new BaiduTongjiResponse.ReturnLocationOverviewModel()
                         {
-                            simple_district_title = tempSecond.FirstOrDefault(),
+                            simple_district_title = titleRow.FirstOrDefault(),
                             pv_count = summary.ElementAtOrDefault(i_pvCount) ?? "",
                             ratio = summary.ElementAtOrDefault(i_ratio) ?? ""
                         });
                     }
-                    page++;
+                    rowIndex++;
                 }
             }
             return list;
@@ -209,15 +205,14 @@ namespace Lanravia
             // Null input or null items gives an empty list, never null.
             if (dataSource?.items != null)
             {
-                int page = 0;
-                // page is still 0 here and is passed where the other ConvertData overloads pass -1
-                // as the "not handled" value, so a missing field name resolves differently in this
-                // method.
-                int i_pageTitle = GetStringIndex(dataSource.fields, page, titleFields, 0);
-                int i_pagePv_count = GetStringIndex(dataSource.fields, page, "pv_count", 1);
+                int fieldOffset = 0;
+                // The offset is 0 here, where the other ConvertData overloads pass -1: these rows
+                // carry the title column too, so a field found by name keeps its own position.
+                int i_pageTitle = GetStringIndex(dataSource.fields, fieldOffset, titleFields, 0);
+                int i_pagePv_count = GetStringIndex(dataSource.fields, fieldOffset, "pv_count", 1);
                 // 新增了归因支持
-                i_pagePv_count = GetStringIndex(dataSource.fields, page, "cost_count", i_pagePv_count);
-                int i_pageRatio = GetStringIndex(dataSource.fields, page, "ratio", 2);
+                i_pagePv_count = GetStringIndex(dataSource.fields, fieldOffset, "cost_count", i_pagePv_count);
+                int i_pageRatio = GetStringIndex(dataSource.fields, fieldOffset, "ratio", 2);
 
                 foreach (var model in dataSource.items)
                 {

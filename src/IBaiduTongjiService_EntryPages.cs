@@ -28,19 +28,19 @@ namespace Lanravia
 
                 // Passed to every GetStringIndex call below; the last argument of each call is
                 // that metric's position when the report uses the default field order.
-                int hasHeaderIndex = -1;
+                int fieldOffset = -1;
 
-                var vcIndex = GetStringIndex(result.fields, hasHeaderIndex, "visit_count", 0);
-                var vvIndex = GetStringIndex(result.fields, hasHeaderIndex, "visitor_count", 1);
-                var nvIndex = GetStringIndex(result.fields, hasHeaderIndex, "new_visitor_count", 2);
-                var nvrIndex = GetStringIndex(result.fields, hasHeaderIndex, "new_visitor_ratio", 3);
-                var ipcIndex = GetStringIndex(result.fields, hasHeaderIndex, "ip_count", 4);
-                var brIndex = GetStringIndex(result.fields, hasHeaderIndex, "bounce_ratio", 5);
-                var avtIndex = GetStringIndex(result.fields, hasHeaderIndex, "avg_visit_time", 6);
-                var avpIndex = GetStringIndex(result.fields, hasHeaderIndex, "avg_visit_pages", 7);
-                var tcIndex = GetStringIndex(result.fields, hasHeaderIndex, "trans_count", 8);
-                var trIndex = GetStringIndex(result.fields, hasHeaderIndex, "trans_ratio", 9);
-                var outpcIndex = GetStringIndex(result.fields, hasHeaderIndex, "out_pv_count", 10);
+                var vcIndex = GetStringIndex(result.fields, fieldOffset, "visit_count", 0);
+                var visitorCountIndex = GetStringIndex(result.fields, fieldOffset, "visitor_count", 1);
+                var nvIndex = GetStringIndex(result.fields, fieldOffset, "new_visitor_count", 2);
+                var nvrIndex = GetStringIndex(result.fields, fieldOffset, "new_visitor_ratio", 3);
+                var ipcIndex = GetStringIndex(result.fields, fieldOffset, "ip_count", 4);
+                var brIndex = GetStringIndex(result.fields, fieldOffset, "bounce_ratio", 5);
+                var avtIndex = GetStringIndex(result.fields, fieldOffset, "avg_visit_time", 6);
+                var avpIndex = GetStringIndex(result.fields, fieldOffset, "avg_visit_pages", 7);
+                var tcIndex = GetStringIndex(result.fields, fieldOffset, "trans_count", 8);
+                var trIndex = GetStringIndex(result.fields, fieldOffset, "trans_ratio", 9);
+                var outpcIndex = GetStringIndex(result.fields, fieldOffset, "out_pv_count", 10);
 
                 #endregion
 
@@ -48,31 +48,30 @@ namespace Lanravia
                 // entries are needed before either is read.
                 if (result.items != null && result.items.Count > 1)
                 {
-                    int tmpIndex = 0;
-                    var pages = result.items.FirstOrDefault();
-                    foreach (var p in pages)
+                    int rowIndex = 0;
+                    foreach (var p in result.items.FirstOrDefault())
                     {
                         // Each label entry is a list whose first element carries name and pageId;
                         // a null entry still adds a row with empty URL and id.
-                        dynamic pId = p?.FirstOrDefault();
+                        dynamic pageInfo = p?.FirstOrDefault();
 
                         var targetItem = new BaiduTongjiResponse.ReturnEntryPagesResultItemModel()
                         {
-                            visit_page_url = pId?.name + "",
-                            pageId = pId?.pageId + ""
+                            visit_page_url = pageInfo?.name + "",
+                            pageId = pageInfo?.pageId + ""
                         };
 
                         // Metric rows sit in items[1] in the same order as page labels in
-                        // items[0], so tmpIndex pairs them by position; a missing row leaves that
+                        // items[0], so rowIndex pairs them by position; a missing row leaves that
                         // page with only its URL and id.
-                        List<dynamic> rowData = result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tmpIndex);
+                        List<dynamic> rowData = result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex);
                         if (rowData != null)
                         {
                             // Appending "" turns a missing cell (index past the row end) into an
                             // empty string instead of null, so every metric field is always a
                             // string.
                             targetItem.visit_count = rowData.ElementAtOrDefault(vcIndex) + "";
-                            targetItem.visitor_count = rowData.ElementAtOrDefault(vvIndex) + "";
+                            targetItem.visitor_count = rowData.ElementAtOrDefault(visitorCountIndex) + "";
                             targetItem.new_visitor_count = rowData.ElementAtOrDefault(nvIndex) + "";
                             targetItem.new_visitor_ratio = rowData.ElementAtOrDefault(nvrIndex) + "";
                             targetItem.ip_count = rowData.ElementAtOrDefault(ipcIndex) + "";
@@ -87,7 +86,7 @@ namespace Lanravia
                         // A row is added for every label even without metrics, keeping list length
                         // equal to the label count.
                         targetModel.list.Add(targetItem);
-                        tmpIndex++;
+                        rowIndex++;
                     }
                 }
 
@@ -104,7 +103,7 @@ namespace Lanravia
                         // Summary cells are already strings, so ?? "" gives the same empty-string
                         // default as the page rows.
                         targetModel.pageSum.visit_count = rowData.ElementAtOrDefault(vcIndex) ?? "";
-                        targetModel.pageSum.visitor_count = rowData.ElementAtOrDefault(vvIndex) ?? "";
+                        targetModel.pageSum.visitor_count = rowData.ElementAtOrDefault(visitorCountIndex) ?? "";
                         targetModel.pageSum.new_visitor_count = rowData.ElementAtOrDefault(nvIndex) ?? "";
                         targetModel.pageSum.new_visitor_ratio = rowData.ElementAtOrDefault(nvrIndex) ?? "";
                         targetModel.pageSum.ip_count = rowData.ElementAtOrDefault(ipcIndex) ?? "";
@@ -127,7 +126,7 @@ namespace Lanravia
                     if (rowData != null)
                     {
                         targetModel.sum.visit_count = rowData.ElementAtOrDefault(vcIndex) ?? "";
-                        targetModel.sum.visitor_count = rowData.ElementAtOrDefault(vvIndex) ?? "";
+                        targetModel.sum.visitor_count = rowData.ElementAtOrDefault(visitorCountIndex) ?? "";
                         targetModel.sum.new_visitor_count = rowData.ElementAtOrDefault(nvIndex) ?? "";
                         targetModel.sum.new_visitor_ratio = rowData.ElementAtOrDefault(nvrIndex) ?? "";
                         targetModel.sum.ip_count = rowData.ElementAtOrDefault(ipcIndex) ?? "";

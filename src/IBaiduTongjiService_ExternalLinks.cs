@@ -36,19 +36,19 @@ namespace Lanravia
                 // Each column position is looked up by field name in result.fields. The same
                 // indices are then used for the link rows, pageSum and sum, so all three must
                 // share the column order in fields.
-                var reusltIndex = -1;
-                var pv_countIndex = GetStringIndex(result.fields, reusltIndex, "pv_count", 0);
-                var pv_ratioIndex = GetStringIndex(result.fields, reusltIndex, "pv_ratio", 1);
-                var visit_countIndex = GetStringIndex(result.fields, reusltIndex, "visit_count", 2);
-                var visitor_countIndex = GetStringIndex(result.fields, reusltIndex, "visitor_count", 3);
-                var new_visitor_countIndex = GetStringIndex(result.fields, reusltIndex, "new_visitor_count", 4);
-                var new_visitor_ratioIndex = GetStringIndex(result.fields, reusltIndex, "new_visitor_ratio", 5);
-                var ip_countIndex = GetStringIndex(result.fields, reusltIndex, "ip_count", 6);
-                var bounce_ratioIndex = GetStringIndex(result.fields, reusltIndex, "bounce_ratio", 7);
-                var avg_visit_timeIndex = GetStringIndex(result.fields, reusltIndex, "avg_visit_time", 8);
-                var avg_visit_pagesIndex = GetStringIndex(result.fields, reusltIndex, "avg_visit_pages", 9);
-                var trans_countIndex = GetStringIndex(result.fields, reusltIndex, "trans_count", 10);
-                var trans_ratioIndex = GetStringIndex(result.fields, reusltIndex, "trans_ratio", 11);
+                var fieldOffset = -1;
+                var pv_countIndex = GetStringIndex(result.fields, fieldOffset, "pv_count", 0);
+                var pv_ratioIndex = GetStringIndex(result.fields, fieldOffset, "pv_ratio", 1);
+                var visit_countIndex = GetStringIndex(result.fields, fieldOffset, "visit_count", 2);
+                var visitor_countIndex = GetStringIndex(result.fields, fieldOffset, "visitor_count", 3);
+                var new_visitor_countIndex = GetStringIndex(result.fields, fieldOffset, "new_visitor_count", 4);
+                var new_visitor_ratioIndex = GetStringIndex(result.fields, fieldOffset, "new_visitor_ratio", 5);
+                var ip_countIndex = GetStringIndex(result.fields, fieldOffset, "ip_count", 6);
+                var bounce_ratioIndex = GetStringIndex(result.fields, fieldOffset, "bounce_ratio", 7);
+                var avg_visit_timeIndex = GetStringIndex(result.fields, fieldOffset, "avg_visit_time", 8);
+                var avg_visit_pagesIndex = GetStringIndex(result.fields, fieldOffset, "avg_visit_pages", 9);
+                var trans_countIndex = GetStringIndex(result.fields, fieldOffset, "trans_count", 10);
+                var trans_ratioIndex = GetStringIndex(result.fields, fieldOffset, "trans_ratio", 11);
 
                 // At least two lists are required. The first holds the link entries (name,
                 // domainId) and the second holds their metric rows. With fewer than two, the list

@@ -28,19 +28,19 @@ namespace Lanravia
                 // empty.
                 if (result.items?.Count > 0)
                 {
-                    var fieldIndex = -1;
+                    var fieldOffset = -1;
                     // Each column position is looked up by its field name. The number 0 to 8 is
-                    // passed along with each name, and fieldIndex is passed as -1 each time.
-                    var indexStart_time = GetStringIndex(result.fields, fieldIndex, "start_time", 0);
-                    var indexArea = GetStringIndex(result.fields, fieldIndex, "area", 1);
-                    var indexSource = GetStringIndex(result.fields, fieldIndex, "source", 2);
-                    var indexAccess_page = GetStringIndex(result.fields, fieldIndex, "access_page", 3);
-                    var indexSearchword = GetStringIndex(result.fields, fieldIndex, "searchword", 4);
-                    var indexIp = GetStringIndex(result.fields, fieldIndex, "ip", 5);
-                    var indexVisitorId = GetStringIndex(result.fields, fieldIndex, "visitorId", 6);
-                    var indexVisit_time = GetStringIndex(result.fields, fieldIndex, "visit_time", 7);
-                    var indexVisit_pages = GetStringIndex(result.fields, fieldIndex, "visit_pages", 8);
-                    var tempIndex = -1;
+                    // passed along with each name, and fieldOffset is passed as -1 each time.
+                    var indexStart_time = GetStringIndex(result.fields, fieldOffset, "start_time", 0);
+                    var indexArea = GetStringIndex(result.fields, fieldOffset, "area", 1);
+                    var indexSource = GetStringIndex(result.fields, fieldOffset, "source", 2);
+                    var indexAccess_page = GetStringIndex(result.fields, fieldOffset, "access_page", 3);
+                    var indexSearchword = GetStringIndex(result.fields, fieldOffset, "searchword", 4);
+                    var indexIp = GetStringIndex(result.fields, fieldOffset, "ip", 5);
+                    var indexVisitorId = GetStringIndex(result.fields, fieldOffset, "visitorId", 6);
+                    var indexVisit_time = GetStringIndex(result.fields, fieldOffset, "visit_time", 7);
+                    var indexVisit_pages = GetStringIndex(result.fields, fieldOffset, "visit_pages", 8);
+                    var rowIndex = -1;
                     // items[0] holds one entry per visitor carrying the detail object. items[1]
                     // holds the matching row of column values at the same position. The two are
                     // paired only by position.
@@ -48,23 +48,23 @@ namespace Lanravia
                     {
                         // The counter goes up before the empty check, so a skipped visitor does
                         // not shift the pairing of later visitors with their rows in items[1].
-                        tempIndex++;
+                        rowIndex++;
                         if (item != null && item.Count > 0)
                         {
                             BaiduTongjiResponse.ReturnLatestVisitorsResultItemModel model = new BaiduTongjiResponse.ReturnLatestVisitorsResultItemModel();
                             // When items has no second element, the row or the column is missing,
                             // so the null falls back to "" and the field becomes an empty string
                             // rather than null.
-                            model.start_time = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexStart_time) ?? "")?.ToString();
-                            model.area = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexArea) ?? "")?.ToString();
+                            model.start_time = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex)?.ElementAtOrDefault(indexStart_time) ?? "")?.ToString();
+                            model.area = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex)?.ElementAtOrDefault(indexArea) ?? "")?.ToString();
                             // The source cell holds JSON text, which is parsed into a FromType.
-                            model.source = JsonHelper.StringToJson<BaiduTongjiResponse.FromType>((result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexSource) ?? "")?.ToString());
-                            model.access_page = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexAccess_page) ?? "")?.ToString();
-                            model.searchword = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexSearchword) ?? "")?.ToString();
-                            model.ip = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexIp) ?? "")?.ToString();
-                            model.visitorId = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexVisitorId) ?? "")?.ToString();
-                            model.visit_time = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexVisit_time) ?? "")?.ToString();
-                            model.visit_pages = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(tempIndex)?.ElementAtOrDefault(indexVisit_pages) ?? "")?.ToString();
+                            model.source = JsonHelper.StringToJson<BaiduTongjiResponse.FromType>((result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex)?.ElementAtOrDefault(indexSource) ?? "")?.ToString());
+                            model.access_page = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex)?.ElementAtOrDefault(indexAccess_page) ?? "")?.ToString();
+                            model.searchword = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex)?.ElementAtOrDefault(indexSearchword) ?? "")?.ToString();
+                            model.ip = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex)?.ElementAtOrDefault(indexIp) ?? "")?.ToString();
+                            model.visitorId = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex)?.ElementAtOrDefault(indexVisitorId) ?? "")?.ToString();
+                            model.visit_time = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex)?.ElementAtOrDefault(indexVisit_time) ?? "")?.ToString();
+                            model.visit_pages = (result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex)?.ElementAtOrDefault(indexVisit_pages) ?? "")?.ToString();
                             // Detail is read from the first element of the visitor entry as a
                             // dynamic object. Without it, model.detail stays unset.
                             dynamic detailData = ((dynamic)item.FirstOrDefault())?.detail;

@@ -25,7 +25,7 @@ namespace Lanravia
                 // report and not to the number of rows built here.
                 model.total = result.total;
                 model.offset = result.offset;
-                // The fallback index -1 is passed to every lookup, while the last argument gives
+                // The offset -1 is passed to every lookup, while the last argument gives
                 // the default column position for each field.
                 int index = -1;
                 int pv_count = GetStringIndex(result.fields, index, "pv_count", 0);//浏览量(PV) 
@@ -45,8 +45,7 @@ namespace Lanravia
                 if (result.items?.Count > 1)
                 {
                     int i = 0;
-                    var _itemsDistrict = result.items.FirstOrDefault();
-                    foreach (var itemDistrict in _itemsDistrict)
+                    foreach (var itemDistrict in result.items.FirstOrDefault())
                     {
                         // Only the first entry of each name group is used; a null group gives a
                         // row with an empty title and country id.

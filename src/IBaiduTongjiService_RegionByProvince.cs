@@ -57,8 +57,8 @@ namespace Lanravia
                 // the totals are still filled.
                 if (result.items != null && result.items.Count > 1)
                 {
-                    int index1 = 0;
-                    // index1 counts the regions so that each one is paired with the row at the
+                    int rowIndex = 0;
+                    // rowIndex counts the regions so that each one is paired with the row at the
                     // same position in the second entry.
                     foreach (var data in result.items?.FirstOrDefault())
                     {
@@ -74,7 +74,7 @@ namespace Lanravia
 
                         // If the second entry has fewer rows than there are regions, this is null.
                         // The region is still added, with its figures left at their defaults.
-                        List<dynamic> item_row = result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(index1);
+                        List<dynamic> item_row = result.items?.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex);
                         if (item_row != null)
                         {
                             // ElementAtOrDefault gives null for a position past the end of the
@@ -96,7 +96,7 @@ namespace Lanravia
                         // Regions are added in the order of the first entry, whether or not a
                         // figures row was found for them.
                         response.list.Add(item_model);
-                        index1++;
+                        rowIndex++;
                     }
                 }
                 #endregion

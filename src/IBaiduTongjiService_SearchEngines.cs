@@ -90,13 +90,13 @@ namespace Lanravia
                     // i counts engines read from items[0], so row i of items[1] is paired by
                     // position; the two arrays must stay in the same order.
                     var i = 0;
-                    foreach (var dictionaryItem in result.items.FirstOrDefault())
+                    foreach (var engineEntry in result.items.FirstOrDefault())
                     {
                         // Each descriptor is itself a sequence whose first element carries name,
                         // source, url and engineId, read dynamically, so missing members fail only
                         // at run time.
-                        dynamic item = dictionaryItem != null
-                            ? dictionaryItem.FirstOrDefault()
+                        dynamic item = engineEntry != null
+                            ? engineEntry.FirstOrDefault()
                             : null;
                         var model = new BaiduTongjiResponse.ReturnSearchEnginesResultItemModel();
                         // Appending "" turns a null value into an empty string, so a missing

@@ -20,22 +20,22 @@ namespace Lanravia
             {
                 datas.total = result.total;
                 datas.offset = result.offset;
-                var i = -1;
+                var fieldOffset = -1;
                 // These column positions are reused for the region rows, the current-page summary
                 // and the overall summary, so all three must share the column order given by
                 // result.fields.
-                var indexPv_count = GetStringIndex(result.fields, i, "pv_count", 0);
-                var indexPv_ratio = GetStringIndex(result.fields, i, "pv_ratio", 1);
-                var indexVisit_count = GetStringIndex(result.fields, i, "visit_count", 2);
-                var indexVisitor_count = GetStringIndex(result.fields, i, "visitor_count", 3);
-                var indexNew_visitor_count = GetStringIndex(result.fields, i, "new_visitor_count", 4);
-                var indexNew_visitor_ratio = GetStringIndex(result.fields, i, "new_visitor_ratio", 5);
-                var indexIp_count = GetStringIndex(result.fields, i, "ip_count", 6);
-                var indexBounce_ratio = GetStringIndex(result.fields, i, "bounce_ratio", 7);
-                var indexAvg_visit_time = GetStringIndex(result.fields, i, "avg_visit_time", 8);
-                var indexAvg_visit_pages = GetStringIndex(result.fields, i, "avg_visit_pages", 9);
-                var indexTrans_count = GetStringIndex(result.fields, i, "trans_count", 10);
-                var indexTrans_ratio = GetStringIndex(result.fields, i, "trans_ratio", 11);
+                var indexPv_count = GetStringIndex(result.fields, fieldOffset, "pv_count", 0);
+                var indexPv_ratio = GetStringIndex(result.fields, fieldOffset, "pv_ratio", 1);
+                var indexVisit_count = GetStringIndex(result.fields, fieldOffset, "visit_count", 2);
+                var indexVisitor_count = GetStringIndex(result.fields, fieldOffset, "visitor_count", 3);
+                var indexNew_visitor_count = GetStringIndex(result.fields, fieldOffset, "new_visitor_count", 4);
+                var indexNew_visitor_ratio = GetStringIndex(result.fields, fieldOffset, "new_visitor_ratio", 5);
+                var indexIp_count = GetStringIndex(result.fields, fieldOffset, "ip_count", 6);
+                var indexBounce_ratio = GetStringIndex(result.fields, fieldOffset, "bounce_ratio", 7);
+                var indexAvg_visit_time = GetStringIndex(result.fields, fieldOffset, "avg_visit_time", 8);
+                var indexAvg_visit_pages = GetStringIndex(result.fields, fieldOffset, "avg_visit_pages", 9);
+                var indexTrans_count = GetStringIndex(result.fields, fieldOffset, "trans_count", 10);
+                var indexTrans_ratio = GetStringIndex(result.fields, fieldOffset, "trans_ratio", 11);
                 // At least two arrays are needed. items[0] holds the region descriptors and
                 // items[1] holds the metric rows. With one array or none, the list stays empty
                 // while the summaries are still filled.
@@ -44,7 +44,7 @@ namespace Lanravia
                     // Regions and metric rows are matched by position only. The nth entry of
                     // items[0] is paired with the nth row of items[1], so both must keep the same
                     // order.
-                    var o = 0;
+                    var rowIndex = 0;
                     foreach (var items in result.items.FirstOrDefault())
                     {
                         // Only the first element of each region entry is read as the region
@@ -61,7 +61,7 @@ namespace Lanravia
                         returnItem.visit_district_keywordId = "" + item?.keywordId + "";
                         // If items[1] has fewer rows than items[0] has regions, this is null. The
                         // region row is still added, but its metric fields are left unset.
-                        var list = result.items.ElementAtOrDefault(1)?.ElementAtOrDefault(o);
+                        var list = result.items.ElementAtOrDefault(1)?.ElementAtOrDefault(rowIndex);
                         if (list != null)
                         {
                             // A column index beyond the end of the row yields null, which the
@@ -82,7 +82,7 @@ namespace Lanravia
                         // A row is added for every region entry, so the list length always equals
                         // the number of entries in items[0].
                         datas.list.Add(returnItem);
-                        o++;
+                        rowIndex++;
                     }
                 }
                 if (result.pageSum != null)
@@ -93,23 +93,23 @@ namespace Lanravia
                     datas.pageSum.visit_district_gbkName = "当前汇总";
                     datas.pageSum.visit_district_keywordId = "pageSearchKeywordsSum";
                     datas.pageSum.visit_district_encodeName = "当前汇总";
-                    var baiduTongjiSourceResponse = result.pageSum.FirstOrDefault();
-                    if (baiduTongjiSourceResponse != null)
+                    var sumRow = result.pageSum.FirstOrDefault();
+                    if (sumRow != null)
                     {
                         // ?? "" keeps missing columns as empty strings instead of null, matching
                         // how the region rows are filled.
-                        datas.pageSum.pv_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexPv_count) ?? "";
-                        datas.pageSum.pv_ratio = baiduTongjiSourceResponse.ElementAtOrDefault(indexPv_ratio) ?? "";
-                        datas.pageSum.visit_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexVisit_count) ?? "";
-                        datas.pageSum.visitor_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexVisitor_count) ?? "";
-                        datas.pageSum.new_visitor_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexNew_visitor_count) ?? "";
-                        datas.pageSum.new_visitor_ratio = baiduTongjiSourceResponse.ElementAtOrDefault(indexNew_visitor_ratio) ?? "";
-                        datas.pageSum.ip_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexIp_count) ?? "";
-                        datas.pageSum.bounce_ratio = baiduTongjiSourceResponse.ElementAtOrDefault(indexBounce_ratio) ?? "";
-                        datas.pageSum.avg_visit_time = baiduTongjiSourceResponse.ElementAtOrDefault(indexAvg_visit_time) ?? "";
-                        datas.pageSum.avg_visit_pages = baiduTongjiSourceResponse.ElementAtOrDefault(indexAvg_visit_pages) ?? "";
-                        datas.pageSum.trans_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexTrans_count) ?? "";
-                        datas.pageSum.trans_ratio = baiduTongjiSourceResponse.ElementAtOrDefault(indexTrans_ratio) ?? "";
+                        datas.pageSum.pv_count = sumRow.ElementAtOrDefault(indexPv_count) ?? "";
+                        datas.pageSum.pv_ratio = sumRow.ElementAtOrDefault(indexPv_ratio) ?? "";
+                        datas.pageSum.visit_count = sumRow.ElementAtOrDefault(indexVisit_count) ?? "";
+                        datas.pageSum.visitor_count = sumRow.ElementAtOrDefault(indexVisitor_count) ?? "";
+                        datas.pageSum.new_visitor_count = sumRow.ElementAtOrDefault(indexNew_visitor_count) ?? "";
+                        datas.pageSum.new_visitor_ratio = sumRow.ElementAtOrDefault(indexNew_visitor_ratio) ?? "";
+                        datas.pageSum.ip_count = sumRow.ElementAtOrDefault(indexIp_count) ?? "";
+                        datas.pageSum.bounce_ratio = sumRow.ElementAtOrDefault(indexBounce_ratio) ?? "";
+                        datas.pageSum.avg_visit_time = sumRow.ElementAtOrDefault(indexAvg_visit_time) ?? "";
+                        datas.pageSum.avg_visit_pages = sumRow.ElementAtOrDefault(indexAvg_visit_pages) ?? "";
+                        datas.pageSum.trans_count = sumRow.ElementAtOrDefault(indexTrans_count) ?? "";
+                        datas.pageSum.trans_ratio = sumRow.ElementAtOrDefault(indexTrans_ratio) ?? "";
                     }
                 }
 
@@ -121,21 +121,21 @@ namespace Lanravia
                     datas.sum.visit_district_gbkName = "汇总";
                     datas.sum.visit_district_keywordId = "searchKeywordsSum";
                     datas.sum.visit_district_encodeName = "汇总";
-                    var baiduTongjiSourceResponse = result.sum.FirstOrDefault();
-                    if (baiduTongjiSourceResponse != null)
+                    var sumRow = result.sum.FirstOrDefault();
+                    if (sumRow != null)
                     {
-                        datas.sum.pv_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexPv_count) ?? "";
-                        datas.sum.pv_ratio = baiduTongjiSourceResponse.ElementAtOrDefault(indexPv_ratio) ?? "";
-                        datas.sum.visit_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexVisit_count) ?? "";
-                        datas.sum.visitor_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexVisitor_count) ?? "";
-                        datas.sum.new_visitor_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexNew_visitor_count) ?? "";
-                        datas.sum.new_visitor_ratio = baiduTongjiSourceResponse.ElementAtOrDefault(indexNew_visitor_ratio) ?? "";
-                        datas.sum.ip_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexIp_count) ?? "";
-                        datas.sum.bounce_ratio = baiduTongjiSourceResponse.ElementAtOrDefault(indexBounce_ratio) ?? "";
-                        datas.sum.avg_visit_time = baiduTongjiSourceResponse.ElementAtOrDefault(indexAvg_visit_time) ?? "";
-                        datas.sum.avg_visit_pages = baiduTongjiSourceResponse.ElementAtOrDefault(indexAvg_visit_pages) ?? "";
-                        datas.sum.trans_count = baiduTongjiSourceResponse.ElementAtOrDefault(indexTrans_count) ?? "";
-                        datas.sum.trans_ratio = baiduTongjiSourceResponse.ElementAtOrDefault(indexTrans_ratio) ?? "";
+                        datas.sum.pv_count = sumRow.ElementAtOrDefault(indexPv_count) ?? "";
+                        datas.sum.pv_ratio = sumRow.ElementAtOrDefault(indexPv_ratio) ?? "";
+                        datas.sum.visit_count = sumRow.ElementAtOrDefault(indexVisit_count) ?? "";
+                        datas.sum.visitor_count = sumRow.ElementAtOrDefault(indexVisitor_count) ?? "";
+                        datas.sum.new_visitor_count = sumRow.ElementAtOrDefault(indexNew_visitor_count) ?? "";
+                        datas.sum.new_visitor_ratio = sumRow.ElementAtOrDefault(indexNew_visitor_ratio) ?? "";
+                        datas.sum.ip_count = sumRow.ElementAtOrDefault(indexIp_count) ?? "";
+                        datas.sum.bounce_ratio = sumRow.ElementAtOrDefault(indexBounce_ratio) ?? "";
+                        datas.sum.avg_visit_time = sumRow.ElementAtOrDefault(indexAvg_visit_time) ?? "";
+                        datas.sum.avg_visit_pages = sumRow.ElementAtOrDefault(indexAvg_visit_pages) ?? "";
+                        datas.sum.trans_count = sumRow.ElementAtOrDefault(indexTrans_count) ?? "";
+                        datas.sum.trans_ratio = sumRow.ElementAtOrDefault(indexTrans_ratio) ?? "";
                     }
                 }
             }

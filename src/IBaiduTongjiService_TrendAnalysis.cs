@@ -34,26 +34,26 @@ namespace Lanravia
                 rs.offset = result.offset;
 
                 // 判断显示的字段索引
-                const int limit = -1;
+                const int fieldOffset = -1;
                 // Each metric's position is looked up by name in result.fields, so columns may
                 // come in any order or be left out. The same indexes are reused for rows, pageSum
                 // and sum, so all three must follow the order of fields.
-                var pv_countIndex = GetStringIndex(result.fields, limit, "pv_count", 0);
-                var pv_ratioIndex = GetStringIndex(result.fields, limit, "pv_ratio", 1);
-                var visit_countIndex = GetStringIndex(result.fields, limit, "visit_count", 2);
-                var visitor_countIndex = GetStringIndex(result.fields, limit, "visitor_count", 3);
-                var new_visitor_countIndex = GetStringIndex(result.fields, limit, "new_visitor_count", 4);
-                var new_visitor_ratioIndex = GetStringIndex(result.fields, limit, "new_visitor_ratio", 5);
-                var ip_countIndex = GetStringIndex(result.fields, limit, "ip_count", 6);
-                var bounce_ratioIndex = GetStringIndex(result.fields, limit, "bounce_ratio", 7);
-                var avg_visit_timeIndex = GetStringIndex(result.fields, limit, "avg_visit_time", 8);
-                var avg_visit_pagesIndex = GetStringIndex(result.fields, limit, "avg_visit_pages", 9);
-                var trans_countIndex = GetStringIndex(result.fields, limit, "trans_count", 10);
-                var trans_ratioIndex = GetStringIndex(result.fields, limit, "trans_ratio", 11);
-                var avg_trans_costIndex = GetStringIndex(result.fields, limit, "avg_trans_cost", 12);
-                var incomeIndex = GetStringIndex(result.fields, limit, "income", 13);
-                var profitIndex = GetStringIndex(result.fields, limit, "profit", 14);
-                var roiIndex = GetStringIndex(result.fields, limit, "roi", 15);
+                var pv_countIndex = GetStringIndex(result.fields, fieldOffset, "pv_count", 0);
+                var pv_ratioIndex = GetStringIndex(result.fields, fieldOffset, "pv_ratio", 1);
+                var visit_countIndex = GetStringIndex(result.fields, fieldOffset, "visit_count", 2);
+                var visitor_countIndex = GetStringIndex(result.fields, fieldOffset, "visitor_count", 3);
+                var new_visitor_countIndex = GetStringIndex(result.fields, fieldOffset, "new_visitor_count", 4);
+                var new_visitor_ratioIndex = GetStringIndex(result.fields, fieldOffset, "new_visitor_ratio", 5);
+                var ip_countIndex = GetStringIndex(result.fields, fieldOffset, "ip_count", 6);
+                var bounce_ratioIndex = GetStringIndex(result.fields, fieldOffset, "bounce_ratio", 7);
+                var avg_visit_timeIndex = GetStringIndex(result.fields, fieldOffset, "avg_visit_time", 8);
+                var avg_visit_pagesIndex = GetStringIndex(result.fields, fieldOffset, "avg_visit_pages", 9);
+                var trans_countIndex = GetStringIndex(result.fields, fieldOffset, "trans_count", 10);
+                var trans_ratioIndex = GetStringIndex(result.fields, fieldOffset, "trans_ratio", 11);
+                var avg_trans_costIndex = GetStringIndex(result.fields, fieldOffset, "avg_trans_cost", 12);
+                var incomeIndex = GetStringIndex(result.fields, fieldOffset, "income", 13);
+                var profitIndex = GetStringIndex(result.fields, fieldOffset, "profit", 14);
+                var roiIndex = GetStringIndex(result.fields, fieldOffset, "roi", 15);
 
                 // items[0] holds the date labels and items[1] holds the metric rows. With fewer
                 // than two entries the list stays empty.
@@ -65,40 +65,40 @@ namespace Lanravia
                     // row count, not the number of metric rows.
                     foreach (var item in result.items.FirstOrDefault())
                     {
-                        var nitem = new BaiduTongjiResponse.ReturnTrendAnalysisResultItemModel();
+                        var trendItem = new BaiduTongjiResponse.ReturnTrendAnalysisResultItemModel();
                         // Only the first element of each date entry is used as the title.
                         // Appending "" turns a null into an empty string.
-                        nitem.simple_date_title = (item?.FirstOrDefault() + "");
+                        trendItem.simple_date_title = (item?.FirstOrDefault() + "");
 
                         // Rows are paired by position: date j goes with metric row j. For example,
                         // with 3 dates and 2 metric rows, the third output row has a title but no
                         // metrics.
-                        var xitem = result.items.ElementAtOrDefault(1)?.ElementAtOrDefault(j);
-                        if (xitem != null)
+                        var metricRow = result.items.ElementAtOrDefault(1)?.ElementAtOrDefault(j);
+                        if (metricRow != null)
                         {
                             // ElementAtOrDefault returns null for an index out of range or
                             // negative, and + "" turns that null into "". A field missing from the
                             // response therefore shows as empty, not as an error.
-                            nitem.pv_count = (xitem.ElementAtOrDefault(pv_countIndex) + "");
-                            nitem.pv_ratio = (xitem.ElementAtOrDefault(pv_ratioIndex) + "");
-                            nitem.visit_count = (xitem.ElementAtOrDefault(visit_countIndex) + "");
-                            nitem.visitor_count = (xitem.ElementAtOrDefault(visitor_countIndex) + "");
-                            nitem.new_visitor_count = (xitem.ElementAtOrDefault(new_visitor_countIndex) + "");
-                            nitem.new_visitor_ratio = (xitem.ElementAtOrDefault(new_visitor_ratioIndex) + "");
-                            nitem.ip_count = (xitem.ElementAtOrDefault(ip_countIndex) + "");
-                            nitem.bounce_ratio = (xitem.ElementAtOrDefault(bounce_ratioIndex) + "");
-                            nitem.avg_visit_time = (xitem.ElementAtOrDefault(avg_visit_timeIndex) + "");
-                            nitem.avg_visit_pages = (xitem.ElementAtOrDefault(avg_visit_pagesIndex) + "");
-                            nitem.trans_count = (xitem.ElementAtOrDefault(trans_countIndex) + "");
-                            nitem.trans_ratio = (xitem.ElementAtOrDefault(trans_ratioIndex) + "");
-                            nitem.avg_trans_cost = (xitem.ElementAtOrDefault(avg_trans_costIndex) + "");
-                            nitem.income = (xitem.ElementAtOrDefault(incomeIndex) + "");
-                            nitem.profit = (xitem.ElementAtOrDefault(profitIndex) + "");
-                            nitem.roi = (xitem.ElementAtOrDefault(roiIndex) + "");
+                            trendItem.pv_count = (metricRow.ElementAtOrDefault(pv_countIndex) + "");
+                            trendItem.pv_ratio = (metricRow.ElementAtOrDefault(pv_ratioIndex) + "");
+                            trendItem.visit_count = (metricRow.ElementAtOrDefault(visit_countIndex) + "");
+                            trendItem.visitor_count = (metricRow.ElementAtOrDefault(visitor_countIndex) + "");
+                            trendItem.new_visitor_count = (metricRow.ElementAtOrDefault(new_visitor_countIndex) + "");
+                            trendItem.new_visitor_ratio = (metricRow.ElementAtOrDefault(new_visitor_ratioIndex) + "");
+                            trendItem.ip_count = (metricRow.ElementAtOrDefault(ip_countIndex) + "");
+                            trendItem.bounce_ratio = (metricRow.ElementAtOrDefault(bounce_ratioIndex) + "");
+                            trendItem.avg_visit_time = (metricRow.ElementAtOrDefault(avg_visit_timeIndex) + "");
+                            trendItem.avg_visit_pages = (metricRow.ElementAtOrDefault(avg_visit_pagesIndex) + "");
+                            trendItem.trans_count = (metricRow.ElementAtOrDefault(trans_countIndex) + "");
+                            trendItem.trans_ratio = (metricRow.ElementAtOrDefault(trans_ratioIndex) + "");
+                            trendItem.avg_trans_cost = (metricRow.ElementAtOrDefault(avg_trans_costIndex) + "");
+                            trendItem.income = (metricRow.ElementAtOrDefault(incomeIndex) + "");
+                            trendItem.profit = (metricRow.ElementAtOrDefault(profitIndex) + "");
+                            trendItem.roi = (metricRow.ElementAtOrDefault(roiIndex) + "");
                         }
                         // The row is added even when it has no metric row, which keeps the list
                         // aligned with the dates.
-                        rs.list.Add(nitem);
+                        rs.list.Add(trendItem);
                         j++;
                     }
                 }

@@ -31,21 +31,20 @@ namespace Lanravia
                 _result.total = result.total;
                 _result.offset = result.offset;
 
-                var _defaultIndex = -1;
+                var _fieldOffset = -1;
                 // Each column position is looked up by field name in result.fields; the last
-                // argument is the position used with the given default, which GetStringIndex
-                // decides how to apply. The lookup runs even when items is empty because the two
-                // sum rows below reuse these indexes.
-                var _pvCountIndex = GetStringIndex(result.fields, _defaultIndex, "pv_count", 0);
-                var _pvRatioIndex = GetStringIndex(result.fields, _defaultIndex, "pv_ratio", 1);
-                var _visitCountIndex = GetStringIndex(result.fields, _defaultIndex, "visit_count", 2);
-                var _visitorCountIndex = GetStringIndex(result.fields, _defaultIndex, "visitor_count", 3);
-                var _newVisitorCountIndex = GetStringIndex(result.fields, _defaultIndex, "new_visitor_count", 4);
-                var _newVisitorRatioIndex = GetStringIndex(result.fields, _defaultIndex, "new_visitor_ratio", 5);
-                var _ipCountIndex = GetStringIndex(result.fields, _defaultIndex, "ip_count", 6);
-                var _averageStayTimeIndex = GetStringIndex(result.fields, _defaultIndex, "average_stay_time", 7);
-                var _avgVisitPagesIndex = GetStringIndex(result.fields, _defaultIndex, "avg_visit_pages", 8);
-                var _sessionBounceRatioIndex = GetStringIndex(result.fields, _defaultIndex, "session_bounce_ratio", 9);
+                // argument is the position used when the field is missing. The lookup runs even
+                // when items is empty because the two sum rows below reuse these indexes.
+                var _pvCountIndex = GetStringIndex(result.fields, _fieldOffset, "pv_count", 0);
+                var _pvRatioIndex = GetStringIndex(result.fields, _fieldOffset, "pv_ratio", 1);
+                var _visitCountIndex = GetStringIndex(result.fields, _fieldOffset, "visit_count", 2);
+                var _visitorCountIndex = GetStringIndex(result.fields, _fieldOffset, "visitor_count", 3);
+                var _newVisitorCountIndex = GetStringIndex(result.fields, _fieldOffset, "new_visitor_count", 4);
+                var _newVisitorRatioIndex = GetStringIndex(result.fields, _fieldOffset, "new_visitor_ratio", 5);
+                var _ipCountIndex = GetStringIndex(result.fields, _fieldOffset, "ip_count", 6);
+                var _averageStayTimeIndex = GetStringIndex(result.fields, _fieldOffset, "average_stay_time", 7);
+                var _avgVisitPagesIndex = GetStringIndex(result.fields, _fieldOffset, "avg_visit_pages", 8);
+                var _sessionBounceRatioIndex = GetStringIndex(result.fields, _fieldOffset, "session_bounce_ratio", 9);
 
                 // items must hold at least two parts: part 0 lists the domains and part 1 holds
                 // the matching metric rows, paired by position.

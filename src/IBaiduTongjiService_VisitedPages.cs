@@ -46,7 +46,7 @@ namespace Lanravia
                 int outwardCountIndex = GetStringIndex(result.fields, baseIndex, "outward_count", 4);
                 int exitCountIndex = GetStringIndex(result.fields, baseIndex, "exit_count", 5);
                 int averageStayTimeIndex = GetStringIndex(result.fields, baseIndex, "average_stay_time", 6);    // 平均停留时长  时长格式为“Hour:Minute:Seconds”，例如“00:08:21”
-                int exitRatIndex = GetStringIndex(result.fields, baseIndex, "exit_ratio", 7);
+                int exitRatioIndex = GetStringIndex(result.fields, baseIndex, "exit_ratio", 7);
 
 
                 // items[0] holds page names and ids and items[1] holds the value rows, so fewer
@@ -62,12 +62,12 @@ namespace Lanravia
                     {
                         // Only the first entry of a group supplies the name and id; a null group
                         // still yields a row with empty URL and id.
-                        dynamic pageId = itemGroups?.FirstOrDefault();   // Ids 和 名称
+                        dynamic pageInfo = itemGroups?.FirstOrDefault();   // Ids 和 名称
 
                         var itemResult = new BaiduTongjiResponse.ReturnVisitedPagesResultItemModel()
                         {
-                            visit_page_url = pageId?.name + "",   // 这里可能为空
-                            pageId = pageId?.pageId + ""     // 这里可能为空
+                            visit_page_url = pageInfo?.name + "",   // 这里可能为空
+                            pageId = pageInfo?.pageId + ""     // 这里可能为空
                         };
 
                         // A page with no value row keeps empty metric fields but is still listed,
@@ -92,7 +92,7 @@ namespace Lanravia
 
                             itemResult.average_stay_time = values.ElementAtOrDefault(averageStayTimeIndex) + "";  // 平均停留时长
 
-                            itemResult.exit_ratio = values.ElementAtOrDefault(exitRatIndex) + ""; // 页面退出率
+                            itemResult.exit_ratio = values.ElementAtOrDefault(exitRatioIndex) + ""; // 页面退出率
                         }
 
                         model.list.Add(itemResult);
@@ -127,7 +127,7 @@ namespace Lanravia
 
                         model.pageSum.average_stay_time = sum.ElementAtOrDefault(averageStayTimeIndex) ?? "";  // 平均停留时长
 
-                        model.pageSum.exit_ratio = sum.ElementAtOrDefault(exitRatIndex) ?? "";    // 页面退出率  
+                        model.pageSum.exit_ratio = sum.ElementAtOrDefault(exitRatioIndex) ?? "";    // 页面退出率  
                     }
                 }
 
@@ -155,7 +155,7 @@ namespace Lanravia
 
                         model.sum.average_stay_time = sum.ElementAtOrDefault(averageStayTimeIndex) ?? "";   // 平均停留时长
 
-                        model.sum.exit_ratio = sum.ElementAtOrDefault(exitRatIndex) ?? "";   // 页面退出率  
+                        model.sum.exit_ratio = sum.ElementAtOrDefault(exitRatioIndex) ?? "";   // 页面退出率  
                     }
                 }
             }
