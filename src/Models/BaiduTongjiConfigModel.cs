@@ -133,7 +133,7 @@ namespace Lanravia.Models
                      .Append("<thead>")
                      .Append("<tr>")
                      .Append(string.Join("", tables.Select(x => "<th lay-data=\"{field:'" + x.Field + "'" + (x.Width > -1 ? ", width:" + x.Width.ToString() : "") + ", sort:" + (x.Sort ? "true" : "false") + "}\">" + GetLang(x.Title) + "</th>")))
-                     // Each row is closed with </tr>; an opening <tr> here added empty rows.
+                     // Each row is closed with </tr>.
                      .Append("</tr>")
                      .Append("</thead>")
                      .Append("<tbody>")
