@@ -20,7 +20,7 @@ namespace Lanravia
             {
                 var now = TimeHelper.Now;
                 var oldTime = TimeHelper.Now;
-                oldTime = oldTime.AddMinutes(-6);
+                oldTime = oldTime.AddMinutes(VisitAnalyticsDayTask.Minutes);
                 // The hour six minutes ago differs from the current hour only in the first six
                 // minutes of an hour. For example, at 14:03 the check sees 13:57, so the 13:00
                 // hour is finalised once more.
@@ -61,7 +61,7 @@ namespace Lanravia
                 // logs.
                 var now = TimeHelper.Now;
                 var oldTime = TimeHelper.Now;
-                oldTime = oldTime.AddMinutes(-6);
+                oldTime = oldTime.AddMinutes(VisitAnalyticsDayTask.Minutes);
                 if (oldTime.Hour != now.Hour)
                 {
                     Lanravia.BLL.VisitAnalyticsApiDayHourGroupManager.InsertOrUpdateHour(now.AddHours(-1));

@@ -23,7 +23,7 @@ namespace Lanravia
                 // This holds only during the first six minutes after midnight. For example, at
                 // 00:04 the time six minutes earlier is 23:58 on the previous day, so yesterday
                 // gets a final recompute.
-                if (TimeHelper.Now.AddMinutes(-6) < day)
+                if (TimeHelper.Now.AddMinutes(VisitAnalyticsDayTask.Minutes) < day)
                 {
                     Lanravia.BLL.VisitAnalyticsPageDayProvinceGroupManager.InsertOrUpdate(day.AddDays(-1));
                 }
@@ -55,7 +55,7 @@ namespace Lanravia
             {
                 var day = TimeHelper.Now.Date;
                 // Uses the same midnight grace window as the page branch.
-                if (TimeHelper.Now.AddMinutes(-6) < day)
+                if (TimeHelper.Now.AddMinutes(VisitAnalyticsDayTask.Minutes) < day)
                 {
                     Lanravia.BLL.VisitAnalyticsApiDayProvinceGroupManager.InsertOrUpdate(day.AddDays(-1));
                 }
