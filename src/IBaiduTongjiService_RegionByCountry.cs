@@ -27,19 +27,19 @@ namespace Lanravia
                 model.offset = result.offset;
                 // The offset -1 is passed to every lookup, while the last argument gives
                 // the default column position for each field.
-                int index = -1;
-                int pv_count = GetStringIndex(result.fields, index, "pv_count", 0);//浏览量(PV) 
-                int pv_ratio = GetStringIndex(result.fields, index, "pv_ratio", 1);//浏览量(PV)占比  
-                int visit_count = GetStringIndex(result.fields, index, "visit_count", 2);//访问次数  
-                int visitor_count = GetStringIndex(result.fields, index, "visitor_count", 3);//访客数(UV)
-                int new_visitor_count = GetStringIndex(result.fields, index, "new_visitor_count", 4);//新访客数   
-                int new_visitor_ratio = GetStringIndex(result.fields, index, "new_visitor_ratio", 5);//新访客比例 
-                int ip_count = GetStringIndex(result.fields, index, "ip_count", 6);//IP数 
-                int bounce_ratio = GetStringIndex(result.fields, index, "bounce_ratio", 7);//跳出率 
-                int avg_visit_time = GetStringIndex(result.fields, index, "avg_visit_time", 8);//平均访问时长    
-                int avg_visit_pages = GetStringIndex(result.fields, index, "avg_visit_pages", 9);//平均访问页数    
-                int trans_count = GetStringIndex(result.fields, index, "trans_count", 10);//转化次数   
-                int trans_ratio = GetStringIndex(result.fields, index, "trans_ratio", 11);//转化率  
+                int fieldOffset = -1;
+                int pv_count = GetStringIndex(result.fields, fieldOffset, "pv_count", 0);//浏览量(PV) 
+                int pv_ratio = GetStringIndex(result.fields, fieldOffset, "pv_ratio", 1);//浏览量(PV)占比  
+                int visit_count = GetStringIndex(result.fields, fieldOffset, "visit_count", 2);//访问次数  
+                int visitor_count = GetStringIndex(result.fields, fieldOffset, "visitor_count", 3);//访客数(UV)
+                int new_visitor_count = GetStringIndex(result.fields, fieldOffset, "new_visitor_count", 4);//新访客数   
+                int new_visitor_ratio = GetStringIndex(result.fields, fieldOffset, "new_visitor_ratio", 5);//新访客比例 
+                int ip_count = GetStringIndex(result.fields, fieldOffset, "ip_count", 6);//IP数 
+                int bounce_ratio = GetStringIndex(result.fields, fieldOffset, "bounce_ratio", 7);//跳出率 
+                int avg_visit_time = GetStringIndex(result.fields, fieldOffset, "avg_visit_time", 8);//平均访问时长    
+                int avg_visit_pages = GetStringIndex(result.fields, fieldOffset, "avg_visit_pages", 9);//平均访问页数    
+                int trans_count = GetStringIndex(result.fields, fieldOffset, "trans_count", 10);//转化次数   
+                int trans_ratio = GetStringIndex(result.fields, fieldOffset, "trans_ratio", 11);//转化率  
                 // Needs at least two entries in items, the names block and the metrics block; with
                 // only one, no rows are produced.
                 if (result.items?.Count > 1)

@@ -33,22 +33,22 @@ namespace Lanravia
                 response.offset = result.offset;
 
                 #region 取得字段名的序号
-                // The same index value is passed to every lookup below; each figure's column
+                // The same offset is passed to every lookup below; each figure's column
                 // position is then taken from its name in result.fields, so the rows are read by
                 // field name, not by a fixed order.
-                int index = -1;
-                int pv_count = GetStringIndex(result.fields, index, "pv_count", 0);
-                int pv_ratio = GetStringIndex(result.fields, index, "pv_ratio", 1);
-                int visit_count = GetStringIndex(result.fields, index, "visit_count", 2);
-                int visitor_count = GetStringIndex(result.fields, index, "visitor_count", 3);
-                int new_visitor_count = GetStringIndex(result.fields, index, "new_visitor_count", 4);
-                int new_visitor_ratio = GetStringIndex(result.fields, index, "new_visitor_ratio", 5);
-                int ip_count = GetStringIndex(result.fields, index, "ip_count", 6);
-                int bounce_ratio = GetStringIndex(result.fields, index, "bounce_ratio", 7);
-                int avg_visit_time = GetStringIndex(result.fields, index, "avg_visit_time", 8);
-                int avg_visit_pages = GetStringIndex(result.fields, index, "avg_visit_pages", 9);
-                int trans_count = GetStringIndex(result.fields, index, "trans_count", 10);
-                int trans_ratio = GetStringIndex(result.fields, index, "trans_ratio", 11);
+                int fieldOffset = -1;
+                int pv_count = GetStringIndex(result.fields, fieldOffset, "pv_count", 0);
+                int pv_ratio = GetStringIndex(result.fields, fieldOffset, "pv_ratio", 1);
+                int visit_count = GetStringIndex(result.fields, fieldOffset, "visit_count", 2);
+                int visitor_count = GetStringIndex(result.fields, fieldOffset, "visitor_count", 3);
+                int new_visitor_count = GetStringIndex(result.fields, fieldOffset, "new_visitor_count", 4);
+                int new_visitor_ratio = GetStringIndex(result.fields, fieldOffset, "new_visitor_ratio", 5);
+                int ip_count = GetStringIndex(result.fields, fieldOffset, "ip_count", 6);
+                int bounce_ratio = GetStringIndex(result.fields, fieldOffset, "bounce_ratio", 7);
+                int avg_visit_time = GetStringIndex(result.fields, fieldOffset, "avg_visit_time", 8);
+                int avg_visit_pages = GetStringIndex(result.fields, fieldOffset, "avg_visit_pages", 9);
+                int trans_count = GetStringIndex(result.fields, fieldOffset, "trans_count", 10);
+                int trans_ratio = GetStringIndex(result.fields, fieldOffset, "trans_ratio", 11);
                 #endregion
 
                 #region 取得集合数据

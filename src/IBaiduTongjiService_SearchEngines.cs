@@ -33,53 +33,53 @@ namespace Lanravia
                 // Passed unchanged to every GetStringIndex call; each call also supplies a
                 // fallback position, 0 through 11, the column order assumed when a field name
                 // cannot be resolved.
-                var index = -1;
+                var fieldOffset = -1;
                 var iPVCount =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "pv_count", 0);
+                        result.fields, fieldOffset, "pv_count", 0);
                 var iPVRatio =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "pv_ratio",
+                        result.fields, fieldOffset, "pv_ratio",
                         1);
                 var iVisitCount =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "visit_count",
+                        result.fields, fieldOffset, "visit_count",
                         2);
                 var iVisitorCount =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "visitor_count",
+                        result.fields, fieldOffset, "visitor_count",
                         3);
                 var iNewVisitorCount =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "new_visitor_count",
+                        result.fields, fieldOffset, "new_visitor_count",
                         4);
                 var iNewVisitorRatio =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "new_visitor_ratio",
+                        result.fields, fieldOffset, "new_visitor_ratio",
                         5);
                 var iIPCount =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "ip_count",
+                        result.fields, fieldOffset, "ip_count",
                         6);
                 var iBounceRatio =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "bounce_ratio",
+                        result.fields, fieldOffset, "bounce_ratio",
                         7);
                 var iAvgVisitTime =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "avg_visit_time",
+                        result.fields, fieldOffset, "avg_visit_time",
                         8);
                 var iAvgVisitPages =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "avg_visit_pages",
+                        result.fields, fieldOffset, "avg_visit_pages",
                         9);
                 var iTransCount =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "trans_count",
+                        result.fields, fieldOffset, "trans_count",
                         10);
                 var iTransRatio =
                     IBaiduTongjiService.GetStringIndex(
-                        result.fields, index, "trans_ratio",
+                        result.fields, fieldOffset, "trans_ratio",
                         11);
                 // Requires at least two parallel arrays: items[0] holds engine descriptors and
                 // items[1] holds metric rows at matching positions. With only one array no rows

@@ -35,18 +35,18 @@ namespace Lanravia
 
 
 
-                var baseIndex = -1;
+                var fieldOffset = -1;
 
                 // These column positions are looked up once and reused for the page rows and both
                 // summaries, so all three must share the column order of fields.
-                int pvCountIndex = GetStringIndex(result.fields, baseIndex, "pv_count", 0);  // 数字用int
-                int visitorCountIndex = GetStringIndex(result.fields, baseIndex, "visitor_count", 1);
-                int ipCountIndex = GetStringIndex(result.fields, baseIndex, "ip_count", 2);
-                int visit1CountIndex = GetStringIndex(result.fields, baseIndex, "visit1_count", 3);
-                int outwardCountIndex = GetStringIndex(result.fields, baseIndex, "outward_count", 4);
-                int exitCountIndex = GetStringIndex(result.fields, baseIndex, "exit_count", 5);
-                int averageStayTimeIndex = GetStringIndex(result.fields, baseIndex, "average_stay_time", 6);    // 平均停留时长  时长格式为“Hour:Minute:Seconds”，例如“00:08:21”
-                int exitRatioIndex = GetStringIndex(result.fields, baseIndex, "exit_ratio", 7);
+                int pvCountIndex = GetStringIndex(result.fields, fieldOffset, "pv_count", 0);  // 数字用int
+                int visitorCountIndex = GetStringIndex(result.fields, fieldOffset, "visitor_count", 1);
+                int ipCountIndex = GetStringIndex(result.fields, fieldOffset, "ip_count", 2);
+                int visit1CountIndex = GetStringIndex(result.fields, fieldOffset, "visit1_count", 3);
+                int outwardCountIndex = GetStringIndex(result.fields, fieldOffset, "outward_count", 4);
+                int exitCountIndex = GetStringIndex(result.fields, fieldOffset, "exit_count", 5);
+                int averageStayTimeIndex = GetStringIndex(result.fields, fieldOffset, "average_stay_time", 6);    // 平均停留时长  时长格式为“Hour:Minute:Seconds”，例如“00:08:21”
+                int exitRatioIndex = GetStringIndex(result.fields, fieldOffset, "exit_ratio", 7);
 
 
                 // items[0] holds page names and ids and items[1] holds the value rows, so fewer
